@@ -1,0 +1,7 @@
+using Xamarin.Forms;
+namespace DrasaVel.CustomRenderer
+{
+    public class CustomEditor: Editor
+    {
+    }
+}

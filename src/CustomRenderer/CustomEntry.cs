@@ -1,0 +1,10 @@
+using Xamarin.Forms;
+namespace DrasaVel.CustomRenderer
+{
+    public class CustomEntry : Entry
+    {
+        public CustomEntry()
+        {
+        }
+    }
+}

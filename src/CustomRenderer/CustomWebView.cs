@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace DrasaVel.CustomRenderer
+{
+    public class CustomWebView : WebView
+    {
+    }
+}

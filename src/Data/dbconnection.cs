@@ -1,0 +1,601 @@
+using System;
+using SQLite;
+using DrasaVel.Models.ecommerce;
+using System.Linq;
+using Xamarin.Forms;
+
+namespace DrasaVel.Data
+{
+    public class dbconnection
+    {
+
+        SQLiteConnection sqlconnection;
+        static object collisionLock = new object();
+
+        public dbconnection()
+        {
+            try
+            {               
+                sqlconnection = DependencyService.Get<dbinterface>().GetConnection();
+                sqlconnection.CreateTable<settings>();
+                sqlconnection.CreateTable<DrasaVel.Models.ecommerce.Language>();
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void createtable()
+        {
+            try
+            {
+                lock (collisionLock)
+                {
+                    sqlconnection.CreateTable<settings>();
+                }
+
+
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public settings GetToken()
+        {
+            try
+            {
+                settings setting = new settings();
+                lock (collisionLock)
+                {
+                    if (GetCount() > 0)
+                    {
+                        return sqlconnection.Table<settings>().OrderByDescending(s => s.Id).FirstOrDefault();
+                    }
+                    else
+                    {
+                        return null;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public int GetCount()
+        {
+            try
+            {
+                settings objSettings = new settings();
+                lock (collisionLock)
+                {
+                    return sqlconnection.Table<settings>().Count();
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void deleteall()
+        {
+            try
+            {
+                lock (collisionLock)
+                {
+                    lock (collisionLock)
+                    {
+                        sqlconnection.DropTable<settings>();
+                        sqlconnection.CreateTable<settings>();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void AddToken(settings settings)
+        {
+            try
+            {
+                lock (collisionLock)
+                {
+                    sqlconnection.Insert(settings);
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void AddorupdateToken(settings settings)
+        {
+            try
+            {
+                string userid = settings.userid;
+                string userName = settings.userName;
+                string tok = settings.access_token;
+                Guid session_sid = settings.session_sid;
+                Boolean completed = settings.remember;
+                string pwd = settings.password;
+                if (GetCount() == 0)
+                {
+                    if (completed == true)
+                    {
+                        settings.userName = userName;
+                        settings.password = pwd;
+                    }
+                    else
+                    {
+                        settings.userName = "";
+                        settings.password = "";
+                    }
+                    settings.userid = userid;
+                    settings.access_token = tok;
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Insert(settings);
+                    }
+                }
+                else
+                {
+                    settings = GetToken();
+                    if (settings.userid != null || settings.userid != "")
+                    {
+                        if (settings.session_sid == Guid.Empty)
+                        {
+                            settings.session_sid = session_sid;
+                        }
+                    }
+                    settings.userid = userid;
+                    settings.access_token = tok;
+                    if (completed == true)
+                    {
+                        settings.userName = userName;
+                        settings.password = pwd;
+                    }
+                    else
+                    {
+                        settings.userName = "";
+                        settings.password = "";
+                    }
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Update(settings);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void LogoutDelete()
+        {
+            try
+            {
+               
+               string userid = "";
+                string userName = "";
+                string tok = "";
+                string pwd = "";
+                settings settings = new settings();
+                settings.userid = userid;
+                settings.access_token = tok;
+                settings.userName = userName;
+                settings.password = pwd;
+
+                lock (collisionLock)
+                {
+                    sqlconnection.Update(settings);
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void update(settings settings)
+        {
+            try
+            {
+                lock (collisionLock)
+                {
+                    sqlconnection.Update(settings);
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void updatesession(settings settings)
+        {
+            try
+            {
+                string name = settings.shipping_name;
+                string city = settings.shipping_city;
+                string address1 = settings.shipping_address;
+                string email = settings.personal_email;
+                string phone1 = settings.phone_number;
+                int country_id = settings.country_id;
+
+                Guid session_sid = settings.session_sid;
+
+                if (GetCount() > 0)
+                {
+                    settings = GetToken();
+                    settings.session_sid = session_sid;
+                    settings.shipping_name = name;
+                    settings.shipping_city = city;
+                    settings.shipping_address = address1;
+                    settings.personal_email = email;
+                    settings.phone_number = phone1;
+                    settings.country_id = country_id;
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Update(settings);
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void updatepersonaldetails(settings settings)
+        {
+            try
+            {
+                string name = settings.shipping_name;
+                string city = settings.shipping_city;
+                string address1 = settings.shipping_address;
+                string email = settings.personal_email;
+                string phone1 = settings.phone_number;
+                int country_id = settings.country_id;
+
+
+                if (GetCount() > 0)
+                {
+                    settings = GetToken();
+                    settings.shipping_name = name;
+                    settings.shipping_city = city;
+                    settings.shipping_address = address1;
+                    settings.personal_email = email;
+                    settings.phone_number = phone1;
+                    settings.country_id = country_id;
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Update(settings);
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void updateversion(settings settings)
+        {
+            try
+            {
+                string token = settings.versioninapp;
+                if (GetCount() > 0)
+                {
+                    settings = GetToken();
+                    settings.versioninapp = token;
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Update(settings);
+                    }
+
+                }
+                else
+                {
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Insert(settings);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+
+        public void updateuserid(settings settings)
+        {
+            try
+            {
+                
+                string userid = settings.userid;
+               
+                if (GetCount() > 0)
+                {
+                    settings = GetToken();
+                    settings.userid = userid;
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Update(settings);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void AddUserid(string profile_sid,Guid session_sid)
+        {
+            settings settings = new settings();
+            settings.userid = profile_sid;
+            settings.session_sid = session_sid;
+
+            try
+            {
+                if (settings != null)
+                {
+                    settings = GetToken();
+                    _ = settings.profile_sid;
+                }
+                else
+                {
+                    sqlconnection.Insert(settings);
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void AddUseridwithnorowcheck(string profile_sid, Guid session_sid)
+        {
+            settings settings = new settings();
+            settings.userid = profile_sid;
+            settings.session_sid = session_sid;
+     
+            try
+            {
+                if (settings != null)
+                {
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Insert(settings);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void DeleteAllSettings()
+        {
+            sqlconnection.DeleteAll<settings>();
+        }
+
+        public settings GetLatest()
+        {
+            try
+            {
+                settings setting = new settings();
+                lock (collisionLock)
+                {
+                if (GetCount() > 0)
+                {
+                    return sqlconnection.Table<settings>().OrderByDescending(s => s.Id).FirstOrDefault();
+                }
+                else
+                {
+                    return null;
+                }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+
+        public void AddGoogleCredentials(string googleid, string email)
+        {
+            settings settings = new settings();
+            try
+            {
+                string userid = settings.userid;
+                string userName = settings.userName;
+                string tok = settings.access_token;
+                Guid session_sid = settings.session_sid;
+                Boolean completed = settings.remember;
+                string pwd = settings.password;
+                if (GetCount() == 0)
+                {
+                    settings.Email = email;
+                    settings.googleuserid = googleid;
+                    settings.is_google_user = true;
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Insert(settings);
+                    }
+                }
+                else
+                {
+                    settings = GetToken();
+                    settings.Email = email;
+                    settings.googleuserid = googleid;
+                    settings.is_google_user = true;
+                    if (settings.session_sid == Guid.Empty)
+                    {
+                        settings.session_sid = session_sid;
+                    }
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Update(settings);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public void UpdateGoogleAccessToken(string accesstoken, string userid)
+        {
+            settings settings = new settings();
+            try
+            {
+                string userName = settings.userName;
+                
+                Guid session_sid = settings.session_sid;
+                Boolean completed = settings.remember;
+                string pwd = settings.password;
+                if (GetCount() == 0)
+                {
+                    settings.access_token = accesstoken;
+                    settings.userid = userid;
+                    settings.is_google_user = true;
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Insert(settings);
+                    }
+                }
+                else
+                {
+                    settings = GetToken();
+                    if (settings.userid != null || settings.userid != "")
+                    {
+                        if (settings.session_sid == Guid.Empty)
+                        {
+                            settings.session_sid = session_sid;
+                        }
+                    }
+                    settings.access_token = accesstoken;
+                    settings.userid = userid;
+                    settings.is_google_user = true;
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Update(settings);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+
+        }
+
+        //language
+        public void createtableLang()
+        {
+            try
+            {
+                lock (collisionLock)
+                {
+                    sqlconnection.CreateTable<DrasaVel.Models.ecommerce.Language>();
+                }
+
+
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+        public int GetlangCount()
+        {
+            try
+            {
+                DrasaVel.Models.ecommerce.Language lang = new DrasaVel.Models.ecommerce.Language();
+                lock (collisionLock)
+                {
+                    return sqlconnection.Table<DrasaVel.Models.ecommerce.Language>().Count();
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+        public DrasaVel.Models.ecommerce.Language GetData()
+        {
+            try
+            {
+                DrasaVel.Models.ecommerce.Language lang = new DrasaVel.Models.ecommerce.Language();
+                lock (collisionLock)
+                {
+                    if (GetlangCount() > 0)
+                    {
+                        return sqlconnection.Table<DrasaVel.Models.ecommerce.Language>().OrderByDescending(s => s.Id).FirstOrDefault();
+                    }
+                    else
+                    {
+                        return null;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+        public void AddorupdateLanguage(DrasaVel.Models.ecommerce.Language lang1)
+        {
+            try
+            {
+                string lang = lang1.lang;
+
+                if (GetlangCount() == 0)
+                {
+                    lang1.lang = lang;
+
+
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Insert(lang1);
+                    }
+                }
+                else
+                {
+                    lang1 = GetData();
+
+
+
+                    lang1.lang = lang;
+
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Update(lang1);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+        //language
+    }
+}

@@ -1,0 +1,46 @@
+using DrasaVel.Views;
+using System;
+using Xamarin.Forms;
+
+namespace DrasaVel.ViewModel
+{
+    public class accountsetupviewmodel : parentviewmodel
+    {
+        public accountsetupviewmodel()
+        {
+
+        }
+
+        /// <summary>
+        /// A new Command is built on every get, so bindings may hold different instances.
+        /// </summary>
+        public System.Windows.Input.ICommand OrderNowCommand
+        {
+            get
+            {
+                return new Xamarin.Forms.Command(() =>
+                {
+                    try
+                    {
+                        if (App.AppCurrentLanguage == App.Language.English)
+                        {
+                           
+                            // PushAsync is not awaited, so navigation failures escape the
+                            // surrounding try block.
+                            Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new Views.en.TabPages.OrderSummaryPage());
+
+                        }
+                        else
+                        {
+                            Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new Views.ar.ordersummarypage());
+                        }
+                }
+                    catch (Exception ex)
+                    {
+                        throw ex;
+                    }
+                });
+            }
+        }
+    }
+}

@@ -1,0 +1,138 @@
+using System;
+using DrasaVel.Models;
+using System.Collections.ObjectModel;
+using DrasaVel.Models.ecommerce;
+using DrasaVel.Data;
+using Xamarin.Forms;
+using DrasaVel.Views.en;
+using DrasaVel.Views.ar;
+namespace DrasaVel.ViewModel
+{
+   /// <summary>
+   /// Loads the order list, re-authenticates once when it is null, and sets a status text for each
+   /// order.
+   /// </summary>
+   public class ordersviewmodel: parentviewmodel
+    {
+        public ObservableCollection<orders> OrdersList { get; set; }
+        public ordersviewmodel() {
+            try { 
+            restservice restservice = new restservice();
+
+                    OrdersList = restservice.ListOrders();
+                    // A null list starts re-authentication; an empty one does not.
+                    if (OrdersList == null)
+                    {
+                        
+                        dbconnection dbconnection = new dbconnection();
+                        settings settings = new settings();
+                        if (dbconnection != null)
+                        {
+                            settings = dbconnection.GetLatest();
+                            if (settings != null)
+                            {
+                                bool remember = settings.remember;
+                                string userName = settings.userName;
+                                string password = settings.password;
+
+                                // A Google account is renewed through Google before stored
+                                // credentials are tried.
+                                if (settings.is_google_user)
+                                {
+                                    user user = new user();
+                                    user.Id = settings.googleuserid;
+                                    // A Google user without a stored id cannot be renewed and is
+                                    // sent to login.
+                                    if (user.Id != null && user.Id != "")
+                                    {
+                                        dbconnection p = new dbconnection();
+                                        user = restservice.GetGoogleToken(user);
+                                        if (p != null)
+                                        {
+                                            // The new token is saved before the list is fetched
+                                            // again so the retry uses it.
+                                            p.UpdateGoogleAccessToken(user.access_token, user.userid);
+
+                                        }
+                                        OrdersList = restservice.ListOrders();
+                                    }
+                                    else
+                                    {
+                                        if (App.AppCurrentLanguage == Language.en)
+                                        {
+                                            Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
+                                        }
+                                        else
+                                        {
+                                            Application.Current.MainPage.Navigation.PushAsync(new Views.ar.loginpage());
+                                        }
+
+                                    }
+
+                                }
+                                else if ((settings.userName == null || settings.userName == "") || (settings.password == null || settings.password == ""))// remember me is disabled
+                                {
+
+                                    if (App.AppCurrentLanguage == Language.en)
+                                    {
+                                        Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
+                                    }
+                                    else
+                                    {
+                                        Application.Current.MainPage.Navigation.PushAsync(new Views.ar.loginpage());
+                                    }
+
+                                }
+                                else
+                                {
+
+                                    // If the token request fails, OrdersList stays null and the
+                                    // status loop below is skipped.
+                                    settings = restservice.GetToken(userName, password);
+                                    if (settings != null)
+                                    {
+                                        settings.remember = remember;
+                                        dbconnection.AddorupdateToken(settings);
+                                        OrdersList = restservice.ListOrders();
+                                    }
+
+                                } 
+                            }
+                            else
+                            {
+                                // With no settings row this always opens the English login page,
+                                // whatever the app language.
+                                Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
+                            }
+                        }
+
+                    }
+
+                    // Runs after any retry so status text is set on whichever list was loaded
+                    // last.
+                    if (OrdersList != null)
+                    {
+                        foreach (var ser in OrdersList)
+                        {
+                            // Only is_confirmed equal to 1 counts as confirmed; any other value
+                            // reads as not confirmed.
+                            if (ser.is_confirmed == 1)
+                            {
+                                ser.confirmed_status = "confirmed";
+                            }
+                            else
+                            {
+                                ser.confirmed_status = "not confirmed";
+                            }
+
+                        }
+                    }
+
+                
+            } catch (Exception e) {
+                throw e;
+
+            }
+        }
+    }
+}

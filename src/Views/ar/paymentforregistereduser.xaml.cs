@@ -1,0 +1,490 @@
+using Acr.UserDialogs;
+using DrasaVel.Data;
+using DrasaVel.Models;
+using DrasaVel.Models.ecommerce;
+using DrasaVel.ViewModel;
+using DrasaVel.Views.en;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DrasaVel.Views.ar
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class paymentforregistereduser : ContentPage
+    {
+        /// <summary>
+        /// Filled on each appearance with the single offered method, "Credit Card".
+        /// </summary>
+        public List<string> paymentmethodsList { get; set; }
+
+        checkoutforregisteredusersviewmodel vrmodel = new checkoutforregisteredusersviewmodel();
+        orders model = new orders();
+        /// <summary>
+        /// Payment method code sent with the order. It starts at 6, the code that selecting "Credit
+        /// Card" assigns.
+        /// </summary>
+        int paymentmethod = 6;
+
+        public paymentforregistereduser()
+        {
+            try
+            {
+                InitializeComponent();
+                // The popup and the inactive pay button begin hidden. The active pay button stays
+                // visible until an order is submitted.
+                popup.IsVisible = false;
+                paynowinactive.IsVisible = false;
+                paynowactive.IsVisible = true;
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+
+        protected override async void OnAppearing()
+        {
+            try
+            {
+                base.OnAppearing();
+
+                // Without internet the network error page is shown and none of the cart data is
+                // loaded.
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                {
+                    await Navigation.PushAsync(new Views.en.networkerror());
+                    return;
+                }
+
+                ShowLoader();
+                vrmodel = new checkoutforregisteredusersviewmodel();
+                // model is the cart order object exposed by the view model. Later handlers read
+                // order_id, order_sid and the contact fields from it, so this assignment must come
+                // before any handler runs.
+                model = vrmodel.shoppingcartitems;
+                dbconnection db = new dbconnection();
+                settings token = new settings();
+                token = db.GetToken();
+
+                if (token != null)
+                {
+                    // With no stored token, user keeps whatever value the cart object already
+                    // carried.
+                    model.user = token.userid;
+                }
+
+                // Contact and shipping fields come from the logged-in user's calculation result.
+                // If calculationlistforloggeduser is null this throws, and the catch shows the
+                // message instead.
+                model.shipping_name = vrmodel.calculationlistforloggeduser.shipping_name;
+                model.phone_number = vrmodel.calculationlistforloggeduser.phone_number;
+                model.email = vrmodel.calculationlistforloggeduser.email;
+                model.shipping_city = vrmodel.calculationlistforloggeduser.shipping_city;
+                model.shipping_address = vrmodel.calculationlistforloggeduser.shipping_address;
+                model.shipping_country = vrmodel.calculationlistforloggeduser.shipping_country;
+                model.country_id = vrmodel.calculationlistforloggeduser.country_id;
+
+                string[] payments = new string[1] {
+                    "Credit Card"
+                };
+                // Every appearance starts with the checkbox cleared, so totals are recalculated
+                // and the box is ticked again before an order can be placed.
+                checkBox.IsChecked = false;
+                List<string> s = new List<string>(payments);
+                paymentmethodsList = s;
+
+                // A confirmed order (is_confirmed == 1) only gets a notice and a red frame. The
+                // page still lets payment proceed.
+                if ((vrmodel.shoppingcartitems != null) && (vrmodel.shoppingcartitems.is_confirmed == 1))
+                {
+                    confirmtext.Text = "لايمكنكم تعديل او حذف طلب مؤكد. يرجى إكمال عملية الدفع حسب الطريقة التي تم اختيارها مع الطلب";
+                    frame1.BorderColor = Color.Red;
+                }
+
+
+                // The loader is hidden on the main thread after a 250 ms pause. Binding the page
+                // only after the pause means the first binding happens once the cart and contact
+                // fields have been copied into model.
+                await Task.Delay(250).ContinueWith(arg => Device.BeginInvokeOnMainThread(() =>
+                {
+                    HideLoader();
+                }));
+                this.BindingContext = vrmodel;
+                // Each order line is given 100 units of height plus 1, so three lines request 301.
+                // This fixes the list's height from the item count rather than its content, so
+                // taller row templates need this factor changed too.
+                orderdetailList.HeightRequest = (Convert.ToInt32(vrmodel.shoppingcartitems.OrderDetailsList.Count) * 100) + 1;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+
+        //Select payment type method 
+        public async void ListView_paymentTapped(object sender, ItemTappedEventArgs e)
+        {
+            try
+            {
+                restservice res = new restservice();
+
+                // Check internet is available
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                {
+                    await Navigation.PushAsync(new networkerror());
+                }
+
+                var method = Convert.ToString(e.Item);
+                order_details order_Details = new order_details();
+
+                orders order = new orders();
+                order.order_id = model.order_id;
+                order.order_sid = model.order_sid;
+                dbconnection db = new dbconnection();
+                settings token = new settings();
+                token = db.GetToken();
+
+                if (token != null)
+                {
+                    order.user = token.userid;
+                }
+
+
+                // Any method string other than "Credit Card" still ends with payment_method 6,
+                // because of the assignment that follows.
+                if (method == "Credit Card")
+                {
+                    order.payment_method = 6;
+                    paymentmethod = 6;
+                }
+
+                order.payment_method = 6;
+                order.shipping_name = model.shipping_name;
+                order.phone_number = model.phone_number;
+                order.email = model.email;
+                order.shipping_city = model.shipping_city;
+                order.shipping_address = model.shipping_address;
+                order.country_id = model.country_id;
+                order.shipping_country = model.shipping_country;
+
+                // The server recalculates totals for the chosen method. The returned object
+                // replaces order, so errorflag is read from the response rather than from the
+                // request.
+                order = await vrmodel.createordercalculationforloggeduser(order);
+
+                // errorflag 1 is treated as an expired session. The login page is pushed first,
+                // then stored credentials are tried for a silent re-login.
+                if (order.errorflag == 1)
+                {
+                    string lang = "ar";
+
+                    await Navigation.PushAsync(new loginpage());
+                    if (db != null)
+                    {
+                        token = db.GetLatest();
+                        bool remember_value = token.remember;
+                        string username = token.userName;
+                        string password = token.password;
+                        // A silent re-login is only possible when both the stored user name and
+                        // password are non-empty. Otherwise the user must sign in on the login
+                        // page.
+                        if (token.userName == null || token.userName == "" || token.password == null || token.password == "")
+                        {
+                            if (lang == "en")
+                            {
+                                await Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
+                            }
+                            else
+                            {
+                                await Application.Current.MainPage.Navigation.PushAsync(new loginpage());
+                            }
+                        }
+                        else
+                        {
+                            token = restservice.GetToken(username, password);
+                            if (token != null)
+                            {
+                                // A fresh token from the server does not carry the remember
+                                // choice, so it is copied over from the stored record before
+                                // saving.
+                                token.remember = remember_value;
+                                db.AddorupdateToken(token);
+                                // After a successful re-login the calculation is repeated, but the
+                                // total labels are only refreshed in the success branch below.
+                                order = await vrmodel.createordercalculationforloggeduser(order);
+                            }
+                        }
+                    }
+
+                }
+                else
+                {
+                    // Labels show the view model's calculation result, not the returned order
+                    // object.
+                    txtgrandtotal.Text = vrmodel.calculationlistforloggeduser.grand_total.ToString();
+                    txtsubtotal.Text = vrmodel.calculationlistforloggeduser.total_price.ToString();
+                    txtvat.Text = vrmodel.calculationlistforloggeduser.tax_amount.ToString();
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+        public async void placeorder(object sender, EventArgs e)
+        {
+            try
+            {
+                // Check internet is available
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                {
+                    await Navigation.PushAsync(new networkerror());
+                }
+                else
+                {
+                    // Placing an order needs three things: the card box ticked, a calculation
+                    // result present, and neither the grand total nor the subtotal equal to zero.
+                    // Every failure shows the same popup text.
+                    if (checkBox.IsChecked == false)
+                    {
+                        poptext.Text = "اختيار طريقة الدفع";
+                        popup.IsVisible = true;
+                        return;
+                    }
+
+                    if (vrmodel.calculationlistforloggeduser == null)
+                    {
+                        poptext.Text = "اختيار طريقة الدفع";
+                        popup.IsVisible = true;
+                        return;
+                    }
+
+                    if (vrmodel.calculationlistforloggeduser.grand_total == Convert.ToDecimal(0.00) || vrmodel.calculationlistforloggeduser.total_price == Convert.ToDecimal(0.00))
+                    {
+                        poptext.Text = "اختيار طريقة الدفع";
+                        popup.IsVisible = true;
+                        return;
+                    }
+
+                    ShowLoader();
+                    // The pay button is swapped for its inactive twin while the request runs, so a
+                    // second tap does not submit again.
+                    paynowinactive.IsVisible = true;
+                    paynowactive.IsVisible = false;
+                    dbconnection db = new dbconnection();
+                    settings token = new settings();
+                    token = db.GetToken();
+
+                    if (token != null)
+                    {
+                        model.user = token.userid;
+                    }
+
+                    // paymentmethod is set by the checkbox or list handlers. It starts at 6, so it
+                    // is 6 even if neither handler ran.
+                    model.payment_method = paymentmethod;
+                    orders orderresult = new orders();
+                    orderresult = await vrmodel.placeyourorder(model);
+
+                    await Task.Delay(250).ContinueWith(arg => Device.BeginInvokeOnMainThread(() =>
+                    {
+                        HideLoader();
+                    }));
+
+                    // The provider page opens only when the server returned a non-empty returnUrl.
+                    // When it is empty, the user stays here with no message.
+                    if (orderresult.returnUrl != "")
+                    {
+                        await Navigation.PushAsync(new Views.ngeniuspaymentlink(orderresult));
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+        public void editdetails(object sender, EventArgs e)
+        {
+            orders order1 = new orders();
+            try
+            {
+                order1.order_id = model.order_id;
+                order1.order_sid = model.order_sid;
+                // Contact fields are taken from the latest calculation, so edits made since the
+                // last recalculation by the server are what the edit page receives.
+                order1.shipping_name = vrmodel.calculationlistforloggeduser.shipping_name;
+                order1.phone_number = vrmodel.calculationlistforloggeduser.phone_number;
+                order1.email = vrmodel.calculationlistforloggeduser.email;
+                order1.shipping_city = vrmodel.calculationlistforloggeduser.shipping_city;
+                order1.shipping_address = vrmodel.calculationlistforloggeduser.shipping_address;
+                order1.shipping_country = vrmodel.calculationlistforloggeduser.shipping_country;
+                order1.country_id = vrmodel.calculationlistforloggeduser.country_id;
+
+                Navigation.PushAsync(new editregistereduser(order1));
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+        /// <summary>
+        /// Only a change to checked triggers a recalculation. Unchecking or an indeterminate state
+        /// leaves the shown totals as they are.
+        /// </summary>
+        private async void CheckBox_StateChanged(object sender, Syncfusion.XForms.Buttons.StateChangedEventArgs e)
+        {
+            try
+            {
+                if (e.IsChecked.HasValue)
+                {
+                    if (e.IsChecked.Value == true)
+                    {
+                        restservice res = new restservice();
+
+                        // Check internet is available
+                        if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                        {
+                            await Navigation.PushAsync(new networkerror());
+                            return;
+                        }
+
+                        order_details order_Details = new order_details();
+                        orders order = new orders();
+                        order.order_id = model.order_id;
+                        order.order_sid = model.order_sid;
+                        dbconnection db = new dbconnection();
+                        settings token = new settings();
+                        token = db.GetToken();
+
+                        if (token != null)
+                        {
+                            order.user = token.userid;
+                        }
+                        // Ticking the box always selects payment_method 6, the same value the list
+                        // handler uses for "Credit Card".
+                        order.payment_method = 6;
+                        paymentmethod = 6;
+                        order.payment_method = 6;
+                        order.shipping_name = model.shipping_name;
+                        order.phone_number = model.phone_number;
+                        order.email = model.email;
+                        order.shipping_city = model.shipping_city;
+                        order.shipping_address = model.shipping_address;
+                        order.country_id = model.country_id;
+                        order.shipping_country = model.shipping_country;
+
+                        order = await vrmodel.createordercalculationforloggeduser(order);
+
+                        // The same session-expiry handling as in ListView_paymentTapped. Keep both
+                        // copies in step when changing either one.
+                        if (order.errorflag == 1)
+                        {
+                            string lang = "ar";
+
+                            await Navigation.PushAsync(new loginpage());
+                            if (db != null)
+                            {
+                                token = db.GetLatest();
+                                bool remember_value = token.remember;
+                                string username = token.userName;
+                                string password = token.password;
+                                if (token.userName == null || token.userName == "" || token.password == null || token.password == "")
+                                {
+                                    if (lang == "en")
+                                    {
+                                        await Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
+                                    }
+                                    else
+                                    {
+                                        await Application.Current.MainPage.Navigation.PushAsync(new loginpage());
+                                    }
+                                }
+                                else
+                                {
+                                    token = restservice.GetToken(username, password);
+                                    if (token != null)
+                                    {
+                                        token.remember = remember_value;
+                                        db.AddorupdateToken(token);
+                                        order = await vrmodel.createordercalculationforloggeduser(order);
+                                    }
+
+
+                                }
+
+                            }
+
+                        }
+                        else
+                        {
+                            txtgrandtotal.Text = vrmodel.calculationlistforloggeduser.grand_total.ToString();
+                            txtsubtotal.Text = vrmodel.calculationlistforloggeduser.total_price.ToString();
+                            txtvat.Text = vrmodel.calculationlistforloggeduser.tax_amount.ToString();
+                        }
+
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+        public async void PopUpOkButton(object sender, EventArgs e)
+        {
+            try
+            {
+                popup.IsVisible = false;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+        private async void LoadData()
+        {
+            try
+            {
+                ShowLoader();
+                await Task.Delay(1000);
+
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+        /// <summary>
+        /// ShowLoader and HideLoader wrap the global Acr.UserDialogs loading overlay. One Hide call
+        /// clears it no matter how many Show calls came before.
+        /// </summary>
+        public void ShowLoader()
+        {
+            try
+            {
+                UserDialogs.Instance.ShowLoading("تحميل البيانات");
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+        public void HideLoader()
+        {
+            try
+            {
+
+                UserDialogs.Instance.HideLoading();
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+    }
+}

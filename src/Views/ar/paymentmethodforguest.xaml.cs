@@ -1,0 +1,313 @@
+using DrasaVel.Models.ecommerce;
+using DrasaVel.ViewModel;
+using FFImageLoading.Forms;
+using FFImageLoading.Svg.Forms;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Syncfusion.XForms.Buttons;
+using Syncfusion.ListView.XForms;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+
+
+namespace DrasaVel.Views.ar
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class paymentmethodforguest : ContentPage
+    {
+        
+        public List<string> paymentmethodsList { get; set; }
+        orders model = new orders();
+        int paymentmethod;
+        checkoutforguestviewmodel vmguestmodel = new checkoutforguestviewmodel();
+
+       
+        /// <summary>
+        /// The popup starts hidden and the active pay button starts visible. The order is kept for
+        /// use in OnAppearing.
+        /// </summary>
+        public paymentmethodforguest( orders order)
+        {
+            try
+            {
+                InitializeComponent();
+                this.popup.IsVisible = false;
+                this.paynowinactive.IsVisible = false;
+                this.paynowactive.IsVisible = true;
+                model = order;
+
+
+            }
+            catch (Exception ex)
+            {
+
+                DisplayAlert("Error", ex.Message, "Ok");
+            }
+        } 
+        protected  override async void OnAppearing()
+        {
+            try
+            {
+                base.OnAppearing();
+                //check internet connection
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                {
+                    await Navigation.PushAsync(new Views.ar.networkerror());
+                    return;
+                }
+                ShowLoader();
+                // The view model takes the order passed to this page before binding, so the checks
+                // and labels below all read the same instance.
+                vmguestmodel.calculationlistforguest = model;
+                string[] paymentmethodsarray = { "Credit Card" };
+                // The box is cleared every time the page appears, so the guest must tick it again.
+                // That runs the recalculation before an order can be placed.
+                this.checkBox.IsChecked = false;
+                List<string> items = new List<string>(paymentmethodsarray);
+                paymentmethodsList = items;
+                if (vmguestmodel.shoppingcartitems!=null)
+                {
+                    if (vmguestmodel.shoppingcartitems.is_confirmed==1)
+                    {
+                        this.confirmtext.Text = "لايمكنكم تعديل او حذف طلب مؤكد. يرجى إكمال عملية الدفع حسب الطريقة التي تم اختيارها مع الطلب";
+                        this.frame1.BorderColor = Color.Red;
+                    }
+                }
+                // The continuation runs off the UI thread, so hiding the loader is marshalled back
+                // to the main thread after the 250 ms delay.
+                await Task.Delay(250).ContinueWith(_ =>  Device.BeginInvokeOnMainThread(() =>
+                  {
+                      this.HideLoader();
+                  }));
+
+                BindingContext = (vmguestmodel);
+              // One row per order line at 100 units each, plus 1. For example, 3 items gives 3 *
+              // 100 + 1 = 301.
+              orderdetailList.HeightRequest = ((Convert.ToInt32(vmguestmodel.shoppingcartitems.OrderDetailsList.Count)) * 100)+1;
+            }
+            catch (Exception e)
+            {
+                await DisplayAlert("Error", e.Message, "Ok");
+            }
+        }
+
+
+
+        
+        /// <summary>
+        /// Sends the order once it is online, card payment is ticked and the totals are non-zero.
+        /// Each failed check stops before anything is sent.
+        /// </summary>
+        public async void placeorder(Object sender, EventArgs e)
+        {
+            try
+            {
+                // network connection check
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                {
+                    await Navigation.PushAsync(new Views.ar.networkerror());
+                    return;
+                }
+                if (checkBox.IsChecked == false)
+                {
+                    this.poptext.Text = "اختيار طريقة الدفع";
+                    this.popup.IsVisible = true;
+                    return;
+                }
+                if (vmguestmodel == null)
+                {
+                    this.poptext.Text = "اختيار طريقة الدفع";
+                    this.popup.IsVisible = true;
+                    return;
+                }
+                // A zero grand total or subtotal means no card calculation has been applied yet.
+                // It is handled the same as having no method ticked, and the guest gets the same
+                // prompt.
+                if (vmguestmodel.calculationlistforguest.grand_total == 0.00M || vmguestmodel.calculationlistforguest.total_price ==0.00M)
+                {
+                    this.poptext.Text = "اختيار طريقة الدفع";
+                    this.popup.IsVisible = true;
+                    return;
+                }
+                ShowLoader();
+                // The active pay button is swapped for the inactive one while the order is sent.
+                this.paynowinactive.IsVisible = true;
+                this.paynowactive.IsVisible = false;
+
+
+
+                DrasaVel.Data.dbconnection d = new DrasaVel.Data.dbconnection();
+                DrasaVel.Models.ecommerce.settings st = new DrasaVel.Models.ecommerce.settings();
+                st = d.GetToken();
+                // When a stored token exists, its user id is attached to the order, and the guest
+                // details stay as they are.
+                if (st != null)
+                {
+                    model.user = st.userid;
+                }
+                orders orderresult = new orders();
+                orderresult = await vmguestmodel.placeyourorder(model);
+
+                await Task.Delay(250).ContinueWith(_ => Device.BeginInvokeOnMainThread(() =>
+                {
+                    this.HideLoader();
+                }));
+                // The card-payment page opens only when the server returns a payment link.
+                // Otherwise the page stays where it is after the loader closes.
+                if (orderresult.returnUrl != "")
+                {
+                   
+                    await Navigation.PushAsync(new Views.ar.ngeniuspaymentlink(orderresult));
+
+                }
+
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+
+        /// <summary>
+        /// Passes a copy of the contact and shipping fields to the edit page. The guest user id and
+        /// payment method are not copied.
+        /// </summary>
+        public void EditDetails(Object sender, EventArgs e)
+        {
+            orders order = new orders();
+
+            try
+            {
+                order.order_id = vmguestmodel.calculationlistforguest.order_id;
+                order.order_sid = vmguestmodel.calculationlistforguest.order_sid;
+                order.shipping_name = vmguestmodel.calculationlistforguest.shipping_name;
+                order.phone_number = vmguestmodel.calculationlistforguest.phone_number;
+                order.email = vmguestmodel.calculationlistforguest.email;
+                order.shipping_city = vmguestmodel.calculationlistforguest.shipping_city;
+                order.shipping_address = vmguestmodel.calculationlistforguest.shipping_address;
+                order.shipping_country = vmguestmodel.calculationlistforguest.shipping_country;
+                order.country_id = vmguestmodel.calculationlistforguest.country_id;
+                Navigation.PushAsync(new Views.ar.editguestuser(order));
+            }
+            catch (Exception e1)
+            {
+                DisplayAlert("Error", e1.Message, "Ok");
+            }
+        }
+
+        /// <summary>
+        /// Only a definite checked state triggers the recalculation. Unchecking, or an
+        /// indeterminate state, leaves the totals unchanged.
+        /// </summary>
+        private async void CheckBox_StateChanged(object sender, StateChangedEventArgs e)
+        {
+            if (e.IsChecked.HasValue)
+            {
+                if (e.IsChecked.Value)
+                {
+                    if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                    {
+                        await Navigation.PushAsync(new Views.ar.networkerror());
+
+                        return;
+
+                    }
+
+                    // Only the identity, contact and shipping fields are copied into a fresh order
+                    // for the calculation request.
+                    orders VariableName = new orders();
+                    
+                    VariableName.order_id = vmguestmodel.calculationlistforguest.order_id;
+                    VariableName.order_sid = vmguestmodel.calculationlistforguest.order_sid;
+                    VariableName.shipping_name = vmguestmodel.calculationlistforguest.shipping_name;
+
+                    VariableName.guest_user_id = vmguestmodel.calculationlistforguest.guest_user_id;
+                    VariableName.phone_number = vmguestmodel.calculationlistforguest.phone_number;
+                    VariableName.email = vmguestmodel.calculationlistforguest.email;
+                    VariableName.shipping_city = vmguestmodel.calculationlistforguest.shipping_city;
+                    VariableName.shipping_address = vmguestmodel.calculationlistforguest.shipping_address;
+                    // Card payment is the only option offered, and it is sent as method 6 so the
+                    // totals are calculated for that method.
+                    VariableName.payment_method = 6;
+                    paymentmethod = 6;
+                    VariableName.shipping_country = vmguestmodel.calculationlistforguest.shipping_country;
+                    VariableName.country_id = vmguestmodel.calculationlistforguest.country_id;
+
+                     VariableName = await vmguestmodel.createordercalculationforguest(VariableName);
+                    // The calculation call returns a new object, so the chosen method (6) is
+                    // applied again to the result instead of relying on what the server sent back.
+                    VariableName.payment_method = paymentmethod;
+                    // The labels read from the view model's calculationlistforguest, not from the
+                    // returned object, so they show whatever that call left in the view model.
+                    this.txtgrandtotal.Text = vmguestmodel.calculationlistforguest.grand_total.ToString();
+                    this.txtsubtotal.Text = vmguestmodel.calculationlistforguest.total_price.ToString();
+                    this.txtvat.Text = vmguestmodel.calculationlistforguest.tax_amount.ToString();
+                    this.txtname.Text = vmguestmodel.calculationlistforguest.shipping_name.ToString();
+                    this.txtaddress.Text = vmguestmodel.calculationlistforguest.shipping_address.ToString();
+                    this.txtcity.Text = vmguestmodel.calculationlistforguest.shipping_city.ToString();
+                    this.txtemail.Text = vmguestmodel.calculationlistforguest.email.ToString();
+                    this.txtphone.Text = vmguestmodel.calculationlistforguest.phone_number.ToString();
+                    this.txtcountry.Text = vmguestmodel.calculationlistforguest.shipping_country.ToString();
+
+                }
+
+            }
+        }
+
+      
+
+        public async void PopUpOkButton(Object sender, EventArgs e)
+        {
+            try
+            {
+                this.popup.IsVisible = false;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+        private async void LoadData()
+        {
+            try
+            {
+                this.ShowLoader();
+                await Task.Delay(1000);
+                
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+        }
+       
+        public void ShowLoader()
+        {
+            try
+            {
+                // The loading text reads as a data-loading message. It stays up until HideLoader
+                // is called.
+                UserDialogs.Instance.ShowLoading("تحميل البيانات");
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+        }
+        public void HideLoader()
+        {
+            try
+            {
+                UserDialogs.Instance.HideLoading();
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+        }
+    }
+}

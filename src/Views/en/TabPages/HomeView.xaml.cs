@@ -1,0 +1,138 @@
+using System;
+using System.Threading.Tasks;
+using DrasaVel.Data;
+using DrasaVel.Models;
+using DrasaVel.Services;
+using DrasaVel.ViewModel;
+using Syncfusion.SfDataGrid.XForms;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using static System.Net.Mime.MediaTypeNames;
+using Color = System.Drawing.Color;
+using Acr.UserDialogs;
+using DrasaVel.Models.InputModels.Users;
+using DrasaVel.Models.ecommerce;
+
+namespace DrasaVel.Views.en.TabPages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HomeView : ContentPage
+    {
+
+        /// <summary>
+        /// Runs once when the page is built, so a later change in connectivity or sign-in does not
+        /// update which controls are shown.
+        /// </summary>
+        public HomeView()
+        {
+            try
+            {
+                InitializeComponent();
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                {
+                    // The push is not awaited; this page stays constructed underneath the error
+                    // page and its login and logout controls keep their XAML defaults.
+                    Navigation.PushAsync(new networkerror());
+                }
+                else
+                {
+         
+                    BindingContext = new HomeTabViewModel();
+                    
+                dbconnection db = new dbconnection();
+                    settings s = new settings();
+                    // db was just created with new, so this check always passes and the else
+                    // branch that shows logout never runs.
+                    if(db!=null)
+                    {
+                        s = db.GetLatest();
+                        if (s != null)
+                        {
+                            bool rem = s.remember;
+                            string name = s.userName;
+                            string pass = s.password;
+                            // A stored token, not the remember flag, decides the state: null or
+                            // empty shows login, anything else shows logout.
+                            if (s.access_token == null || s.access_token == "")
+                            {
+                                logoutshow.IsVisible = false;
+                                loginshow.IsVisible = true;
+                            }
+                            else
+                            {
+                                logoutshow.IsVisible = true;
+                                loginshow.IsVisible = false;
+                            }
+                        }
+                        else
+                        {
+                            // No saved settings row is treated the same as being signed out.
+                            logoutshow.IsVisible = false;
+                            loginshow.IsVisible = true;
+                        }
+                    }
+                    else
+                    {
+                        logoutshow.IsVisible = true;
+                        loginshow.IsVisible = false;
+                    }
+                    
+                }
+            }
+            catch (Exception e)
+            {
+                // Not awaited, because a constructor cannot await; the alert is queued while
+                // construction finishes.
+                DisplayAlert("Error", e.Message, "Ok");
+            }
+           
+        }
+
+        /// <summary>
+        /// Shows the loader but never hides it; a caller must call HideLoader after the delay.
+        /// </summary>
+        private async void LoadData()
+        {
+            try
+            {
+                ShowLoader();
+
+                //Optional delay to simulate data loading 
+                await Task.Delay(1000);
+
+            }
+            catch (Exception e)
+            {
+                await DisplayAlert("Error", e.Message, "Ok");
+            }
+        }
+        public void ShowLoader()
+        {
+            try
+            {
+                
+                // UserDialogs keeps a single shared loading overlay, so one HideLoader call closes
+                // it.
+                UserDialogs.Instance.ShowLoading("Loading..");
+            }
+            catch (Exception e)
+            {
+                DisplayAlert("Error", e.Message, "Ok");
+            }
+        }
+
+        public void HideLoader()
+        {
+            try
+            {
+                 UserDialogs.Instance.HideLoading();
+
+            }
+            catch (Exception e)
+            {
+                DisplayAlert("Error", e.Message, "Ok");
+            }
+        }
+    }
+}
