@@ -10,9 +10,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Net.Http;
 using Xamarin.Forms;
 using System.Net.Http.Headers;
-using DrasaVel.Pages;
 using DrasaVel.Models.ecommerce;
-using DrasaVel.DependencyServices;
 using Xamarin.Essentials;
 
 namespace DrasaVel.Models

@@ -7,7 +7,7 @@ using Xamarin.Essentials;
 
 namespace DrasaVel.Models
 {
-	public class ecommerce
+	namespace ecommerce
 	{
 		#region Products
 		/// <summary>

@@ -1,15 +1,12 @@
 using DrasaVel.Controls;
 using DrasaVel.CustomRenderer;
-using DrasaVel.Extensions;
 using DrasaVel.Models;
-using DrasaVel.Services;
 using FFImageLoading.Svg.Forms;
 using Newtonsoft.Json;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DrasaVel.Views;
-using static DrasaVel.CustomRenderer.CustomPickers;
 using Xamarin.Auth;
 
 namespace DrasaVel.Views.ar

@@ -6,7 +6,6 @@ using Acr.UserDialogs;
 using DrasaVel.CustomRenderer;
 using DrasaVel.Data;
 using DrasaVel.Models;
-using DrasaVel.Models.facebookuser;
 using DrasaVel.ViewModel;
 using Newtonsoft.Json;
 using Xamarin.Auth;

@@ -7,7 +7,6 @@ using DrasaVel.Views.en;
 using DrasaVel.Models;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using DrasaVel.Models.Authentication;
 using Acr.UserDialogs;
 using System.Net;
 

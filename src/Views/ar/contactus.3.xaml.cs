@@ -1,6 +1,5 @@
 using DrasaVel.CustomRenderer;
 using DrasaVel.Models;
-using DrasaVel.ServicesManager;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials;

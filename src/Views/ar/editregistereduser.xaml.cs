@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using DrasaVel.Resx;
 using DrasaVel.ViewModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;

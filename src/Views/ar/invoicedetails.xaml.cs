@@ -1,5 +1,3 @@
-using DrasaVel.Resources;
-using DrasaVel.LocalizeResources;
 using DrasaVel.ViewModel;
 using Syncfusion.ListView.XForms;
 using System;
@@ -7,8 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DrasaVel.Services;
-using DrasaVel.SfDataGrid;
 using System.Net.Http;
 using Xamarin.Essentials;
 using Xamarin.Forms.PlatformConfiguration;

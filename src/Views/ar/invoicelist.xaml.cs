@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Syncfusion.ListView.XForms;
-using DrasaVel.Effects;
 using DrasaVel.ViewModel;
 using Acr.UserDialogs;
 using DrasaVel.Helpers;

@@ -1,8 +1,5 @@
 using DrasaVel.CustomRenderer;
 using DrasaVel.Helpers;
-using DrasaVel.Services;
-using DrasaVel.ViewModels;
-using DrasaVel.ViewModels.ar;
 using FFImageLoading.Svg.Forms;
 using Syncfusion.XForms.Buttons;
 using Xamarin.Essentials;

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using System.Net.Http;
 using DrasaVel.Models;
-using DrasaVel.UserControls;
 
 namespace DrasaVel.Views.ar
 {

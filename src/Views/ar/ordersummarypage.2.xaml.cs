@@ -1,16 +1,12 @@
 using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using DrasaVel.SRServices;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Newtonsoft.Json;
 using Xamarin.Auth;
 using DrasaVel.Views;
 using DrasaVel.Models;
-using DrasaVel.SRHelpers;
-using DrasaVel.Constants;
-using DrasaVel.CustomControl;
 using DrasaVel.Controls;
 using DrasaVel.Helpers;
 using Acr.UserDialogs;

@@ -1,6 +1,4 @@
 using DrasaVel.Models;
-using DrasaVel.Utilities.ar;
-using DrasaVel.ViewModels.ar;
 using FFImageLoading.Forms;
 using FFImageLoading.Svg.Forms;
 using System;

@@ -8,7 +8,6 @@ using DrasaVel.ViewModel;
 using DrasaVel.Models.ecommerce;
 using DrasaVel.Models;
 using DrasaVel.Data;
-using DrasaVel.Models.userprofile;
 using Xamarin.Essentials;
 using FFImageLoading.Forms;
 

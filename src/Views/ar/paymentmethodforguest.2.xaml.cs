@@ -1,5 +1,3 @@
-using DrasaVel.Common;
-using DrasaVel.Study;
 using System;
 using System.Linq;
 using Xamarin.Forms;

@@ -1,7 +1,6 @@
 using DrasaVel.Data;
 using DrasaVel.Models;
 using DrasaVel.Models.ecommerce;
-using DrasaVel.Validation;
 using DrasaVel.ViewModel;
 using Newtonsoft.Json;
 using System;

@@ -1,8 +1,6 @@
-using DrasaVel.Class;
 using DrasaVel.Controls;
 using DrasaVel.CustomRenderer;
 using DrasaVel.Models;
-using DrasaVel.Services;
 using FFImageLoading.Svg.Forms;
 using Syncfusion.SfNavigationDrawer.XForms;
 using System;

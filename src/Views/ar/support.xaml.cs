@@ -1,6 +1,4 @@
 using System;
-using DrasaVel.DataBase;
-using DrasaVel.Services;
 using DrasaVel.ViewModel;
 using FFImageLoading.Forms;
 using Newtonsoft.Json;

@@ -11,14 +11,12 @@ using Acr.UserDialogs;
 using Syncfusion.SfCarousel.XForms;
 using DrasaVel.Models;
 using DrasaVel.ViewModel;
-using DrasaVel.Services;
 using Newtonsoft.Json.Linq;
 
 using Newtonsoft.Json;
 using FFImageLoading.Forms;
 using System.Net.Http;
 using Xamarin.Auth;
-using DrasaVel.Helper;
 using DrasaVel.Views.ar;
 
 namespace DrasaVel.Views.ar

@@ -1,8 +1,5 @@
 using System;
-using DrasaVel.Abstraction;
 using DrasaVel.Controls;
-using DrasaVel.Helper;
-using DrasaVel.Model;
 using DrasaVel.ViewModel;
 using FFImageLoading.Svg.Forms;
 using Newtonsoft.Json;

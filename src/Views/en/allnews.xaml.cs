@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using DrasaVel.Models.ecommerce;
-using DrasaVel.Services;
 using DrasaVel.ViewModel;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfDataGrid.XForms.DataPager;

@@ -1,5 +1,4 @@
 using DrasaVel.CustomRenderer;
-using DrasaVel.Services;
 using DrasaVel.ViewModel;
 using FFImageLoading.Svg.Forms;
 using Newtonsoft.Json;

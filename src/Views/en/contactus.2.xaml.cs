@@ -1,6 +1,5 @@
 using DrasaVel.Controls;
 using DrasaVel.CustomRenderer;
-using DrasaVel.Helpers.Interface;
 using FFImageLoading.Svg.Forms;
 using Syncfusion.XForms.Buttons;
 using System;

@@ -1,4 +1,3 @@
-using DrasaVel.Model;
 using DrasaVel.ViewModel;
 using System;
 using System.Collections.Generic;

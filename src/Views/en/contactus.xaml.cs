@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using DrasaVel.Models.ecommerce;
 using DrasaVel.Models;
 using System.Text.RegularExpressions;
-using DrasaVel.Models.questionnaire;
-using DrasaVel.Services;
 using DrasaVel.ViewModel;
 using Xamarin.Essentials;
 

@@ -1,6 +1,5 @@
 using System.Net.Http;
 using DrasaVel.CustomRenderer;
-using DrasaVel.Model;
 using DrasaVel.ViewModel;
 using Newtonsoft.Json;
 using Syncfusion.ListView.XForms;

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using DrasaVel.CustomRenderer;
 using DrasaVel.ViewModel;
-using DrasaVel.Model;
 using DrasaVel.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

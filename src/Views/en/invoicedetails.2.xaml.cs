@@ -1,7 +1,6 @@
 using System;
 using System.Web;
 using DrasaVel.Controls;
-using DrasaVel.Interface;
 using FFImageLoading.Svg.Forms;
 using Newtonsoft.Json;
 using Syncfusion.ListView.XForms;

@@ -1,4 +1,3 @@
-using DrasaVel.en.ViewModels;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using DrasaVel.Reusable;
 using DrasaVel.ViewModel;
 using DrasaVel.Views.ar;
 using Xamarin.Forms;

@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using DrasaVel.Models.ecommerce;
-using DrasaVel.Services;
 using DrasaVel.ViewModel;
 using Syncfusion.ListView.XForms;
 using System;

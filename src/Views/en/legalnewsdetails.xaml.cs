@@ -1,6 +1,3 @@
-using DrasaVel.CommonServices;
-using DrasaVel.DatabaseModel;
-using DrasaVel.Helper;
 using DrasaVel.ViewModel;
 using Syncfusion.DataSource.Extensions;
 using Syncfusion.SfDataGrid.XForms;

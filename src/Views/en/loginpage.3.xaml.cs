@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using DrasaVel.Model;
 using System.Net.Http;
 using Xamarin.Forms;
 using DrasaVel.Views.en.TabPages;
@@ -8,11 +7,7 @@ using System.Net.Http.Headers;
 using System.Text;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
-using DrasaVel.Model.LanguageModel;
 using FFImageLoading.Svg.Forms;
-using DrasaVel.Views.it.TabPages;
-using DrasaVel.Views.fr.TabPages;
-using DrasaVel.ViewModels;
 using FFImageLoading.Forms;
 using Xamarin.Forms.Xaml;
 namespace DrasaVel.Views.en

@@ -12,7 +12,6 @@ using Xamarin.Essentials;
 using DrasaVel.Models;
 using DrasaVel.ViewModel;
 using DrasaVel.Data;
-using DrasaVel.Models.facebookuser;
 using DrasaVel.CustomRenderer;
 using FFImageLoading.Svg.Forms;
 

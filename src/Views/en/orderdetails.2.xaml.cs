@@ -1,8 +1,4 @@
 using Acr.UserDialogs;
-using DrasaVel.Model;
-using DrasaVel.NotificationManage;
-using DrasaVel.Services;
-using DrasaVel.UserDialod;
 using Syncfusion.SfDataGrid.XForms;
 using Syncfusion.SfListView.XForms;
 using Syncfusion.SfNumericTextBox.XForms;
@@ -13,7 +9,6 @@ using System.Drawing;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static DrasaVel.CommanClass.EnumClass;
 
 namespace DrasaVel.Views.en
 {

@@ -1,4 +1,3 @@
-using DrasaVel.Helper;
 using DrasaVel.ViewModel;
 using System;
 using Xamarin.Forms;

@@ -1,5 +1,4 @@
 using DrasaVel.Models.ecommerce;
-using DrasaVel.Resx;
 using DrasaVel.ViewModel;
 using Newtonsoft.Json;
 using System;

@@ -1,6 +1,4 @@
 using System;
-using DrasaVel.DAL;
-using DrasaVel.Services;
 using DrasaVel.Views.en.TabPages;
 using Xamarin.Essentials;
 using Xamarin.Forms;

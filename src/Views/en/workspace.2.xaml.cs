@@ -2,7 +2,6 @@ using DrasaVel.ViewModel;
 using Xamarin.Auth;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static DrasaVel.Views.GoogleAuthCallbackPage;
 
 namespace DrasaVel.Views.en
 {

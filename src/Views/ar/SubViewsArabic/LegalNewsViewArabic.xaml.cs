@@ -1,4 +1,3 @@
-using DrasaVel.Services;
 using System;
 using Xamarin.Forms;
 

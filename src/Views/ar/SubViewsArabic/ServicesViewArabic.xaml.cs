@@ -1,5 +1,4 @@
 using DrasaVel.Models;
-using DrasaVel.ViewModels;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,3 @@
-using DrasaVel.WS.IWSContracts;
 using System;
 using Syncfusion.XForms.TabView;
 using Xamarin.Forms;

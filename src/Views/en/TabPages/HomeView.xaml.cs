@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using DrasaVel.Data;
 using DrasaVel.Models;
-using DrasaVel.Services;
 using DrasaVel.ViewModel;
 using Syncfusion.SfDataGrid.XForms;
 using Xamarin.Essentials;
@@ -11,7 +10,6 @@ using Xamarin.Forms.Xaml;
 using static System.Net.Mime.MediaTypeNames;
 using Color = System.Drawing.Color;
 using Acr.UserDialogs;
-using DrasaVel.Models.InputModels.Users;
 using DrasaVel.Models.ecommerce;
 
 namespace DrasaVel.Views.en.TabPages

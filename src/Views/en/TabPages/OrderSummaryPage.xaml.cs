@@ -10,8 +10,6 @@ using DrasaVel.Models.ecommerce;
 using Xamarin.Auth;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static DrasaVel.CategoryPage2;
-using shoppingcart = DrasaVel.Models.ecommerce.cart;
 using Syncfusion.ListView.XForms;
 using System.Threading.Tasks;
 using System.Net.Http;
