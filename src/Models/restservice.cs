@@ -13,8 +13,8 @@ namespace DrasaVel.Models
     public class restservice
     {
         HttpClient client;
-        public const string URI = "http://www.counsel-app.example/";
-        public const string imguri = "http://www.counsel-app.example";
+        public static string URI = "http://www.counsel-app.example/";
+        public static string imguri = "http://www.counsel-app.example";
         public const string ApplicationId = "YOUR-APPLICATION-ID";
         public restservice()
         {

@@ -29,7 +29,7 @@ namespace DrasaVel.ViewModel
 
                 // Any language other than English gets the Arabic document, so a third language
                 // would also see Arabic.
-                if (App.AppCurrentLanguage == App.Language.English)
+                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                 {
                     aboutusdetails = documentDataHandler.GetDocumentdetails(documentId_En);
                 }

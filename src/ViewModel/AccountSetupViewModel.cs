@@ -22,7 +22,7 @@ namespace DrasaVel.ViewModel
                 {
                     try
                     {
-                        if (App.AppCurrentLanguage == App.Language.English)
+                        if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                         {
                            
                             // PushAsync is not awaited, so navigation failures escape the

@@ -56,7 +56,7 @@ namespace DrasaVel.ViewModel
                                 }
                                 else
                                 {
-                                    if (App.AppCurrentLanguage == Language.en)
+                                    if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                                     {
                                         Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
                                     }
@@ -71,7 +71,7 @@ namespace DrasaVel.ViewModel
                             else if ((settings.userName == null || settings.userName == "") || (settings.password == null || settings.password == ""))// remember me is disabled
                             {
                               
-                                if (App.AppCurrentLanguage == Language.en)
+                                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                                 {
                                     Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
                                 }

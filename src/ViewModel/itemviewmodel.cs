@@ -109,7 +109,7 @@ namespace DrasaVel.ViewModel
                                                 }
                                                 else
                                                 {
-                                                    if (App.AppCurrentLanguage == Language.en)
+                                                    if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                                                     {
                                                         Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
                                                     }
@@ -123,7 +123,7 @@ namespace DrasaVel.ViewModel
                                             }
                                             else if ((settingsX.userName == null || settingsX.userName == "") || (settingsX.password == null || settingsX.password == ""))// remember me is disabled
                                             {
-                                                if (App.AppCurrentLanguage == Language.en)
+                                                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                                                 {
                                                     Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
                                                 }
@@ -151,7 +151,7 @@ namespace DrasaVel.ViewModel
                                         {
                                             // No stored settings row at all sends the user to
                                             // login.
-                                            if (App.AppCurrentLanguage == Language.en)
+                                            if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                                             {
                                                 Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
                                             }

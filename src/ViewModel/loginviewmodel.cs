@@ -58,7 +58,7 @@ namespace DrasaVel.ViewModel
                 {
                     try
                     {
-                        if (App.AppCurrentLanguage == Language.en)
+                        if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                         {
                             Application.Current.MainPage.Navigation.PushAsync(new Views.en.forgotpassword());
                         }
@@ -90,7 +90,7 @@ namespace DrasaVel.ViewModel
                     try
                     {
 
-                        if (App.AppCurrentLanguage == Language.en)
+                        if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                         {
                             Application.Current.MainPage.Navigation.PushAsync(new Views.en.registerpage());
                         }
@@ -123,7 +123,7 @@ namespace DrasaVel.ViewModel
                         // Closes the navigation drawer before pushing the home page so the drawer
                         // does not stay open over it.
                         Xamarin.Forms.DependencyService.Get<Syncfusion.SfNavigationDrawer.XForms.IToggleDrawer>().ToggleDrawer();
-                        if (App.AppCurrentLanguage == Language.en)
+                        if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                         {
                             Application.Current.MainPage.Navigation.PushAsync(new Views.en.TabPages.HomeView());
                         }

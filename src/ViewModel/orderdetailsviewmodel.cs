@@ -38,7 +38,7 @@ namespace DrasaVel.ViewModel
                             // opens in the current language.
                             if ((settings.userName == null || settings.userName == "") || (settings.password == null || settings.password == ""))// remember me is disabled
                             {
-                                    if (App.AppCurrentLanguage == Language.en)
+                                    if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                                     {
                                         Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
                                     }

@@ -1,6 +1,5 @@
 using DrasaVel.Views.en;
 using System;
-using System.ComponentModel.DataAnnotations;
 using System.Net.Http;
 using Xamarin.Auth;
 using Xamarin.Essentials;

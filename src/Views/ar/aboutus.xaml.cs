@@ -62,7 +62,7 @@ namespace DrasaVel.Views.ar
             {
                 // Back pushes a new home page instead of popping, so the navigation stack grows
                 // each time it is tapped.
-                if (App.AppCurrentLanguage == Language.English)
+                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                 {
                     Navigation.PushAsync(new en.TabPages.HomeView());
                 }

@@ -74,7 +74,7 @@ namespace DrasaVel.Views.ar
             }
         }
 
-        private void legalnewsList_ItemTapped(object sender, ItemTappedEventArgs e)
+        private void legalnewsList_ItemTapped(object sender, Syncfusion.ListView.XForms.ItemTappedEventArgs e)
         {
             try
             {

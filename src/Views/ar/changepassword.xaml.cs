@@ -78,7 +78,7 @@ namespace DrasaVel.Views.ar
                     // is refreshed, then the same request is sent once more.
                     if (await rs.ChangePassword(model))
                     {
-                        await Navigation.PushAsync(new passwordchangemessage());
+                        await Navigation.PushAsync(new en.passwordchangemessage());
                     }
                     else
                     {
@@ -112,7 +112,7 @@ namespace DrasaVel.Views.ar
                                             db.UpdateGoogleAccessToken(u.access_token, u.userid);
                                             if (await rs.ChangePassword(model))
                                             {
-                                                await Navigation.PushAsync(new passwordchangemessage());
+                                                await Navigation.PushAsync(new en.passwordchangemessage());
                                             }
                                         }
                                     }
@@ -131,7 +131,7 @@ namespace DrasaVel.Views.ar
                                         await Navigation.PushAsync(new loginpage());
                                         return;
                                     }
-                                    token t = new token();
+                                    settings t = new settings();
                                     t = restservice.GetToken(UserName, Password);
                                     if (t != null)
                                     {
@@ -141,7 +141,7 @@ namespace DrasaVel.Views.ar
                                         db_connection.AddorupdateToken(t);
                                         if (await rs.ChangePassword(model))
                                         {
-                                            await Navigation.PushAsync(new passwordchangemessage());
+                                            await Navigation.PushAsync(new en.passwordchangemessage());
                                         }
                                     };
                                 }

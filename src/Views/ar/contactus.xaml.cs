@@ -15,6 +15,17 @@ namespace DrasaVel.Views.ar
     public partial class contactus : ContentPage
     {
         public contactusviewmodel model;
+        /// <summary>
+        /// Field references are assigned by InitializeComponent, which builds the whole view in
+        /// code; the handlers below assume the constructor has run first.
+        /// </summary>
+        private DrasaVel.CustomRenderer.CustomEntry name;
+        private DrasaVel.CustomRenderer.CustomEntry phone;
+        private DrasaVel.CustomRenderer.CustomEntry email;
+        private DrasaVel.CustomRenderer.CustomEntry subject;
+        private DrasaVel.CustomRenderer.CustomEditor message;
+        private Grid popup;
+        private Label poptext;
         public contactus()
         {
             try
@@ -138,7 +149,7 @@ namespace DrasaVel.Views.ar
                 {
                     //Submit Contact
                     restservice _restservice = new restservice();
-                    Contact contact = new Contact();
+                    DrasaVel.Models.ecommerce.Contact contact = new DrasaVel.Models.ecommerce.Contact();
                     contact.name = name.Text;
                     contact.phone = phone.Text;
                     // The email is lower-cased only in the submitted data. The text field keeps
@@ -217,6 +228,269 @@ namespace DrasaVel.Views.ar
             {
                 throw ex;
             }
+        }
+
+        /// <summary>
+        /// The popup is added to mainGrid last and spans both rows, so it draws over the header and
+        /// the form. Each field border is placed in the same cell as its entry and added first, so
+        /// it sits behind the input as a frame.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(this, true);
+            FlowDirection = FlowDirection.RightToLeft;
+
+            Color headerColor = (Color)Application.Current.Resources["HeaderColor"];
+            Color themeColor = (Color)Application.Current.Resources["Theme_Color"];
+            Style regularArabicText = (Style)Application.Current.Resources["RegularArabicText"];
+
+            var mainGrid = new Grid { RowSpacing = 0 };
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(50) });
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+
+            var header = new DrasaVel.Controls.CustomHeaderDarkArabic();
+            header.SetValue(DrasaVel.Controls.CustomHeaderDarkArabic.TitleTextProperty, "اتصل بنا");
+            Grid.SetRow(header, 0);
+            mainGrid.Children.Add(header);
+
+            // Contact form
+            var formGrid = new Grid
+            {
+                BackgroundColor = Color.White,
+                RowSpacing = 3,
+                Padding = new Thickness(0)
+            };
+            Grid.SetRow(formGrid, 1);
+            GridLength[] formRows =
+            {
+                new GridLength(40), new GridLength(20), GridLength.Auto, new GridLength(20), GridLength.Auto,
+                new GridLength(20), GridLength.Auto, new GridLength(20), GridLength.Auto, new GridLength(20),
+                new GridLength(80), new GridLength(8), new GridLength(48)
+            };
+            foreach (GridLength height in formRows)
+            {
+                formGrid.RowDefinitions.Add(new RowDefinition { Height = height });
+            }
+            formGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(15) });
+            formGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            formGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(15) });
+
+            formGrid.Children.Add(CreateFieldLabel("الدعم الفني", headerColor, regularArabicText, Device.GetNamedSize(NamedSize.Large, typeof(Label)), false), 1, 0);
+
+            formGrid.Children.Add(CreateFieldLabel("الاسم:", headerColor, regularArabicText, 14, true), 1, 1);
+            formGrid.Children.Add(CreateFieldBorder(33, headerColor), 1, 2);
+            name = CreateFieldEntry(100, headerColor);
+            formGrid.Children.Add(name, 1, 2);
+
+            formGrid.Children.Add(CreateFieldLabel("رقم الاتصال:", headerColor, regularArabicText, 13, true), 1, 3);
+            formGrid.Children.Add(CreateFieldBorder(32, headerColor), 1, 4);
+            phone = CreateFieldEntry(60, headerColor);
+            phone.Keyboard = Keyboard.Numeric;
+            formGrid.Children.Add(phone, 1, 4);
+
+            formGrid.Children.Add(CreateFieldLabel("البريد الإلكتروني:", headerColor, regularArabicText, 13, false), 1, 5);
+            formGrid.Children.Add(CreateFieldBorder(32, headerColor), 1, 6);
+            email = CreateFieldEntry(60, headerColor);
+            email.Keyboard = Keyboard.Email;
+            formGrid.Children.Add(email, 1, 6);
+
+            formGrid.Children.Add(CreateFieldLabel("موضوع:", headerColor, regularArabicText, 13, false), 1, 7);
+            formGrid.Children.Add(CreateFieldBorder(32, headerColor), 1, 8);
+            subject = CreateFieldEntry(200, headerColor);
+            formGrid.Children.Add(subject, 1, 8);
+
+            formGrid.Children.Add(CreateFieldLabel("رسالة:", headerColor, regularArabicText, 13, false), 1, 9);
+            formGrid.Children.Add(CreateFieldBorder(80, headerColor), 1, 10);
+            message = new DrasaVel.CustomRenderer.CustomEditor
+            {
+                StyleId = "Arabic",
+                FontFamily = "Montserrat-Regular.otf#Montserrat",
+                MaxLength = 500,
+                Margin = new Thickness(5, 0, 5, 0),
+                FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Editor)),
+                TextColor = headerColor,
+                VerticalOptions = LayoutOptions.Start
+            };
+            formGrid.Children.Add(message, 1, 10);
+
+            var sendTap = new TapGestureRecognizer();
+            sendTap.Tapped += contact;
+            var sendFrame = new Frame
+            {
+                BackgroundColor = themeColor,
+                CornerRadius = 5,
+                HasShadow = false,
+                Padding = new Thickness(5),
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Center,
+                HeightRequest = 25,
+                Content = new Label
+                {
+                    Text = "إرسال",
+                    TextColor = Color.White,
+                    Style = regularArabicText,
+                    HorizontalOptions = LayoutOptions.Center,
+                    VerticalOptions = LayoutOptions.Center
+                }
+            };
+            sendFrame.GestureRecognizers.Add(sendTap);
+            formGrid.Children.Add(sendFrame, 1, 12);
+
+            mainGrid.Children.Add(formGrid);
+
+            // Message popup
+            popup = new Grid
+            {
+                IsVisible = false,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Fill
+            };
+            Grid.SetRow(popup, 0);
+            Grid.SetRowSpan(popup, 2);
+
+            popup.Children.Add(new BoxView
+            {
+                BackgroundColor = Color.White,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Fill,
+                Opacity = 0.8
+            });
+
+            var popupGrid = new Grid { BackgroundColor = Color.White };
+            popupGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(100) });
+            popupGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30) });
+            popupGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            popupGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(50) });
+
+            var icon = new FFImageLoading.Svg.Forms.SvgCachedImage
+            {
+                Aspect = Aspect.Fill,
+                HeightRequest = 90,
+                WidthRequest = 90,
+                HorizontalOptions = LayoutOptions.Center,
+                VerticalOptions = LayoutOptions.Center,
+                Source = (ImageSource)new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://DrasaVel.SvgImages.exclamatory_icon-01.svg")
+            };
+            var iconTap = new TapGestureRecognizer();
+            iconTap.SetBinding(TapGestureRecognizer.CommandProperty, "LoginIconCommand");
+            icon.GestureRecognizers.Add(iconTap);
+            popupGrid.Children.Add(icon, 0, 0);
+
+            var popupTitle = new Label
+            {
+                Text = "تنبيه",
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Center,
+                Style = regularArabicText,
+                FontSize = 20,
+                TextColor = themeColor,
+                Margin = new Thickness(20, 0, 5, 0),
+                HorizontalTextAlignment = TextAlignment.Center
+            };
+            popupGrid.Children.Add(popupTitle, 0, 1);
+
+            poptext = new Label
+            {
+                Text = "تنبيه",
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Center,
+                Style = regularArabicText,
+                FontSize = 15,
+                TextColor = themeColor,
+                Margin = new Thickness(20, 0, 5, 5),
+                HorizontalTextAlignment = TextAlignment.Center
+            };
+            popupGrid.Children.Add(poptext, 0, 2);
+
+            var okTap = new TapGestureRecognizer();
+            okTap.Tapped += PopUpOkButton;
+            var okFrame = new Frame
+            {
+                BackgroundColor = themeColor,
+                CornerRadius = 5,
+                HasShadow = false,
+                Padding = new Thickness(0),
+                Margin = new Thickness(20, 5),
+                Content = new Label
+                {
+                    Text = "موافق",
+                    TextColor = Color.White,
+                    Style = regularArabicText,
+                    HorizontalOptions = LayoutOptions.Center,
+                    VerticalOptions = LayoutOptions.Center
+                }
+            };
+            okFrame.GestureRecognizers.Add(okTap);
+            popupGrid.Children.Add(okFrame, 0, 3);
+
+            var popupFrame = new Frame
+            {
+                BorderColor = themeColor,
+                BackgroundColor = themeColor,
+                CornerRadius = 5,
+                Padding = new Thickness(3),
+                HasShadow = true,
+                Margin = new Thickness(20, 5),
+                HeightRequest = 270,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Center,
+                Content = popupGrid
+            };
+            popup.Children.Add(popupFrame);
+
+            mainGrid.Children.Add(popup);
+
+            Content = mainGrid;
+        }
+
+        private Label CreateFieldLabel(string text, Color textColor, Style style, double fontSize, bool bold)
+        {
+            var label = new Label
+            {
+                Text = text,
+                TextColor = textColor,
+                Style = style,
+                FontSize = fontSize,
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center
+            };
+            if (bold)
+            {
+                label.FontAttributes = FontAttributes.Bold;
+            }
+            return label;
+        }
+
+        /// <summary>
+        /// Used purely as a drawn outline. It is added before the entry so the entry receives
+        /// touches.
+        /// </summary>
+        private Syncfusion.XForms.Buttons.SfButton CreateFieldBorder(double height, Color borderColor)
+        {
+            return new Syncfusion.XForms.Buttons.SfButton
+            {
+                HeightRequest = height,
+                BackgroundColor = Color.Transparent,
+                BorderColor = borderColor,
+                BorderWidth = 1,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand
+            };
+        }
+
+        private DrasaVel.CustomRenderer.CustomEntry CreateFieldEntry(int maxLength, Color textColor)
+        {
+            return new DrasaVel.CustomRenderer.CustomEntry
+            {
+                StyleId = "Arabic",
+                FontFamily = "Montserrat-Regular.otf#Montserrat",
+                MaxLength = maxLength,
+                Margin = new Thickness(5, 0, 5, 0),
+                FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Entry)),
+                TextColor = textColor,
+                VerticalOptions = LayoutOptions.Center
+            };
         }
     }
 }

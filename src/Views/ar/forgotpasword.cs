@@ -40,7 +40,7 @@ namespace DrasaVel.Views.ar
                 // model is created. In that case model stays null.
                 if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
-                    await this.Navigation.PushAsync(new en.networkerror());
+                    await this.Navigation.PushAsync(new networkerror());
                     return;
                 }
                 ShowLoader();
@@ -88,7 +88,7 @@ namespace DrasaVel.Views.ar
             {
                 if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
-                    Navigation.PushAsync(new en.networkerror());
+                    Navigation.PushAsync(new networkerror());
                     return;
                 }
                 var email= txtNewemail.Text;
@@ -143,7 +143,7 @@ namespace DrasaVel.Views.ar
         {
             try
             {
-                UserDialogs.Instance.ShowLoading("Loading..");
+                UserDialogs.Instance.ShowLoading("تحميل البيانات");
             }
             catch (Exception E)
             {

@@ -311,7 +311,7 @@ namespace DrasaVel.Views.ar
                 // from running.
                 if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
-                    Navigation.PushAsync(new en.networkerror());
+                    Navigation.PushAsync(new networkerror());
                 }
                 var itemchanged = picker.SelectedItem;
                 checkoutforguestviewmodel model = BindingContext as checkoutforguestviewmodel;

@@ -11,12 +11,8 @@ using DrasaVel.ViewModel;
 namespace DrasaVel.Views.ar
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\ar\\help.xaml")]
     public partial class help : global::Xamarin.Forms.ContentPage
     {
-        
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private global::Xamarin.Forms.WebView Webview;
 
         public helpusviewmodel model;
 
@@ -42,6 +38,7 @@ namespace DrasaVel.Views.ar
 
                 ShowLoader();
                 model = new helpusviewmodel();
+                BindingContext = model;
 
                 // The loader hides after a fixed 250 ms whatever the model's state; the
                 // continuation runs off the UI thread, so hiding is marshalled back to the main
@@ -105,20 +102,6 @@ namespace DrasaVel.Views.ar
                 DisplayAlert("Error", ex.Message, "Ok");
 
             }
-        }
-
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private void InitializeComponent()
-        {
-            __InitComponentRuntime();
-        }
-
-        private void __InitComponentRuntime()
-        {
-            // Webview must be found after LoadFromXaml, since the named element only exists once
-            // the XAML is loaded.
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(help));
-            Webview = global::Xamarin.Forms.NameScopeExtensions.FindByName<global::Xamarin.Forms.WebView>(this, "Webview");
         }
     }
 }

@@ -5,17 +5,19 @@ using Xamarin.Forms.Xaml;
 using DrasaVel.Data;
 using DrasaVel.Models.ecommerce;
 using DrasaVel.ViewModel;
+using Syncfusion.SfNavigationDrawer.XForms;
 
 namespace DrasaVel.Views.ar
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class homepage : ContentPage
+    public partial class homepage : ContentPage, IToggleDrawer
     {
         public homepage()
         {
             try
             {
                 InitializeComponent();
+                DependencyService.RegisterSingleton<IToggleDrawer>(this);
                 // Only full internet access counts. Limited or local-only access also opens the
                 // error page, and the view model is never bound.
                 if (Connectivity.NetworkAccess != NetworkAccess.Internet) { Navigation.PushAsync(new networkerror()); }
@@ -59,6 +61,20 @@ namespace DrasaVel.Views.ar
                 // shown as an alert.
                 DisplayAlert("Error", ex.Message, "Ok");
             }
+        }
+
+        /// <summary>
+        /// The menu commands of HomeTabViewModel open and close the drawer of the home page on top.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            DependencyService.RegisterSingleton<IToggleDrawer>(this);
+        }
+
+        public void ToggleDrawer()
+        {
+            navigationDrawer.ToggleDrawer();
         }
     }
 }

@@ -10,6 +10,8 @@ using Xamarin.Essentials;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Acr.UserDialogs;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml.Internals;
 
 namespace DrasaVel.Views.ar
 { 
@@ -23,6 +25,7 @@ namespace DrasaVel.Views.ar
             try
             {
                 this.InitializeComponent();
+                orderList.ItemTemplate = new DataTemplate(new fp().LoadDataTemplate);
                 this.invoiceid = id;
 
             }
@@ -116,6 +119,104 @@ namespace DrasaVel.Views.ar
             catch (Exception ex)
             {
                 DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+        private sealed partial class fp {
+            internal object[] parentValues = new object[0];
+            /// <summary>
+            /// Builds one invoice line as a three-row grid: service name, service code, then cost
+            /// in dirhams. Bindings use paths relative to each line's binding context.
+            /// </summary>
+            internal object LoadDataTemplate() {
+                Grid itemGrid = new Grid();
+                NameScope templateNameScope = new NameScope();
+                // The template gets its own name scope so each generated line can register "Item"
+                // without clashing with other lines or the page.
+                NameScope.SetNameScope(itemGrid, templateNameScope);
+                ((INameScope)templateNameScope).RegisterName("Item", itemGrid);
+                if (itemGrid.StyleId == null) {
+                    itemGrid.StyleId = "Item";
+                }
+                itemGrid.RowSpacing = 2d;
+                itemGrid.HorizontalOptions = LayoutOptions.FillAndExpand;
+                itemGrid.VerticalOptions = LayoutOptions.FillAndExpand;
+                // Rows 0 and 1 have fixed heights of 30 and 20, and only the price row sizes to
+                // its content, so a long name or code is cut off rather than growing the row.
+                itemGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30) });
+                itemGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(20) });
+                itemGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+
+                Label nameLabel = new Label();
+                Grid.SetRow(nameLabel, 0);
+                nameLabel.SetBinding(Label.TextProperty, "itemmodel.product_name_en");
+                nameLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
+                nameLabel.VerticalOptions = LayoutOptions.Center;
+                nameLabel.FontSize = 16d;
+                // Style is assigned after FontSize, but an explicitly set local value outranks a
+                // style setter, so the 16 still applies.
+                nameLabel.Style = (Style)ProvideStaticResource("RegularArabicText", nameLabel, itemGrid, VisualElement.StyleProperty, templateNameScope);
+                // TextColor is set directly as well, so it overrides any colour coming from
+                // RegularArabicText.
+                nameLabel.TextColor = (Color)ProvideStaticResource("HeaderColor", nameLabel, itemGrid, Label.TextColorProperty, templateNameScope);
+                itemGrid.Children.Add(nameLabel);
+
+                Label codeLabel = new Label();
+                Grid.SetRow(codeLabel, 1);
+                codeLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
+                codeLabel.VerticalOptions = LayoutOptions.Center;
+                codeLabel.Style = (Style)ProvideStaticResource("RegularArabicText", codeLabel, itemGrid, VisualElement.StyleProperty, templateNameScope);
+                codeLabel.TextColor = (Color)ProvideStaticResource("HeaderColor", codeLabel, itemGrid, Label.TextColorProperty, templateNameScope);
+                codeLabel.FontSize = 12d;
+                // The label mixes a fixed Arabic prefix with a bound span, so only the code part
+                // changes per line.
+                FormattedString codeText = new FormattedString();
+                codeText.Spans.Add(new Span { Text = "رمز الخدمة: " });
+                Span codeSpan = new Span();
+                codeSpan.SetBinding(Span.TextProperty, "sku_code");
+                codeText.Spans.Add(codeSpan);
+                codeLabel.FormattedText = codeText;
+                itemGrid.Children.Add(codeLabel);
+
+                Label priceLabel = new Label();
+                Grid.SetRow(priceLabel, 2);
+                priceLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
+                priceLabel.VerticalOptions = LayoutOptions.Center;
+                priceLabel.FontSize = Device.GetNamedSize(NamedSize.Small, priceLabel);
+                priceLabel.Style = (Style)ProvideStaticResource("RegularArabicText", priceLabel, itemGrid, VisualElement.StyleProperty, templateNameScope);
+                priceLabel.TextColor = (Color)ProvideStaticResource("HeaderColor", priceLabel, itemGrid, Label.TextColorProperty, templateNameScope);
+                FormattedString priceText = new FormattedString();
+                priceText.Spans.Add(new Span { Text = "تكلفة الخدمة: " });
+                Span priceSpan = new Span();
+                // The price is shown exactly as bound, with no number formatting applied here.
+                priceSpan.SetBinding(Span.TextProperty, "item_unit_price");
+                priceText.Spans.Add(priceSpan);
+                priceText.Spans.Add(new Span { Text = " درهم إماراتي " });
+                priceLabel.FormattedText = priceText;
+                itemGrid.Children.Add(priceLabel);
+
+                return itemGrid;
+            }
+
+            /// <summary>
+            /// Resolves a StaticResource key as if it appeared in XAML. The lookup walks the target
+            /// array in order: the element itself, then the item grid, then the enclosing parents.
+            /// For example, with 3 parents the array holds 5 entries, and the parents fill indices
+            /// 2 to 4.
+            /// </summary>
+            private object ProvideStaticResource(string key, object target, Grid itemGrid, BindableProperty property, INameScope nameScope) {
+                int parentCount = parentValues.Length;
+                object[] targets = new object[parentCount + 2];
+                // Parents are copied starting at index 2 so that indices 0 and 1 stay free for the
+                // target and the grid.
+                global::System.Array.Copy(parentValues, 0, targets, 2, parentCount);
+                targets[0] = target;
+                targets[1] = itemGrid;
+                SimpleValueTargetProvider valueTarget = new SimpleValueTargetProvider(targets, property, nameScope);
+                XamlServiceProvider serviceProvider = new XamlServiceProvider();
+                serviceProvider.Add(typeof(IProvideValueTarget), valueTarget);
+                serviceProvider.Add(typeof(IReferenceProvider), valueTarget);
+                StaticResourceExtension resource = new StaticResourceExtension { Key = key };
+                return ((IMarkupExtension)resource).ProvideValue(serviceProvider);
             }
         }
     }

@@ -7,16 +7,215 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Acr.UserDialogs;
+using DrasaVel.Data;
+using DrasaVel.Models;
+using DrasaVel.ViewModel;
+using Newtonsoft.Json;
+using Xamarin.Auth;
+using Xamarin.Auth.Presenters;
+using Application = Xamarin.Forms.Application;
+using Entry = Xamarin.Forms.Entry;
+using NavigationPage = Xamarin.Forms.NavigationPage;
+using ScrollView = Xamarin.Forms.ScrollView;
 
 namespace DrasaVel.Views.ar
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class loginpage : ContentPage
     {
+        Account account;
+        [Obsolete]
+        AccountStore store;
+        public loginviewmodel model;
+        private CustomEntry entry_username;
+        private CustomEntry entry_password;
+        private SvgCachedImage Btn_signin;
+        private ActivityIndicator ActivitySpinner;
+        private Grid popup;
+        private Label poptext;
         public loginpage()
         {
             InitializeComponent();
+            store = AccountStore.Create();
         }
+
+        protected override async void OnAppearing()
+        {
+            try
+            {
+                base.OnAppearing();
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                {
+                    await Navigation.PushAsync(new networkerror());
+                    return;
+                }
+                ActivitySpinner.IsVisible = false;
+                model = new loginviewmodel();
+                BindingContext = model;
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+
+        public async void SignIn(object sender, EventArgs e)
+        {
+            try
+            {
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                {
+                    await Navigation.PushAsync(new networkerror());
+                    return;
+                }
+                ShowLoader();
+                string username = entry_username.Text;
+                string password = entry_password.Text;
+                Btn_signin.IsEnabled = false;
+                if (string.IsNullOrEmpty(username) || string.IsNullOrEmpty(password))
+                {
+                    poptext.Text = string.IsNullOrEmpty(password) ? "يرجى ادخال كلمة المرور" : "يرجى ادخال اسم المستخدم";
+                    popup.IsVisible = true;
+                    HideLoader();
+                    Btn_signin.IsEnabled = true;
+                    return;
+                }
+                bool result = new restservice().Login(username, password, true);
+                HideLoader();
+                Btn_signin.IsEnabled = true;
+                if (result == true)
+                {
+                    await Navigation.PushAsync(new workspace());
+                }
+                else
+                {
+                    poptext.Text = "اسم المستخدم أو كلمة المرور غير صحيحة";
+                    popup.IsVisible = true;
+                }
+            }
+            catch (Exception)
+            {
+                HideLoader();
+                Btn_signin.IsEnabled = true;
+                poptext.Text = "اسم المستخدم أو كلمة المرور غير صحيحة";
+                popup.IsVisible = true;
+            }
+        }
+
+        [Obsolete]
+        private void OnGoogleLoginClicked(object sender, EventArgs e)
+        {
+            try
+            {
+                string clientID = null;
+                string redirectUri = null;
+                switch (Device.RuntimePlatform)
+                {
+                    case Device.iOS:
+                        clientID = socialmedialogin.GoogleiOSClientId;
+                        redirectUri = socialmedialogin.GoogleiOSRedirectUrl;
+                        break;
+                    case Device.Android:
+                        clientID = socialmedialogin.GoogleAndroidClientId;
+                        redirectUri = socialmedialogin.GoogleAndroidRedirectUrl;
+                        break;
+                }
+                account = store.FindAccountsForService(socialmedialogin.AppName).FirstOrDefault();
+                var authenticator = new OAuth2Authenticator(
+                    clientID,
+                    null,
+                    socialmedialogin.GoogleScope,
+                    new Uri(socialmedialogin.GoogleAuthorizeUrl),
+                    new Uri(redirectUri),
+                    new Uri(socialmedialogin.GoogleAccessTokenUrl),
+                    null,
+                    true);
+                authenticator.Completed += OnAuthCompleted;
+                authenticator.Error += OnAuthError;
+                AuthenticationState.Authenticator = authenticator;
+                var presenter = new OAuthLoginPresenter();
+                presenter.Login(authenticator);
+            }
+            catch (Exception ex)
+            {
+                DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+
+        [Obsolete]
+        async void OnAuthCompleted(object sender, AuthenticatorCompletedEventArgs e)
+        {
+            try
+            {
+                var authenticator = sender as OAuth2Authenticator;
+                if (authenticator != null)
+                {
+                    authenticator.Completed -= OnAuthCompleted;
+                    authenticator.Error -= OnAuthError;
+                }
+                if (e.IsAuthenticated)
+                {
+                    user user = null;
+                    var response = await new OAuth2Request("GET", new Uri(socialmedialogin.GoogleUserInfoUrl), null, e.Account).GetResponseAsync();
+                    if (response != null)
+                    {
+                        user = JsonConvert.DeserializeObject<user>(await response.GetResponseTextAsync());
+                    }
+                    if (account != null)
+                    {
+                        store.Delete(account, socialmedialogin.AppName);
+                    }
+                    await store.SaveAsync(account = e.Account, socialmedialogin.AppName);
+                    dbconnection database = new dbconnection();
+                    database.AddGoogleCredentials(user.Id, user.Email);
+                    user = restservice.GetGoogleToken(user);
+                    database.UpdateGoogleAccessToken(user.access_token, user.userid);
+                    if (user.is_data_completed == 0)
+                    {
+                        await Navigation.PushAsync(new editprofile());
+                    }
+                    else
+                    {
+                        await Navigation.PushAsync(new workspace());
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "Ok");
+            }
+        }
+
+        [Obsolete]
+        void OnAuthError(object sender, AuthenticatorErrorEventArgs e)
+        {
+            var authenticator = sender as OAuth2Authenticator;
+            if (authenticator != null)
+            {
+                authenticator.Completed -= OnAuthCompleted;
+                authenticator.Error -= OnAuthError;
+            }
+        }
+
+        public void PopUpOkButton(object sender, EventArgs e)
+        {
+            popup.IsVisible = false;
+        }
+
+        public void ShowLoader()
+        {
+            UserDialogs.Instance.ShowLoading("تحميل البيانات");
+        }
+
+        public void HideLoader()
+        {
+            UserDialogs.Instance.HideLoading();
+        }
+
 
         private static T GetResource<T>(string key)
         {
@@ -423,6 +622,24 @@ namespace DrasaVel.Views.ar
             root.Children.Add(popup);
 
             Content = root;
+        }
+
+        /// <summary>
+        /// Loads the XAML first; every FindByName below returns null if the markup has not been
+        /// applied yet, or if the x:Name in the XAML is changed.
+        /// </summary>
+        private void __InitComponentRuntime() {
+            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(loginpage));
+            this.entry_username = this.FindByName<DrasaVel.CustomRenderer.CustomEntry>("entry_username");
+            this.entry_password = this.FindByName<DrasaVel.CustomRenderer.CustomEntry>("entry_password");
+            // The sign-in control is a tappable SVG image rather than a Button, so it carries no
+            // Clicked event of its own.
+            this.Btn_signin = this.FindByName<global::FFImageLoading.Svg.Forms.SvgCachedImage>("Btn_signin");
+            this.ActivitySpinner = this.FindByName<global::Xamarin.Forms.ActivityIndicator>("ActivitySpinner");
+            // The popup grid and its label are looked up together, so both names must exist in the
+            // XAML.
+            this.popup = this.FindByName<global::Xamarin.Forms.Grid>("popup");
+            this.poptext = this.FindByName<global::Xamarin.Forms.Label>("poptext");
         }
     }
 }

@@ -8,8 +8,7 @@ using Xamarin.Forms.Xaml;
 
 namespace DrasaVel.Views.ar {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePathAttribute("Views\\ar\\networkerror.xaml")]
-    public class networkerror : global::Xamarin.Forms.ContentPage {
+    public partial class networkerror : global::Xamarin.Forms.ContentPage {
         
         public networkerror() {
             try {
@@ -23,7 +22,7 @@ namespace DrasaVel.Views.ar {
         public void home(object sender, EventArgs e) {
             try {
                 if ((Connectivity.NetworkAccess == NetworkAccess.Internet)) {
-                    if ((App.AppCurrentLanguage == enLanguage.English)) {
+                    if ((App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)) {
                         this.Navigation.PushAsync(new DrasaVel.Views.en.TabPages.HomeView());
                     }
                     else {
@@ -34,15 +33,6 @@ namespace DrasaVel.Views.ar {
             catch (Exception ex) {
                 this.DisplayAlert("Error", ex.Message, "Ok");
             }
-        }
-        
-        [GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
-        private void InitializeComponent() {
-            this.__InitComponentRuntime();
-        }
-        
-        private void __InitComponentRuntime() {
-            global::Xamarin.Forms.Xaml.Extensions.LoadFromXaml(this, typeof(networkerror));
         }
     }
 }

@@ -35,6 +35,7 @@ namespace DrasaVel.Views.ar
             try
             {
                 InitializeComponent();
+                orderdetailList.ItemTemplate = DataTemplate;
                 this.popup.IsVisible = false;
                 this.paynowinactive.IsVisible = false;
                 this.paynowactive.IsVisible = true;
@@ -308,6 +309,133 @@ namespace DrasaVel.Views.ar
             {
                 throw e;
             }
+        }
+        protected override bool OnBackButtonPressed()
+        {
+            // Returning true consumes the hardware back press, so the user cannot leave this
+            // screen with the back button.
+            return true;
+        }
+
+        /// <summary>
+        /// used to retrieve the content of each item in the order list 
+        /// </summary>
+        public DataTemplate DataTemplate
+        {
+            // Each read of this property builds a new template, and every ViewCell it makes gets
+            // its own grid and controls.
+            get
+            {
+                return new DataTemplate(() =>
+                {
+                    var grid = new Grid
+                    {
+                        ColumnSpacing = 4,
+                        Margin = new Thickness(5),
+                        VerticalOptions = LayoutOptions.Center,
+                        RowDefinitions =
+                        {
+                            new RowDefinition {Height = GridLength.Auto},
+                            new RowDefinition {Height = 20},
+                            new RowDefinition {Height = 20}
+
+
+                        },
+                        ColumnDefinitions =
+                        {
+                            new ColumnDefinition {Width = 70},
+                            new ColumnDefinition {Width = 20},
+                            new ColumnDefinition {Width = GridLength.Star},
+
+                        }
+                    };
+                    var img = new FFImageLoading.Svg.Forms.SvgCachedImage
+                    {
+                        HeightRequest = 70,
+                        WidthRequest = 70,
+                        Aspect = Aspect.Fill,
+                        HorizontalOptions = LayoutOptions.Fill,
+                        VerticalOptions = LayoutOptions.Center
+                    };
+                    // The source is bound through the CachedImage property, so the item's image
+                    // file path under itemmodel sets the SVG source.
+                    img.SetBinding(FFImageLoading.Forms.CachedImage.SourceProperty, "itemmodel.img_file");
+                    grid.Children.Add(img, 0, 0);
+                    // The picture spans all three rows in column 0, so the name, code and price in
+                    // column 2 stack beside it. The 20-unit column 1 stays empty as a gap.
+                    Grid.SetRowSpan(img, 3);
+                    Grid.SetColumn(img, 0);
+                    var from = new Label
+                    {
+                        HorizontalOptions = LayoutOptions.Start,
+                        VerticalOptions = LayoutOptions.Center,
+                        FontSize = 15,
+                        Style = (Style)Application.Current.Resources["RegularArabicText"],
+
+                        TextColor = (Color)Application.Current.Resources["HeaderColor"],
+
+                        VerticalTextAlignment = TextAlignment.Center
+                    };
+                    // The name comes from the nested itemmodel, while the code and price below
+                    // bind to fields on the item itself.
+                    from.SetBinding(Label.TextProperty, "itemmodel.product_name_ar");
+                    grid.Children.Add(from, 2, 0);
+
+                    var skucode = new Label
+                    {
+                        HorizontalOptions = LayoutOptions.Start,
+                        VerticalOptions = LayoutOptions.Center,
+                        FontSize = 12,
+                        Style = (Style)Application.Current.Resources["RegularArabicText"],
+
+                        TextColor = (Color)Application.Current.Resources["HeaderColor"],
+
+                        FormattedText = new FormattedString
+                        {
+                            Spans =
+                            {
+                                new Span {Text="رمز الخدمة: " },
+                                new Span{}.initBinding("sku_code")
+                            }
+                        }
+                    };
+
+                    grid.Children.Add(skucode, 2, 1);
+
+
+                    var model = new Label
+                    {
+                        HorizontalOptions = LayoutOptions.Start,
+                        VerticalOptions = LayoutOptions.Center,
+                        FontSize = 13,
+                        Style = (Style)Application.Current.Resources["RegularArabicText"],
+
+                        TextColor = (Color)Application.Current.Resources["HeaderColor"],
+
+                        FormattedText = new FormattedString
+                        {
+                            Spans =
+                            {
+                                new Span {Text="تكلفة الخدمة"},
+                                new Span{}.initBinding("total_price"),
+                                new Span {Text=" درهم إماراتي"}
+                            }
+                        }
+                    };
+                    grid.Children.Add(model, 2, 2);
+                    return new ViewCell { View = grid };
+                });
+            }
+        }
+    }
+
+    static class SpanBindingExtensions
+    {
+        // The Span.initBinding(path) helper the row template uses: binds the span's text to path.
+        public static Span initBinding(this Span span, string path)
+        {
+            span.SetBinding(Span.TextProperty, path);
+            return span;
         }
     }
 }

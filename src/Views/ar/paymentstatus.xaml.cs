@@ -7,6 +7,7 @@ using Xamarin.Essentials;
 using Syncfusion.ListView.XForms;
 using DrasaVel.Models;
 using DrasaVel.Models.ecommerce;
+using DrasaVel.Helpers;
 
 namespace DrasaVel.Views.ar
 {

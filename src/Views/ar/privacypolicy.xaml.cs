@@ -62,7 +62,7 @@ namespace DrasaVel.Views.ar
             {
                 // Back pushes the home page for the current language onto the stack instead of
                 // popping this page.
-                if (App.AppCurrentLanguage == Languages.English)
+                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                 {
                     Navigation.PushAsync(new en.TabPages.HomeView());
                 }

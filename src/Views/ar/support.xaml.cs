@@ -60,7 +60,7 @@ namespace DrasaVel.Views.ar
         {
             try
             {
-                if (App.AppCurrentLanguage == AppUrlModel.AppLanguages.English)
+                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                 {
                     Navigation.PushAsync(new Views.en.TabPages.HomeView());
                 }

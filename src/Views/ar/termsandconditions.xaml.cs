@@ -58,7 +58,7 @@ namespace DrasaVel.Views.ar
             try
             {
                 // Any language other than en goes to the Arabic home page.
-                if (App.AppCurrentLanguage == AppLanguage.en)
+                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                 {
                     // Back pushes a new home page rather than popping, so the stack grows with
                     // each use.

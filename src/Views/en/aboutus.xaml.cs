@@ -56,7 +56,7 @@ namespace DrasaVel.Views.en
                 else
                 {
                     // Any language other than English goes to the Arabic home page.
-                    if (App.AppCurrentLanguage == App.Language.English)
+                    if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                     {
                         Navigation.PushAsync(new TabPages.HomeView());
                     }

@@ -34,6 +34,7 @@ namespace DrasaVel.Views.en
                 base.OnAppearing();
                 ShowLoader();
                 model = new helpusviewmodel();
+                BindingContext = model;
                 // The loader is hidden after a fixed two seconds, whatever the view model has done
                 // by then, and the HTML is assigned only after that wait.
                 await Task.Delay(2000).ContinueWith((arg) =>

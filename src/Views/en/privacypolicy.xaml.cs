@@ -66,7 +66,7 @@ namespace DrasaVel.Views.en
             {
 
                 // Any language other than english falls through to the Arabic home page.
-                if (App.AppCurrentLanguage == Language.english)
+                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                 {
                     // The home page is pushed as a new page, not popped, so each back tap deepens
                     // the navigation stack.

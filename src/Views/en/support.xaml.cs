@@ -54,7 +54,7 @@ namespace DrasaVel.Views.en
         {
             try
             {
-                if (App.AppCurrentLanguage == App.LangType.en)
+                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                 {
                     // Back pushes a new home page instead of popping, so the navigation stack
                     // grows with each use.

@@ -61,7 +61,7 @@ namespace DrasaVel.Views.en
         {
             try
             {
-                if (App.AppCurrentLanguage == AppCurrentLanguage.English)
+                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                 {
                     Navigation.PushAsync(new TabPages.HomeView());
                 }

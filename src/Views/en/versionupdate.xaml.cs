@@ -20,7 +20,7 @@ namespace DrasaVel.Views.en
             try
             {
                 // Any language other than English goes to the Arabic home page.
-                if (App.AppCurrentLanguage == App.ApplicationLanguage.English)
+                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                     Navigation.PushAsync(new HomeView());
                 else
                 {

@@ -29,6 +29,9 @@ namespace DrasaVel.Views.en
             try
             {
                 InitializeComponent();
+                // Hides the navigation bar for this page only; other pages in the same NavigationPage
+                // keep their own setting.
+                NavigationPage.SetHasNavigationBar(this, false);
                 googleuser.IsVisible = false;
                 loader.IsRunning = true;
                 loader.IsVisible = true;

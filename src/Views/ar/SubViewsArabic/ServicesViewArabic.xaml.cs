@@ -75,7 +75,7 @@ namespace DrasaVel.Views.ar.SubViewsArabic
                 else
                 {
                     items data = e.ItemData as items;
-                    Navigation.PushAsync(new DrasaVel.servicedetails(data.id));
+                    Navigation.PushAsync(new Views.ar.servicedetails(data.id));
                 }
             }
             catch (Exception Ex)
@@ -101,7 +101,7 @@ namespace DrasaVel.Views.ar.SubViewsArabic
                     // its first gesture recognizer, bound to the whole item.
                     items data = (((TapGestureRecognizer)((Frame)sender).GestureRecognizers[0]).CommandParameter as items);
 
-                    await this.Navigation.PushAsync(new DrasaVel.servicedetails(data.id));
+                    await this.Navigation.PushAsync(new Views.ar.servicedetails(data.id));
 
                 }
             }

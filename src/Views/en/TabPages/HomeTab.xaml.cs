@@ -2,6 +2,7 @@ using System;
 using DrasaVel.Data;
 using DrasaVel.ViewModel;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace DrasaVel.Views.en.TabPages
 {

@@ -11,11 +11,12 @@ using static System.Net.Mime.MediaTypeNames;
 using Color = System.Drawing.Color;
 using Acr.UserDialogs;
 using DrasaVel.Models.ecommerce;
+using Syncfusion.SfNavigationDrawer.XForms;
 
 namespace DrasaVel.Views.en.TabPages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class HomeView : ContentPage
+    public partial class HomeView : ContentPage, IToggleDrawer
     {
 
         /// <summary>
@@ -27,6 +28,7 @@ namespace DrasaVel.Views.en.TabPages
             try
             {
                 InitializeComponent();
+                DependencyService.RegisterSingleton<IToggleDrawer>(this);
                 if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
                     // The push is not awaited; this page stays constructed underneath the error
@@ -85,6 +87,20 @@ namespace DrasaVel.Views.en.TabPages
                 DisplayAlert("Error", e.Message, "Ok");
             }
            
+        }
+
+        /// <summary>
+        /// The menu commands of HomeTabViewModel open and close the drawer of the home page on top.
+        /// </summary>
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            DependencyService.RegisterSingleton<IToggleDrawer>(this);
+        }
+
+        public void ToggleDrawer()
+        {
+            navigationDrawer.ToggleDrawer();
         }
 
         /// <summary>

@@ -16,6 +16,9 @@ using System.Net.Http;
 using Xamarin.Forms.Internals;
 using System.Security.Cryptography;
 using DrasaVel.ViewModel;
+using DrasaVel.Controls;
+using FFImageLoading.Forms;
+using FFImageLoading.Svg.Forms;
 
 namespace DrasaVel.Views.en.TabPages
 {
@@ -24,6 +27,20 @@ namespace DrasaVel.Views.en.TabPages
     public partial class OrderSummaryPage : ContentPage
     {
         public ordersummaryviewmodel model;
+        private Grid popup;
+        private Label poptext;
+        private Grid popuprequest;
+        private Label poptextresquest;
+        private SvgCachedImage disable;
+        private SvgCachedImage enable;
+        private Frame msgframe;
+        private Label confirmtext;
+        private Label ordercounttxtlbl;
+        private Label viewordertxtlbl;
+        private Label subtotaltxtlbl;
+        private Label grandtotaltxtlbl;
+        private Grid servicecontinuelbl;
+        private SfListView orderList;
         public OrderSummaryPage()
         {
             try
@@ -344,6 +361,675 @@ namespace DrasaVel.Views.en.TabPages
         public void HideLoader()
         {
             UserDialogs.Instance.HideLoading();
+        }
+
+        /// <summary>
+        /// Pop-ups are added after the content and span all rows, so they draw over it.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            SetValue(Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.UseSafeAreaProperty, true);
+            NavigationPage.SetHasNavigationBar(this, false);
+
+            var mainGrid = new Grid();
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = 50 });
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            mainGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+
+            // Header
+            var header = new CustomHeaderDark();
+            Grid.SetRow(header, 0);
+            header.SetValue(CustomHeaderDark.TitleTextProperty, "ORDERS");
+            mainGrid.Children.Add(header);
+
+            // Confirmation banner
+            confirmtext = new Label
+            {
+                LineHeight = 1.5,
+                MaxLines = 3,
+                FontSize = 12,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Fill,
+                Text = "PLEASE CONFIRM YOUR INFORMATION BELOW . !",
+                Style = (Style)Application.Current.Resources["LightText"],
+                TextColor = (Color)Application.Current.Resources["YellowBoxTextColor"],
+                LineBreakMode = LineBreakMode.TailTruncation
+            };
+            Grid.SetRow(confirmtext, 0);
+            Grid.SetColumn(confirmtext, 0);
+
+            var confirmGrid = new Grid { VerticalOptions = LayoutOptions.Center };
+            confirmGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            confirmGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            confirmGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = 20 });
+            confirmGrid.Children.Add(confirmtext);
+
+            msgframe = new Frame
+            {
+                HasShadow = false,
+                BorderColor = Color.Red,
+                BackgroundColor = (Color)Application.Current.Resources["YellowBoxColor"],
+                CornerRadius = 4,
+                Padding = new Thickness(5),
+                Content = confirmGrid
+            };
+            Grid.SetRow(msgframe, 1);
+            mainGrid.Children.Add(msgframe);
+
+            // Order details
+            var orderGrid = new Grid { RowSpacing = 6, ColumnSpacing = 0 };
+            Grid.SetRow(orderGrid, 2);
+            orderGrid.RowDefinitions.Add(new RowDefinition { Height = 20 });
+            orderGrid.RowDefinitions.Add(new RowDefinition { Height = 20 });
+            orderGrid.RowDefinitions.Add(new RowDefinition { Height = 20 });
+            orderGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            orderGrid.RowDefinitions.Add(new RowDefinition { Height = 15 });
+            orderGrid.RowDefinitions.Add(new RowDefinition { Height = 15 });
+            orderGrid.RowDefinitions.Add(new RowDefinition { Height = 60 });
+            orderGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = 15 });
+            orderGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
+            orderGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = 15 });
+
+            viewordertxtlbl = new Label
+            {
+                IsVisible = false,
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center,
+                Text = "VIEW YOUR ORDER DETAILS",
+                TextColor = Color.Black,
+                Style = (Style)Application.Current.Resources["RegularText"],
+                FontSize = 14
+            };
+            Grid.SetRow(viewordertxtlbl, 0);
+            Grid.SetColumn(viewordertxtlbl, 1);
+            orderGrid.Children.Add(viewordertxtlbl);
+
+            ordercounttxtlbl = new Label
+            {
+                IsVisible = false,
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center,
+                TextColor = Color.Black,
+                Style = (Style)Application.Current.Resources["RegularText"],
+                FontSize = 13
+            };
+            Grid.SetRow(ordercounttxtlbl, 1);
+            Grid.SetColumn(ordercounttxtlbl, 1);
+            ordercounttxtlbl.SetBinding(Label.TextProperty, new Binding("OrdersCountText"));
+            orderGrid.Children.Add(ordercounttxtlbl);
+
+            var subTotalCaption = new Span
+            {
+                Text = "Order Sub Total: ",
+                FontSize = 11,
+                Style = (Style)Application.Current.Resources["SpanRegularText"]
+            };
+            var subTotalValue = new Span
+            {
+                FontSize = 13,
+                Style = (Style)Application.Current.Resources["SpanRegularText"]
+            };
+            subTotalValue.SetBinding(Span.TextProperty, new Binding("shoppingcartitems.total_price_str", stringFormat: "AED {0}"));
+            var subTotalText = new FormattedString();
+            subTotalText.Spans.Add(subTotalCaption);
+            subTotalText.Spans.Add(subTotalValue);
+
+            subtotaltxtlbl = new Label
+            {
+                IsVisible = false,
+                HorizontalOptions = LayoutOptions.Start,
+                VerticalOptions = LayoutOptions.Center,
+                TextColor = Color.Black,
+                Style = (Style)Application.Current.Resources["RegularText"],
+                FormattedText = subTotalText
+            };
+            Grid.SetRow(subtotaltxtlbl, 2);
+            Grid.SetColumn(subtotaltxtlbl, 1);
+            orderGrid.Children.Add(subtotaltxtlbl);
+
+            var serviceContinueText = new Label
+            {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.Center,
+                Text = "SELECT ANY SERVICES TO CONTINUE",
+                TextColor = Color.Black,
+                Style = (Style)Application.Current.Resources["RegularText"],
+                FontSize = 14,
+                HorizontalTextAlignment = TextAlignment.Start
+            };
+
+            servicecontinuelbl = new Grid
+            {
+                IsVisible = false,
+                HeightRequest = 60,
+                VerticalOptions = LayoutOptions.Start,
+                HorizontalOptions = LayoutOptions.Start
+            };
+            Grid.SetRow(servicecontinuelbl, 3);
+            Grid.SetColumn(servicecontinuelbl, 1);
+            servicecontinuelbl.Children.Add(serviceContinueText);
+            orderGrid.Children.Add(servicecontinuelbl);
+
+            orderList = new SfListView
+            {
+                SelectionBackgroundColor = Color.Transparent,
+                ItemSize = 170
+            };
+            orderList.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsListDataAvailable"));
+            Grid.SetRow(orderList, 3);
+            Grid.SetColumn(orderList, 1);
+            orderList.SetBinding(SfListView.ItemsSourceProperty, new Binding("shoppingcartitems.OrderDetailsList"));
+            LoadDataTemplate();
+            orderGrid.Children.Add(orderList);
+
+            var grandTotalCaption = new Span
+            {
+                Text = "Grand Total: ",
+                FontSize = 11,
+                Style = (Style)Application.Current.Resources["SpanRegularText"]
+            };
+            var grandTotalValue = new Span
+            {
+                FontSize = 13,
+                Style = (Style)Application.Current.Resources["SpanRegularText"]
+            };
+            grandTotalValue.SetBinding(Span.TextProperty, new Binding("shoppingcartitems.total_price_str", stringFormat: "AED {0}"));
+            var grandTotalText = new FormattedString();
+            grandTotalText.Spans.Add(grandTotalCaption);
+            grandTotalText.Spans.Add(grandTotalValue);
+
+            grandtotaltxtlbl = new Label
+            {
+                IsVisible = false,
+                HorizontalOptions = LayoutOptions.End,
+                VerticalOptions = LayoutOptions.Center,
+                TextColor = Color.Black,
+                Style = (Style)Application.Current.Resources["RegularText"],
+                FormattedText = grandTotalText
+            };
+            Grid.SetRow(grandtotaltxtlbl, 5);
+            Grid.SetColumn(grandtotaltxtlbl, 1);
+            orderGrid.Children.Add(grandtotaltxtlbl);
+
+            disable = new SvgCachedImage
+            {
+                IsVisible = false,
+                Margin = new Thickness(-20, 0),
+                Aspect = Aspect.AspectFit,
+                HeightRequest = 30,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.Fill,
+                Source = (ImageSource)new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://DrasaVel.SvgImages.payment_button_disable-01.svg")
+            };
+            Grid.SetRow(disable, 6);
+            Grid.SetColumn(disable, 1);
+            orderGrid.Children.Add(disable);
+
+            enable = new SvgCachedImage
+            {
+                IsVisible = false,
+                Margin = new Thickness(-20, 0),
+                Aspect = Aspect.AspectFit,
+                HeightRequest = 30,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.Fill,
+                Source = (ImageSource)new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://DrasaVel.SvgImages.payment_button_active-01.svg")
+            };
+            Grid.SetRow(enable, 6);
+            Grid.SetColumn(enable, 1);
+            var checkoutTap = new TapGestureRecognizer();
+            checkoutTap.Tapped += checkout;
+            enable.GestureRecognizers.Add(checkoutTap);
+            orderGrid.Children.Add(enable);
+
+            mainGrid.Children.Add(orderGrid);
+
+            // Warning pop-up
+            popup = new Grid
+            {
+                IsVisible = false,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Fill
+            };
+            Grid.SetRow(popup, 0);
+            Grid.SetRowSpan(popup, 3);
+            popup.Children.Add(new BoxView
+            {
+                BackgroundColor = Color.White,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Fill,
+                Opacity = 0.8
+            });
+
+            var popupContent = new Grid { BackgroundColor = Color.White };
+            popupContent.RowDefinitions.Add(new RowDefinition { Height = 100 });
+            popupContent.RowDefinitions.Add(new RowDefinition { Height = 30 });
+            popupContent.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            popupContent.RowDefinitions.Add(new RowDefinition { Height = 50 });
+
+            var warningIcon = new SvgCachedImage
+            {
+                Aspect = Aspect.Fill,
+                HeightRequest = 90,
+                WidthRequest = 90,
+                HorizontalOptions = LayoutOptions.Center,
+                VerticalOptions = LayoutOptions.Center,
+                Source = (ImageSource)new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://DrasaVel.SvgImages.exclamatory_icon-01.svg")
+            };
+            Grid.SetRow(warningIcon, 0);
+            popupContent.Children.Add(warningIcon);
+
+            var warningTitle = new Label
+            {
+                Text = "WARNING",
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Center,
+                Style = (Style)Application.Current.Resources["BoldText"],
+                FontSize = 20,
+                TextColor = (Color)Application.Current.Resources["Theme_Color"],
+                Margin = new Thickness(20, 0, 5, 0),
+                HorizontalTextAlignment = TextAlignment.Center
+            };
+            Grid.SetRow(warningTitle, 1);
+            popupContent.Children.Add(warningTitle);
+
+            poptext = new Label
+            {
+                Text = "warning.",
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Center,
+                Style = (Style)Application.Current.Resources["RegularText"],
+                FontSize = 15,
+                TextColor = (Color)Application.Current.Resources["Theme_Color"],
+                Margin = new Thickness(20, 0, 5, 5),
+                HorizontalTextAlignment = TextAlignment.Center
+            };
+            Grid.SetRow(poptext, 2);
+            popupContent.Children.Add(poptext);
+
+            var popupOkFrame = new Frame
+            {
+                BackgroundColor = (Color)Application.Current.Resources["Theme_Color"],
+                CornerRadius = 5,
+                HasShadow = false,
+                Padding = new Thickness(0),
+                Margin = new Thickness(20, 5),
+                Content = new Label
+                {
+                    Text = "OK",
+                    TextColor = Color.White,
+                    Style = (Style)Application.Current.Resources["RegularText"],
+                    HorizontalOptions = LayoutOptions.Center,
+                    VerticalOptions = LayoutOptions.Center
+                }
+            };
+            Grid.SetRow(popupOkFrame, 3);
+            var popupOkTap = new TapGestureRecognizer();
+            popupOkTap.Tapped += PopUpOkButton;
+            popupOkFrame.GestureRecognizers.Add(popupOkTap);
+            popupContent.Children.Add(popupOkFrame);
+
+            var popupFrame = new Frame
+            {
+                BorderColor = (Color)Application.Current.Resources["Theme_Color"],
+                BackgroundColor = (Color)Application.Current.Resources["Theme_Color"],
+                CornerRadius = 5,
+                Padding = new Thickness(3),
+                HasShadow = true,
+                Margin = new Thickness(20, 5),
+                HeightRequest = 270,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Center,
+                Content = popupContent
+            };
+            popup.Children.Add(popupFrame);
+            mainGrid.Children.Add(popup);
+
+            // Request pop-up
+            popuprequest = new Grid
+            {
+                IsVisible = false,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Fill
+            };
+            Grid.SetRow(popuprequest, 0);
+            Grid.SetRowSpan(popuprequest, 3);
+            popuprequest.Children.Add(new BoxView
+            {
+                BackgroundColor = Color.White,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Fill,
+                Opacity = 0.8
+            });
+
+            var requestContent = new Grid { BackgroundColor = Color.White };
+            requestContent.RowDefinitions.Add(new RowDefinition { Height = 80 });
+            requestContent.RowDefinitions.Add(new RowDefinition { Height = 20 });
+            requestContent.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            requestContent.RowDefinitions.Add(new RowDefinition { Height = 40 });
+
+            var requestIcon = new SvgCachedImage
+            {
+                Aspect = Aspect.Fill,
+                HeightRequest = 90,
+                WidthRequest = 90,
+                HorizontalOptions = LayoutOptions.Center,
+                VerticalOptions = LayoutOptions.Center,
+                Source = (ImageSource)new FFImageLoading.Forms.ImageSourceConverter().ConvertFromInvariantString("resource://DrasaVel.SvgImages.hands_down-01.svg")
+            };
+            Grid.SetRow(requestIcon, 0);
+            requestContent.Children.Add(requestIcon);
+
+            var requestTitle = new Label
+            {
+                Text = "Request Description",
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Center,
+                Style = (Style)Application.Current.Resources["BoldText"],
+                FontSize = 14,
+                TextColor = (Color)Application.Current.Resources["Theme_Color"],
+                Margin = new Thickness(20, 0, 5, 0),
+                HorizontalTextAlignment = TextAlignment.Center
+            };
+            Grid.SetRow(requestTitle, 1);
+            requestContent.Children.Add(requestTitle);
+
+            poptextresquest = new Label
+            {
+                Text = "request.",
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Center,
+                Style = (Style)Application.Current.Resources["RegularText"],
+                FontSize = 12,
+                TextColor = (Color)Application.Current.Resources["Theme_Color"],
+                Margin = new Thickness(20, 0, 5, 5),
+                HorizontalTextAlignment = TextAlignment.Center
+            };
+            Grid.SetRow(poptextresquest, 2);
+            requestContent.Children.Add(poptextresquest);
+
+            var requestOkFrame = new Frame
+            {
+                BackgroundColor = (Color)Application.Current.Resources["Theme_Color"],
+                CornerRadius = 5,
+                HasShadow = false,
+                Padding = new Thickness(0),
+                Margin = new Thickness(20, 5),
+                Content = new Label
+                {
+                    Text = "OK",
+                    TextColor = Color.White,
+                    Style = (Style)Application.Current.Resources["RegularText"],
+                    HorizontalOptions = LayoutOptions.Center,
+                    VerticalOptions = LayoutOptions.Center
+                }
+            };
+            Grid.SetRow(requestOkFrame, 3);
+            var requestOkTap = new TapGestureRecognizer();
+            requestOkTap.Tapped += PopUpOkrequestButton;
+            requestOkFrame.GestureRecognizers.Add(requestOkTap);
+            requestContent.Children.Add(requestOkFrame);
+
+            var requestFrame = new Frame
+            {
+                BorderColor = (Color)Application.Current.Resources["Theme_Color"],
+                BackgroundColor = (Color)Application.Current.Resources["Theme_Color"],
+                CornerRadius = 5,
+                Padding = new Thickness(3),
+                HasShadow = true,
+                Margin = new Thickness(20, 5),
+                HeightRequest = 270,
+                HorizontalOptions = LayoutOptions.Fill,
+                VerticalOptions = LayoutOptions.Center,
+                Content = requestContent
+            };
+            popuprequest.Children.Add(requestFrame);
+            mainGrid.Children.Add(popuprequest);
+
+            Content = mainGrid;
+        }
+
+        public void LoadDataTemplate()
+        {
+
+            // The factory runs once per card, so every control, binding and gesture recognizer
+            // below is created fresh for each cart entry and none is shared between cards.
+            DataTemplate serviceTemplate = new DataTemplate(() =>
+            {
+                // Six rows in column 1 hold name, code, price, request, view button and remove
+                // button; column 0 is a fixed 100 wide for the 80 by 80 image.
+                Grid Item = new Grid()
+                {
+
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    RowSpacing = 2,
+                    RowDefinitions =
+                    {
+                        new RowDefinition { Height = GridLength.Auto },
+                        new RowDefinition { Height = 15 },
+                        new RowDefinition { Height = 18 },
+                        new RowDefinition { Height = GridLength.Auto },
+                        new RowDefinition { Height = GridLength.Auto },
+                        new RowDefinition{Height =30 }
+                    },
+
+                    ColumnDefinitions =
+                    {
+                        new ColumnDefinition { Width = 100},
+                        new ColumnDefinition { Width = GridLength.Auto}
+                    }
+                };
+                Frame frame = new Frame
+                {
+                    BorderColor = (Color)Application.Current.Resources["Theme_Color"],
+                    HasShadow = false,
+                    HorizontalOptions = LayoutOptions.FillAndExpand,
+                    VerticalOptions = LayoutOptions.FillAndExpand,
+                    CornerRadius = 10,
+                    Padding = new Thickness(5),
+                    Margin = new Thickness(0, 5)
+
+                };
+
+                // These repeat values already set in the initializer above; removing one pair
+                // without the other changes nothing.
+                Item.SetValue(Grid.RowSpacingProperty, 2.0);
+                Item.SetValue(View.HorizontalOptionsProperty, LayoutOptions.FillAndExpand);
+                Item.SetValue(View.VerticalOptionsProperty, LayoutOptions.FillAndExpand);
+
+                //row 0 ,col 0  svg
+                SvgCachedImage itemimg = new SvgCachedImage();
+                Binding itemimgbind = new Binding();
+                itemimgbind.Path = "itemmodel.img_file";
+                // The source is set on CachedImage.SourceProperty, which SvgCachedImage inherits,
+                // so the SVG loader resolves the bound img_file value.
+                itemimg.SetBinding(CachedImage.SourceProperty, itemimgbind);
+
+                Grid.SetRow(itemimg, 0);
+                // Spanning all six rows keeps the image beside the whole text column instead of
+                // stretching the first Auto row to 80 units.
+                Grid.SetRowSpan(itemimg, 6);
+                     itemimg.HeightRequest = 80;
+                     itemimg.WidthRequest = 80;
+                     itemimg.HorizontalOptions =LayoutOptions.Center;
+                     itemimg.VerticalOptions = LayoutOptions.Center;
+                     Item.Children.Add(itemimg);
+
+                //row 0 ,col 1  name
+                Label itemname = new Label();
+
+                Binding itemnamebind = new Binding();
+                itemnamebind.Path = "itemmodel.product_name_en";
+                itemname.SetBinding(Label.TextProperty, itemnamebind);
+                itemname.Style = (Style)Application.Current.Resources["MediumText"];
+                itemname.TextColor = (Color)Application.Current.Resources["Theme_Color"];
+                itemname.FontSize = 16;
+                // Tail truncation on a single line keeps long service names from pushing the fixed
+                // 15 and 18 high code and price rows down.
+                itemname.LineBreakMode = LineBreakMode.TailTruncation;
+                itemname.HorizontalOptions= LayoutOptions.Start;
+                itemname.VerticalOptions = LayoutOptions.Center;
+                itemname.HorizontalTextAlignment = TextAlignment.Start;
+                Grid.SetRow(itemname, 0);
+                Grid.SetColumn(itemname, 1);
+                Item.Children.Add(itemname);
+
+                Label itemtype = new Label();
+                itemtype.HorizontalOptions= LayoutOptions.Fill;
+                itemtype.HorizontalTextAlignment = TextAlignment.Start;
+                itemtype.VerticalOptions = LayoutOptions.Fill;
+                itemtype.VerticalTextAlignment = TextAlignment.Center;
+
+                itemtype.Style= (Style)Application.Current.Resources["BoldText"];
+                itemtype.FontSize = 12;
+                itemtype.TextColor= (Color)Application.Current.Resources["Theme_Color"];
+                Span itemtypecode = new Span();
+                // "sku_code" is read from the cart entry itself, while the name, image and request
+                // text come from its nested itemmodel; the two path roots must match the entry's
+                // shape.
+                itemtypecode.SetBinding(Span.TextProperty, "sku_code");
+                itemtype.FormattedText = new FormattedString()
+                {
+                    Spans =
+                    {
+                        new Span(){Text="Service Code: "},
+                        itemtypecode
+                    },
+                };
+                Grid.SetRow(itemtype, 1);
+                Grid.SetColumn(itemtype, 1);
+                Item.Children.Add(itemtype);
+
+                Label itemamt = new Label();
+                itemamt.HorizontalOptions = LayoutOptions.Start;
+                itemamt.HorizontalTextAlignment = TextAlignment.Start;
+                itemamt.VerticalOptions = LayoutOptions.Fill;
+                itemamt.VerticalTextAlignment = TextAlignment.Center;
+                itemamt.Style = (Style)Application.Current.Resources["BoldText"];
+                itemamt.FontSize = 14;
+                itemamt.TextColor = (Color)Application.Current.Resources["Theme_Color"];
+                Span itemamtprice = new Span();
+                // The price is bound as already formatted text, so any number formatting has to be
+                // done before it reaches this span.
+                itemamtprice.SetBinding(Span.TextProperty, "total_price_strlist");
+                itemamt.FormattedText = new FormattedString()
+                {
+                    Spans =
+                    {
+                        new Span(){Text="Price: AED "},
+                        itemamtprice
+                    },
+                };
+                Grid.SetRow(itemamt, 2);
+                Grid.SetColumn(itemamt, 1);
+                Item.Children.Add(itemamt);
+
+                Span itemservdesc = new Span() { Style = (Style)Application.Current.Resources["SpanRegularText"] };
+                itemservdesc.SetBinding(Span.TextProperty, "itemmodel.request_description");
+                // MaxLines 1 shows only the opening of the request; the full text is reached
+                // through the view button bound to the same entry.
+                Label itemservamt = new Label()
+                {
+                    HorizontalOptions = LayoutOptions.Start,
+                    VerticalOptions = LayoutOptions.Fill,
+                    MaxLines = 1,
+                    LineBreakMode = LineBreakMode.TailTruncation,
+                    HorizontalTextAlignment = TextAlignment.Start,
+                    VerticalTextAlignment = TextAlignment.Start,
+                    FontSize = 12,
+                    TextColor = (Color)Application.Current.Resources["Theme_Color"],
+                    FormattedText = new FormattedString()
+                    {
+                        Spans =
+                        {
+                            new Span(){Text="Request: ",Style=(Style)Application.Current.Resources["SpanBoldText"]},
+                            itemservdesc
+                        }
+                    }
+                };
+                Grid.SetRow(itemservamt, 3);
+                Grid.SetColumn(itemservamt, 1);
+                Item.Children.Add(itemservamt);
+
+                // The 100 height request sits in an Auto row with VerticalOptions Fill, so this
+                // button sets that row's height rather than the other way round.
+                Frame Itemviewmore = new Frame()
+                {
+                    HeightRequest = 100,
+                    WidthRequest = 200,
+                    BackgroundColor = (Color)Application.Current.Resources["Theme_Color"],
+                    Content = new Label()
+                    {
+                        Text = "View Request Description",
+                        TextColor = Color.White,
+                        FontSize = 13,
+                        Style = (Style)Application.Current.Resources["RegularText"],
+                        HorizontalOptions = LayoutOptions.Center,
+                        VerticalOptions = LayoutOptions.Center
+                    },
+                    CornerRadius = 5,
+                    HasShadow = false,
+                    Padding = new Thickness(0),
+                    HorizontalOptions = LayoutOptions.Start,
+                    VerticalOptions = LayoutOptions.Fill
+                };
+
+                TapGestureRecognizer tapView = new TapGestureRecognizer();
+                tapView.Tapped += viewmore;
+                // Binding "." passes the card's whole cart entry as CommandParameter, so the
+                // handler can tell which entry was tapped without keeping its own index.
+                tapView.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+
+                Itemviewmore.GestureRecognizers.Add(tapView);
+
+                Grid.SetRow(Itemviewmore, 4);
+                Grid.SetColumn(Itemviewmore, 1);
+                Item.Children.Add(Itemviewmore);
+
+                // The 30 height request matches the fixed 30 last row, so the remove button fills
+                // it exactly.
+                Frame RemoveView = new Frame()
+                {
+                    HeightRequest = 30,
+                    WidthRequest = 100,
+                    Padding = new Thickness(0),
+                    CornerRadius = 5,
+                    HasShadow = false,
+                    BackgroundColor= (Color)Application.Current.Resources["Theme_Color"],
+                    Content = new Label()
+                    {
+                        Text="Remove",
+                        TextColor=Color.White,
+                        FontSize= 13,
+                        Style = (Style)Application.Current.Resources["RegularText"],
+                        HorizontalOptions=LayoutOptions.Center,
+                        VerticalOptions=LayoutOptions.Center
+                    },
+                    HorizontalOptions = LayoutOptions.Start,
+                    VerticalOptions = LayoutOptions.Center
+                };
+
+                TapGestureRecognizer tapView1 = new TapGestureRecognizer();
+                tapView1.Tapped += Deletefromcart;
+                // Same whole-entry parameter as the view button; the remove handler relies on it
+                // to know which cart entry to delete.
+                tapView1.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+
+                RemoveView.GestureRecognizers.Add(tapView1);
+                // Placement by SetValue on the attached properties is the same as Grid.SetColumn
+                // and Grid.SetRow used elsewhere.
+                RemoveView.SetValue(Grid.ColumnProperty, 1);
+                RemoveView.SetValue(Grid.RowProperty, 5);
+                Item.Children.Add(RemoveView);
+                frame.Content = Item;
+                return frame;
+            });
+
+            // The template only takes effect on cards created after this assignment, so it should
+            // be set before items are given to the list.
+            orderList.ItemTemplate = serviceTemplate;
+
         }
     }
 }
