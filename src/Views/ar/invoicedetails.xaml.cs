@@ -154,7 +154,7 @@ namespace DrasaVel.Views.ar
                 nameLabel.FontSize = 16d;
                 // Style is assigned after FontSize, but an explicitly set local value outranks a
                 // style setter, so the 16 still applies.
-                nameLabel.Style = (Style)ProvideStaticResource("RegularArabicText", nameLabel, itemGrid, VisualElement.StyleProperty, templateNameScope);
+                nameLabel.Style = (Style)ProvideStaticResource("RegularArabicText", nameLabel, itemGrid, Xamarin.Forms.VisualElement.StyleProperty, templateNameScope);
                 // TextColor is set directly as well, so it overrides any colour coming from
                 // RegularArabicText.
                 nameLabel.TextColor = (Color)ProvideStaticResource("HeaderColor", nameLabel, itemGrid, Label.TextColorProperty, templateNameScope);
@@ -164,7 +164,7 @@ namespace DrasaVel.Views.ar
                 Grid.SetRow(codeLabel, 1);
                 codeLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
                 codeLabel.VerticalOptions = LayoutOptions.Center;
-                codeLabel.Style = (Style)ProvideStaticResource("RegularArabicText", codeLabel, itemGrid, VisualElement.StyleProperty, templateNameScope);
+                codeLabel.Style = (Style)ProvideStaticResource("RegularArabicText", codeLabel, itemGrid, Xamarin.Forms.VisualElement.StyleProperty, templateNameScope);
                 codeLabel.TextColor = (Color)ProvideStaticResource("HeaderColor", codeLabel, itemGrid, Label.TextColorProperty, templateNameScope);
                 codeLabel.FontSize = 12d;
                 // The label mixes a fixed Arabic prefix with a bound span, so only the code part
@@ -182,7 +182,7 @@ namespace DrasaVel.Views.ar
                 priceLabel.HorizontalOptions = LayoutOptions.StartAndExpand;
                 priceLabel.VerticalOptions = LayoutOptions.Center;
                 priceLabel.FontSize = Device.GetNamedSize(NamedSize.Small, priceLabel);
-                priceLabel.Style = (Style)ProvideStaticResource("RegularArabicText", priceLabel, itemGrid, VisualElement.StyleProperty, templateNameScope);
+                priceLabel.Style = (Style)ProvideStaticResource("RegularArabicText", priceLabel, itemGrid, Xamarin.Forms.VisualElement.StyleProperty, templateNameScope);
                 priceLabel.TextColor = (Color)ProvideStaticResource("HeaderColor", priceLabel, itemGrid, Label.TextColorProperty, templateNameScope);
                 FormattedString priceText = new FormattedString();
                 priceText.Spans.Add(new Span { Text = "تكلفة الخدمة: " });

@@ -28,7 +28,6 @@ namespace DrasaVel.Views.ar
     public partial class loginpage : ContentPage
     {
         Account account;
-        [Obsolete]
         AccountStore store;
         public loginviewmodel model;
         private CustomEntry entry_username;
@@ -106,7 +105,6 @@ namespace DrasaVel.Views.ar
             }
         }
 
-        [Obsolete]
         private void OnGoogleLoginClicked(object sender, EventArgs e)
         {
             try
@@ -146,7 +144,6 @@ namespace DrasaVel.Views.ar
             }
         }
 
-        [Obsolete]
         async void OnAuthCompleted(object sender, AuthenticatorCompletedEventArgs e)
         {
             try
@@ -190,7 +187,6 @@ namespace DrasaVel.Views.ar
             }
         }
 
-        [Obsolete]
         void OnAuthError(object sender, AuthenticatorErrorEventArgs e)
         {
             var authenticator = sender as OAuth2Authenticator;

@@ -219,7 +219,7 @@ namespace DrasaVel.Views.en.TabPages
                 // The tapped Frame carries its order through the CommandParameter of its first
                 // gesture recognizer. A Frame without one, or with a parameter of another type,
                 // ends in the catch.
-                var cartitem = (sender as Frame).GestureRecognizers[0]
+                var cartitem = ((TapGestureRecognizer)(sender as Frame).GestureRecognizers[0])
                            .CommandParameter as Models.ecommerce.order_details;
 
                 dbconnection db = new dbconnection();
@@ -312,7 +312,7 @@ namespace DrasaVel.Views.en.TabPages
         {
             try
             {
-                var cartitem = (sender as Frame).GestureRecognizers[0]
+                var cartitem = ((TapGestureRecognizer)(sender as Frame).GestureRecognizers[0])
                            .CommandParameter as Models.ecommerce.order_details;
                 // This shows the request text chosen in OnAppearing, which is the last request of
                 // this order.

@@ -1,0 +1,71 @@
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using DrasaVel.ViewModel;
+using Phone;
+using Xunit;
+
+namespace DrasaVel.Tests
+{
+    // Job 1 (issue 4): the start through new App() on the phone's platform services.
+    [Collection("Phone")]
+    public class StartTests
+    {
+        readonly PhoneFixture fixture;
+
+        public StartTests(PhoneFixture fixture) => this.fixture = fixture;
+
+        static Host StartWith(string network, string version)
+        {
+            Environment.SetEnvironmentVariable("PHONE_NETWORK", network);
+            Environment.SetEnvironmentVariable("PHONE_VERSION", version);
+            try
+            {
+                var host = new Host();
+                host.Start();
+                return host;
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PHONE_NETWORK", null);
+                Environment.SetEnvironmentVariable("PHONE_VERSION", null);
+            }
+        }
+
+        [Fact]
+        public void OnlineStartOpensHomeWithServicesAndNewsFromTheServer()
+        {
+            using var host = StartWith(null, null);
+
+            var page = host.TopPage;
+            Assert.IsType<DrasaVel.Views.en.TabPages.HomeView>(page);
+            var vm = Assert.IsType<HomeTabViewModel>(Host.Ui.Invoke(() => page.BindingContext));
+            var data = CounselServer.Server.StoreOf(fixture.Server).Data;
+            var latest = data["services"].AsArray().Select(s => (int)s["id"]).OrderByDescending(id => id).Take((int)data["latest_count"]);
+            Assert.Equal(latest, vm.latestservicesList.Select(s => s.id));
+            var featured = data["news"].AsArray().Where(n => (bool)n["is_featured"]).Select(n => (int)n["id"]).OrderBy(id => id);
+            Assert.Equal(featured, vm.newslist.CategoryModel.ItemList.Select(n => n.id).OrderBy(id => id));
+            var newest = data["services"].AsArray().OrderByDescending(s => (int)s["id"]).First();
+            Assert.Contains(newest["product_name_en"].ToString(), host.Screen());
+            Assert.Empty(host.Errors);
+        }
+
+        [Fact]
+        public void OfflineStartOpensNetworkErrorPage()
+        {
+            using var host = StartWith("none", null);
+
+            Assert.IsType<DrasaVel.Views.en.networkerror>(host.TopPage);
+            Assert.Empty(host.Errors);
+        }
+
+        [Fact]
+        public void OlderVersionStartOpensUpdatePage()
+        {
+            using var host = StartWith(null, "0.9");
+
+            Assert.IsType<DrasaVel.Views.en.versionupdate>(host.TopPage);
+            Assert.Empty(host.Errors);
+        }
+    }
+}
