@@ -400,6 +400,14 @@ namespace DrasaVel.ViewModel
                     try
                     {
                         DependencyService.Get<IToggleDrawer>().ToggleDrawer();
+                        if (App.AppCurrentLanguage == AppLanguage.English)
+                        {
+                            Application.Current.MainPage.Navigation.PushAsync(new Views.en.help());
+                        }
+                        else
+                        {
+                            Application.Current.MainPage.Navigation.PushAsync(new Views.ar.help());
+                        }
                     }
                     catch (Exception ex)
                     {

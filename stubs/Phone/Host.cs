@@ -5,6 +5,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Diagnostics.Tracing;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -72,6 +73,7 @@ namespace Phone
                 DependencyService.Register<ISystemResourcesProvider, PhoneSystemResources>();
                 DependencyService.Register<DrasaVel.Data.dbinterface, PhoneDatabase>();
                 HttpWatch.Start();
+                DelayWatch.Start();
             }
         }
 
@@ -186,7 +188,7 @@ namespace Phone
             }
         }
 
-        /// <summary>Waits until the app is quiet: no UI work, no HTTP call and no queued work for quietMs.</summary>
+        /// <summary>Waits until the app is quiet: no UI work, no HTTP call, no Task.Delay running and no queued work for quietMs.</summary>
         public bool WaitIdle(int quietMs = 300, int timeoutMs = 60000)
         {
             var start = Environment.TickCount64;
@@ -194,7 +196,7 @@ namespace Phone
             while (true)
             {
                 var now = Environment.TickCount64;
-                if (!Ui.IsIdle || HttpWatch.InFlight > 0 || ThreadPool.PendingWorkItemCount > 0)
+                if (!Ui.IsIdle || HttpWatch.InFlight > 0 || DelayWatch.Pending || ThreadPool.PendingWorkItemCount > 0)
                     lastBusy = now;
                 if (now - Math.Max(lastBusy, Ui.LastActivity) >= quietMs)
                     return true;
@@ -355,13 +357,24 @@ namespace Phone
                     var source = e.GetType().GetProperty("Source")?.GetValue(e);
                     var name = source is FileImageSource file ? file.File : source is UriImageSource uri ? uri.Uri?.ToString() : source as string;
                     if (!string.IsNullOrEmpty(name))
-                        texts.Add("(image " + name + ")");
+                        texts.Add("(image " + ImageName(name) + ")");
                 }
                 foreach (var child in Children(e).ToList())
                     Collect(child);
             }
             Collect(element);
+            if (texts.Count == 0 && element.Parent?.Parent is IndicatorView indicators)
+                texts.Add("(indicator " + (Children(element.Parent).ToList().IndexOf(element) + 1) + (indicators.Position == Children(element.Parent).ToList().IndexOf(element) ? " *" : "") + ")");
             return texts.Count > 0 ? string.Join(" | ", texts) : "(" + element.GetType().Name + ")";
+        }
+
+        // The file name of an image: "resource://DrasaVel.SvgImages.login.svg" gives "login.svg".
+        static string ImageName(string source)
+        {
+            var name = source.TrimEnd('/');
+            name = name.Substring(name.LastIndexOf('/') + 1);
+            var parts = name.Split('.');
+            return parts.Length > 2 ? parts[parts.Length - 2] + "." + parts[parts.Length - 1] : name;
         }
 
         // What the CollectionView/CarouselView renderers do: one view per item from ItemTemplate.
@@ -525,6 +538,39 @@ namespace Phone
             public void OnCompleted() { }
 
             public void OnError(Exception error) { }
+        }
+    }
+
+    // Tracks the app's running Task.Delay waits (the pages time their loaders with them), through the
+    // task library's event source; waits older than ten seconds count as background.
+    sealed class DelayWatch : EventListener
+    {
+        static readonly ConcurrentDictionary<int, long> pending = new ConcurrentDictionary<int, long>();
+        static DelayWatch instance;
+
+        public static void Start() => instance = new DelayWatch();
+
+        public static bool Pending
+        {
+            get
+            {
+                var now = Environment.TickCount64;
+                return pending.Values.Any(started => now - started < 10000);
+            }
+        }
+
+        protected override void OnEventSourceCreated(EventSource source)
+        {
+            if (source.Name == "System.Threading.Tasks.TplEventSource")
+                EnableEvents(source, EventLevel.Informational, (EventKeywords)8);
+        }
+
+        protected override void OnEventWritten(EventWrittenEventArgs e)
+        {
+            if (e.EventName == "TraceOperationBegin" && e.Payload.Count > 1 && e.Payload[1] as string == "Task.Delay")
+                pending[(int)e.Payload[0]] = Environment.TickCount64;
+            else if (e.EventName == "TraceOperationEnd" && e.Payload.Count > 0)
+                pending.TryRemove((int)e.Payload[0], out _);
         }
     }
 }

@@ -76,7 +76,8 @@ namespace Syncfusion.ListView.XForms
             foreach (var item in ItemsSource)
             {
                 var template = ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, this) : ItemTemplate;
-                var view = (View)template.CreateContent();
+                var content = template.CreateContent();
+                var view = content as View ?? ((ViewCell)content).View;
                 view.BindingContext = item;
                 var tapped = item;
                 view.GestureRecognizers.Add(new TapGestureRecognizer { Command = new Command(() => ItemTapped?.Invoke(this, new ItemTappedEventArgs { ItemData = tapped })) });
