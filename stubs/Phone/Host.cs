@@ -312,7 +312,7 @@ namespace Phone
                     sb.AppendLine("    " + string.Join(" | ", picker.Items.Select((item, i) => i + " " + item)));
                     return;
                 case WebView web:
-                    sb.AppendLine("web: " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? "(html) " + html.BaseUrl : ""));
+                    sb.AppendLine("web: " + (web.Source is UrlWebViewSource url ? url.Url : web.Source is HtmlWebViewSource html ? "(html) " + HtmlText(html.Html) : ""));
                     return;
             }
             var check = CheckProperty(element);
@@ -336,6 +336,10 @@ namespace Phone
             foreach (var child in Children(element).ToList())
                 Walk(child, sb, inTappable);
         }
+
+        // The text a web view shows for an HTML source, without tags.
+        static string HtmlText(string html) =>
+            System.Text.RegularExpressions.Regex.Replace(System.Text.RegularExpressions.Regex.Replace(html ?? "", "<[^>]*>", " "), "\\s+", " ").Trim();
 
         static string LabelText(Label label) =>
             label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
@@ -421,9 +425,12 @@ namespace Phone
                     throw new ArgumentException("no element " + (parts.Length > 1 ? parts[1] : ""));
                 return actions[n - 1];
             }
+            var verb = parts[0].ToLowerInvariant();
+            if (alerts.Count > 0 && (verb == "tap" || verb == "type" || verb == "pick"))
+                return "an alert is open: ok or cancel";
             try
             {
-                switch (parts[0].ToLowerInvariant())
+                switch (verb)
                 {
                     case "tap":
                         return Tap(Target());
@@ -541,8 +548,9 @@ namespace Phone
         }
     }
 
-    // Tracks the app's running Task.Delay waits (the pages time their loaders with them), through the
-    // task library's event source; waits older than ten seconds count as background.
+    // Tracks the app's running Task.Delay waits started on the UI thread (the pages time their loaders
+    // with them), through the task library's event source; waits older than ten seconds count as
+    // background.
     sealed class DelayWatch : EventListener
     {
         static readonly ConcurrentDictionary<int, long> pending = new ConcurrentDictionary<int, long>();
@@ -567,7 +575,7 @@ namespace Phone
 
         protected override void OnEventWritten(EventWrittenEventArgs e)
         {
-            if (e.EventName == "TraceOperationBegin" && e.Payload.Count > 1 && e.Payload[1] as string == "Task.Delay")
+            if (e.EventName == "TraceOperationBegin" && e.Payload.Count > 1 && e.Payload[1] as string == "Task.Delay" && Host.Ui?.IsCurrent == true)
                 pending[(int)e.Payload[0]] = Environment.TickCount64;
             else if (e.EventName == "TraceOperationEnd" && e.Payload.Count > 0)
                 pending.TryRemove((int)e.Payload[0], out _);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using DrasaVel.ViewModel;
@@ -9,11 +10,18 @@ namespace DrasaVel.Tests
 {
     // Job 1 (issue 4): the start through new App() on the phone's platform services.
     [Collection("Phone")]
-    public class StartTests
+    public class StartTests : IDisposable
     {
         readonly PhoneFixture fixture;
 
-        public StartTests(PhoneFixture fixture) => this.fixture = fixture;
+        // Each start is a fresh install: no language stored yet.
+        public StartTests(PhoneFixture fixture)
+        {
+            this.fixture = fixture;
+            Environment.SetEnvironmentVariable("PHONE_DATA", Path.Combine(fixture.DataFolder, Guid.NewGuid().ToString("N")));
+        }
+
+        public void Dispose() => Environment.SetEnvironmentVariable("PHONE_DATA", fixture.DataFolder);
 
         static Host StartWith(string network, string version)
         {
