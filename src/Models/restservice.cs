@@ -387,6 +387,8 @@ namespace DrasaVel.Models
 
                                 if (response.IsSuccessStatusCode)
                                 {
+                                    model.password = register.NewPassword;
+                                    db.AddorupdateToken(model);
                                     return true;
                                 }
                                 else

@@ -28,7 +28,7 @@ namespace DrasaVel.ViewModel
                         settings settings = new settings();
                         if (dbconnection != null)
                         {
-                            settings = dbconnection.GetLatest();
+                            settings = dbconnection.GetLatest() ?? settings;
 
                             bool remember = settings.remember;
                             string userName = settings.userName;

@@ -100,9 +100,7 @@ namespace DrasaVel.ViewModel
                             }
                             else
                             {
-                                // With no settings row this always opens the English login page,
-                                // whatever the app language.
-                                Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
+                                Application.Current.MainPage.Navigation.PushAsync(App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English ? (Page)new Views.en.loginpage() : new Views.ar.loginpage());
                             }
                         }
 

@@ -40,6 +40,34 @@ namespace DrasaVel.Tests
             ((IDisposable)Server).Dispose();
             try { Directory.Delete(DataFolder, true); } catch (IOException) { }
         }
+
+        /// <summary>Taps the numbered element whose screen line is just text (e.g. "ORDER NOW", a button "(2)"), or
+        /// else the first one whose line contains it, and returns the new screen.</summary>
+        public static string Tap(Host host, string text)
+        {
+            var lines = host.Screen().Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.StartsWith("[")).ToList();
+            var line = lines.FirstOrDefault(l => l.EndsWith("] > " + text) || l.EndsWith("] (" + text + ")")) ?? lines.First(l => l.Contains(text));
+            return host.Run("tap " + line.Substring(1, line.IndexOf(']') - 1));
+        }
+
+        /// <summary>Starts the app with lang ("en" or "ar") stored as its language.</summary>
+        public static Host StartIn(string lang)
+        {
+            new DrasaVel.Data.dbconnection().AddorupdateLanguage(new DrasaVel.Models.ecommerce.Language { lang = lang });
+            var host = new Host();
+            host.Start();
+            return host;
+        }
+
+        /// <summary>Types the values into the page's entries and editors, in screen order (null skips one).</summary>
+        public static string Fill(Host host, params string[] values)
+        {
+            var fields = host.Screen().Split('\n').Where(l => l.Contains("] entry ") || l.Contains("] editor ")).Select(l => l.Substring(1, l.IndexOf(']') - 1)).ToList();
+            for (int i = 0; i < values.Length; i++)
+                if (values[i] != null)
+                    host.Run("type " + fields[i] + " " + values[i]);
+            return host.Screen();
+        }
     }
 
     /// <summary>One phone, one UI thread: the tests of this collection run one after another.</summary>

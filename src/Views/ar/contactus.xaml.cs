@@ -276,7 +276,7 @@ namespace DrasaVel.Views.ar
             formGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Star });
             formGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(15) });
 
-            formGrid.Children.Add(CreateFieldLabel("الدعم الفني", headerColor, regularArabicText, Device.GetNamedSize(NamedSize.Large, typeof(Label)), false), 1, 0);
+            formGrid.Children.Add(CreateFieldLabel("اتصل بنا", headerColor, regularArabicText, Device.GetNamedSize(NamedSize.Large, typeof(Label)), false), 1, 0);
 
             formGrid.Children.Add(CreateFieldLabel("الاسم:", headerColor, regularArabicText, 14, true), 1, 1);
             formGrid.Children.Add(CreateFieldBorder(33, headerColor), 1, 2);

@@ -66,6 +66,7 @@ namespace DrasaVel.Views.ar
                     });
                 });
                 this.BindingContext = this.model;
+                paidImage.IsVisible = !string.IsNullOrEmpty(model.invoicedetails.payment_date);
                 // Each order gets 100 units of height plus 1; three orders give 301. This assumes
                 // a fixed 100-unit row, so the list itself does not scroll.
                 orderList.HeightRequest = Convert.ToInt32(model.invoicedetails.Orderlist.Count) * 100 + 1;

@@ -89,13 +89,11 @@ namespace DrasaVel.Views.ar
                     {
                         confirm.IsVisible = true;
                         pend.IsVisible = false;
-                        unpaid.IsVisible = false;
                     }
                     else
                     {
                         confirm.IsVisible = false;
                         pend.IsVisible = true;
-                        unpaid.IsVisible = false;
                     }
                     this.BindingContext = model;
                     // The list gets a fixed height of 100 per item plus 1, so three items give

@@ -51,6 +51,7 @@ namespace DrasaVel.Views.ar
                 // Any is_confirmed value other than 1 counts as pending. Exactly one of the two
                 // flags is true, so the list row shows only one of the confirmed or pending
                 // badges.
+                if (model.OrdersList != null)
                 foreach (var item in model.OrdersList)
                 {
                     if(item.is_confirmed == 1)

@@ -595,7 +595,7 @@ namespace DrasaVel.Views.ar
                 FontSize = 13,
                 Style = (Style)StaticResource("SpanRegularText")
             };
-            grandTotalValue.SetBinding(Span.TextProperty, new Binding("shoppingcartitems.total_price_str", stringFormat: " {0}"));
+            grandTotalValue.SetBinding(Span.TextProperty, new Binding("shoppingcartitems.grand_total", stringFormat: " {0}"));
             grandTotalText.Spans.Add(grandTotalValue);
             grandTotalText.Spans.Add(new Span
             {

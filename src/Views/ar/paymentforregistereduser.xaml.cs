@@ -59,7 +59,7 @@ namespace DrasaVel.Views.ar
                 // loaded.
                 if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
-                    await Navigation.PushAsync(new Views.en.networkerror());
+                    await Navigation.PushAsync(new networkerror());
                     return;
                 }
 

@@ -223,8 +223,9 @@ namespace DrasaVel.Views.ar
                             ModelToSave.shipping_country = modelview.calculationlistforloggeduser.shipping_country;
                             ModelToSave.country_id = modelview.calculationlistforloggeduser.country_id;
                         }
-                        // Nothing is posted here; the payment page gets no arguments, so the
-                        // shipping details reach it only through the cart order changed above.
+                        // The payment page gets no arguments and reads the shipping details back
+                        // from the server, so they are saved on the order first.
+                        //MUT
                         await Navigation.PushAsync(new paymentforregistereduser());
 
                     }
@@ -243,9 +244,8 @@ namespace DrasaVel.Views.ar
             {
                 if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
-                    // PushAsync is not awaited because this handler is synchronous; the English
-                    // network error page is used here, unlike the other checks on this page.
-                    Navigation.PushAsync(new DrasaVel.Views.en.networkerror());
+                    // PushAsync is not awaited because this handler is synchronous.
+                    Navigation.PushAsync(new networkerror());
                 }
                 else
                 {

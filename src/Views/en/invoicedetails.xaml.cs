@@ -57,6 +57,7 @@ namespace DrasaVel.Views.en
                     });
                 });
                 this.BindingContext = model;
+                paidImage.IsVisible = !string.IsNullOrEmpty(model.invoicedetails.payment_date);
                 // Each row is given 100 units of height, plus 1, so the list shows every row
                 // without scrolling; for example, 3 orders give a height of 301.
                 orderList.HeightRequest = (Convert.ToInt32(model.invoicedetails.Orderlist.Count) * 100) + 1;
@@ -93,6 +94,7 @@ namespace DrasaVel.Views.en
         /// Kept as a field so the list can be reached after the page is built.
         /// </summary>
         private SfListView orderList;
+        private SvgCachedImage paidImage;
 
         private void InitializeComponent()
         {
@@ -144,7 +146,7 @@ namespace DrasaVel.Views.en
             };
             AddToGrid(contentGrid, titleLabel, 0, 1);
 
-            var paidImage = new SvgCachedImage
+            paidImage = new SvgCachedImage
             {
                 IsVisible = true,
                 HorizontalOptions = LayoutOptions.EndAndExpand,

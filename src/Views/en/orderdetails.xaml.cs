@@ -74,19 +74,15 @@ namespace DrasaVel.Views.en
                 {
                     unpaid.IsVisible = true;
                 }
-                // This branch always hides unpaid, so the paid check above never decides what is
-                // finally shown.
                 if (model.orderdetails.is_confirmed == 1)
                 {
                     confirm.IsVisible = true;
                     pend.IsVisible = false;
-                    unpaid.IsVisible = false;
                 }
                 else
                 {
                     confirm.IsVisible = false;
                     pend.IsVisible = true;
-                    unpaid.IsVisible = false;
                 }
                 BindingContext = model;
                 // Each item gets 100 units of height plus 1, so 3 items request 301.

@@ -53,6 +53,7 @@ namespace DrasaVel.Views.en
                     // The loader hides after a fixed 2 seconds, independent of whether the orders
                     // have arrived; this loop reads OrdersList right after the view model is
                     // constructed.
+                    if (model.OrdersList != null)
                     foreach (orders order in model.OrdersList)
                     {
                         // Only is_confirmed == 1 counts as confirmed; any other value shows the

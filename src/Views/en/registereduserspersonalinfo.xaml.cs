@@ -193,8 +193,9 @@ namespace DrasaVel.Views.en
 								orderrecord.country_id = checkoutforregisteredusersList.calculationlistforloggeduser.country_id;
 							}
 						}
-						// The payment page gets no arguments and must read the updated order
-						// through the shared cart object.
+						// The payment page gets no arguments and reads the shipping details back
+						// from the server, so they are saved on the order first.
+						await rs.UpdateShippingAddress(orderrecord);
 						await Navigation.PushAsync(new paymentforregistereduser());
 					}
 				}

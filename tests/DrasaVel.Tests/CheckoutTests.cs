@@ -1,0 +1,205 @@
+using System;
+using System.IO;
+using System.Linq;
+using DrasaVel.Data;
+using DrasaVel.Models;
+using DrasaVel.Models.ecommerce;
+using Phone;
+using Xunit;
+
+namespace DrasaVel.Tests
+{
+    // Jobs 9, 10 and 11 (issue 9): the cart, checkout as a guest and as a registered user, the card-payment
+    // page and the payment status, driven through the pages from the home page.
+    [Collection("Phone")]
+    public class CheckoutTests : IDisposable
+    {
+        readonly PhoneFixture fixture;
+
+        // Each test is a fresh install.
+        public CheckoutTests(PhoneFixture fixture)
+        {
+            this.fixture = fixture;
+            Environment.SetEnvironmentVariable("PHONE_DATA", Path.Combine(fixture.DataFolder, Guid.NewGuid().ToString("N")));
+        }
+
+        public void Dispose() => Environment.SetEnvironmentVariable("PHONE_DATA", fixture.DataFolder);
+
+        CounselServer.Store Store => CounselServer.Server.StoreOf(fixture.Server);
+
+        // The newest services, as the home page lists them.
+        (string Name, decimal Price) Service(int n, string lang)
+        {
+            var s = Store.Data["services"].AsArray().OrderByDescending(x => (int)x["id"]).ElementAt(n);
+            return ((string)s["product_name_" + lang], (decimal)s["price"]);
+        }
+
+        static Host StartIn(string lang)
+        {
+            new dbconnection().AddorupdateLanguage(new Language { lang = lang });
+            var host = new Host();
+            host.Start();
+            return host;
+        }
+
+        // Types the values into the page's entries and editors, in screen order (null skips one).
+        static string Fill(Host host, params string[] values)
+        {
+            var fields = host.Screen().Split('\n').Where(l => l.Contains("] entry ") || l.Contains("] editor ")).Select(l => l.Substring(1, l.IndexOf(']') - 1)).ToList();
+            for (int i = 0; i < values.Length; i++)
+                if (values[i] != null)
+                    host.Run("type " + fields[i] + " " + values[i]);
+            return host.Screen();
+        }
+
+        // From the home page: the service's details, its request text, ORDER NOW.
+        string AddToCart(Host host, int n, string lang, string request)
+        {
+            PhoneFixture.Tap(host, Service(n, lang).Name + " |");
+            Fill(host, request);
+            return PhoneFixture.Tap(host, lang == "en" ? "ORDER NOW" : "أطلب الآن");
+        }
+
+        static string SidOf(string screen) => screen.Split('\n').Single(l => l.StartsWith("web: ")).Trim().Split('/').Last();
+
+        [Fact]
+        public void CartListsTheLinesWithTotalsAndRemoveDropsOne()
+        {
+            using var host = StartIn("en");
+            var (a, b) = (Service(0, "en"), Service(1, "en"));
+
+            AddToCart(host, 0, "en", "A notice to my tenant");
+            host.Run("back");
+            host.Run("back");
+            var screen = AddToCart(host, 1, "en", "Our company memorandum");
+
+            Assert.IsType<Views.en.TabPages.OrderSummaryPage>(host.TopPage);
+            Assert.Contains("2 orders", screen);
+            Assert.Contains("| " + a.Name + " |", screen);
+            Assert.Contains("Request: Our company memorandum", screen);
+            var vat = (decimal)Store.Data["vat_rate"];
+            Assert.Contains("Order Sub Total: AED " + (a.Price + b.Price), screen);
+            Assert.Contains("Grand Total: AED " + (a.Price + b.Price) * (100 + vat) / 100, screen);
+
+            PhoneFixture.Tap(host, "Remove");
+            Assert.IsType<Views.en.TabPages.HomeView>(host.TopPage);
+            screen = PhoneFixture.Tap(host, "order.svg");
+            Assert.Contains("1 order", screen);
+            Assert.DoesNotContain(a.Name, screen);
+            Assert.Contains("Order Sub Total: AED " + b.Price, screen);
+            Assert.Empty(host.Errors);
+        }
+
+        [Fact]
+        public void GuestCheckoutPaysByCardAndThePaidCartIsEmptied()
+        {
+            using var host = StartIn("en");
+            var a = Service(0, "en");
+
+            AddToCart(host, 0, "en", "A notice to my tenant");
+            PhoneFixture.Tap(host, "payment_button_active-01.svg");
+            Assert.IsType<Views.en.chooselogin>(host.TopPage);
+            PhoneFixture.Tap(host, "gl-final.svg");
+            Assert.IsType<Views.en.guestpersonalinfo>(host.TopPage);
+            Fill(host, "Sara Guest", "0501234567", "sara@example.com", "Dubai", "12 Palm Street");
+            var screen = PhoneFixture.Tap(host, "CONTINUE");
+            Assert.IsType<Views.en.paymentmethodforguest>(host.TopPage);
+            Assert.Contains("Sara Guest", screen);
+            Assert.Contains("Grand Total: AED " + a.Price * (100 + (decimal)Store.Data["vat_rate"]) / 100, screen);
+
+            PhoneFixture.Tap(host, "Edit");
+            Assert.IsType<Views.en.editguestuser>(host.TopPage);
+            Fill(host, null, null, null, "Sharjah");
+            screen = PhoneFixture.Tap(host, "SAVE");
+            Assert.IsType<Views.en.paymentmethodforguest>(host.TopPage);
+            Assert.Contains("Sharjah", screen);
+            PhoneFixture.Tap(host, "Credit Card");
+            screen = PhoneFixture.Tap(host, "payment_button_active-01.svg");
+
+            Assert.IsType<Views.en.ngeniuspaymentlink>(host.TopPage);
+            var order = Store.Orders.Single(o => o.order_sid == SidOf(screen));
+            Assert.Contains("web: " + fixture.Api + "payment/" + order.order_sid, screen);
+            Assert.Equal((1, "Sharjah"), (order.is_confirmed, order.shipping_city));
+            Assert.True(CounselServer.Server.Capture(order.order_sid));
+            screen = PhoneFixture.Tap(host, "close-button.svg");
+            Assert.IsType<Views.en.paymentstatus>(host.TopPage);
+            Assert.Contains("PAYMENT SUCCESSFUL", screen);
+            Assert.Contains("Order NO: " + order.order_id, screen);
+
+            // The next visit finds the cart paid, and it is empty.
+            PhoneFixture.Tap(host, "HOME");
+            Assert.IsType<Views.en.TabPages.HomeView>(host.TopPage);
+            Assert.Contains("0 orders", PhoneFixture.Tap(host, "order.svg"));
+            Assert.Empty(host.Errors);
+        }
+
+        [Fact]
+        public void RegisteredCheckoutKeepsTheTypedDetailsAndShowsTheOrderUnpaid()
+        {
+            var name = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            using var host = StartIn("ar");
+            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
+
+            AddToCart(host, 0, "ar", "إنذار للمستأجر");
+            PhoneFixture.Tap(host, "payment-ar-button-01.svg");
+            Assert.IsType<Views.ar.chooselogin>(host.TopPage);
+            Fill(host, name, "Secret1!");
+            PhoneFixture.Tap(host, "login-button-login-page-01.svg");
+            Assert.IsType<Views.ar.registereduserspersonalinfo>(host.TopPage);
+            Fill(host, "عمر", "0509876543", name + "@example.com", "العين", "شارع الكورنيش");
+            var screen = PhoneFixture.Tap(host, "متابعة");
+            Assert.IsType<Views.ar.paymentforregistereduser>(host.TopPage);
+            Assert.Contains("العين", screen);
+
+            PhoneFixture.Tap(host, "تعديل");
+            Assert.IsType<Views.ar.editregistereduser>(host.TopPage);
+            Fill(host, null, null, null, null, "شارع المطار");
+            screen = PhoneFixture.Tap(host, "حفظ");
+            Assert.Contains("شارع المطار", screen);
+            PhoneFixture.Tap(host, "بطاقة ائتمان");
+            screen = PhoneFixture.Tap(host, "payment-ar-button-01.svg");
+
+            Assert.IsType<Views.ar.ngeniuspaymentlink>(host.TopPage);
+            var order = Store.Orders.Single(o => o.order_sid == SidOf(screen));
+            Assert.Equal(Store.Users.Single(u => u.UserName == name).Id, order.user);
+            Assert.Equal(("العين", "شارع المطار"), (order.shipping_city, order.shipping_address));
+            screen = PhoneFixture.Tap(host, "close-button-ar-01.svg");
+            Assert.IsType<Views.ar.paymentstatus>(host.TopPage);
+            Assert.Contains("لم تكتمل عملية الدفع", screen);
+            Assert.Contains("رقم الطلب " + order.order_id, screen);
+            Assert.Empty(host.Errors);
+        }
+
+        // The checks on the way: no request text, no guest details, the card not ticked. Nothing is sent.
+        [Fact]
+        public void CheckoutStopsOnMissingRequestDetailsOrCard()
+        {
+            using var host = StartIn("ar");
+            var orders = Store.Orders.Count;
+
+            PhoneFixture.Tap(host, Service(0, "ar").Name + " |");
+            var screen = PhoneFixture.Tap(host, "أطلب الآن");
+            Assert.IsType<Views.ar.servicedetails>(host.TopPage);
+            Assert.Contains("المعلومات المطلوبة", screen);
+            Assert.Equal(orders, Store.Orders.Count);
+
+            PhoneFixture.Tap(host, "موافق");
+            Fill(host, "إنذار للمستأجر");
+            PhoneFixture.Tap(host, "أطلب الآن");
+            PhoneFixture.Tap(host, "payment-ar-button-01.svg");
+            PhoneFixture.Tap(host, "gl-final-ar-01.svg");
+            screen = PhoneFixture.Tap(host, "متابعة");
+            Assert.IsType<Views.ar.guestpersonalinfo>(host.TopPage);
+            Assert.Contains("يرجى ادخال الاسم", screen);
+
+            PhoneFixture.Tap(host, "موافق");
+            Fill(host, "سارة", "0501112222", "sara@example.com", "دبي", "شارع النخيل");
+            PhoneFixture.Tap(host, "متابعة");
+            screen = PhoneFixture.Tap(host, "payment-ar-button-01.svg");
+            Assert.IsType<Views.ar.paymentmethodforguest>(host.TopPage);
+            Assert.Contains("اختيار طريقة الدفع", screen);
+            Assert.Equal(0, Store.Orders.Last().is_confirmed);
+            Assert.Empty(host.Errors);
+        }
+    }
+}

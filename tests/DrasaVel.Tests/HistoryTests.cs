@@ -1,0 +1,165 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DrasaVel.Data;
+using DrasaVel.Models;
+using DrasaVel.Models.ecommerce;
+using Phone;
+using Xamarin.Forms;
+using Xunit;
+
+namespace DrasaVel.Tests
+{
+    // Job 12 (issue 10): my orders and my invoices, with their details.
+    [Collection("Phone")]
+    public class HistoryTests : IDisposable
+    {
+        readonly PhoneFixture fixture;
+
+        // Each test is a fresh install.
+        public HistoryTests(PhoneFixture fixture)
+        {
+            this.fixture = fixture;
+            Environment.SetEnvironmentVariable("PHONE_DATA", Path.Combine(fixture.DataFolder, Guid.NewGuid().ToString("N")));
+        }
+
+        public void Dispose() => Environment.SetEnvironmentVariable("PHONE_DATA", fixture.DataFolder);
+
+        // The app in lang for a new user, logged in with the login page's call, who has placed two orders
+        // through the checkout's calls: the first captured by the card gateway, the second not paid.
+        static Host StartWithOrders(string lang, out string paidSid, out string unpaidSid)
+        {
+            new dbconnection().AddorupdateLanguage(new Language { lang = lang });
+            var host = new Host();
+            host.Start();
+            var rest = new restservice();
+            var name = "h" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            rest.Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
+            Assert.True(rest.Login(name, "Secret1!", true));
+            paidSid = PlaceOrder(rest);
+            Assert.True(CounselServer.Server.Capture(paidSid));
+            unpaidSid = PlaceOrder(rest);
+            return host;
+        }
+
+        static string PlaceOrder(restservice rest)
+        {
+            var user = new dbconnection().GetToken().userid;
+            var cart = rest.Addtocart(new items { id = 1, inventory_id = 101, quantity = 1, user = user, session_id = Guid.NewGuid(), request_description = "A lease dispute" }).GetAwaiter().GetResult();
+            var order = new orders { order_id = cart.order_id, order_sid = cart.order_sid, user = user, payment_method = 6, shipping_name = "Mona Saleh", email = "mona@example.com", phone_number = "0501234567", shipping_city = "Dubai", shipping_address = "Street 1", country_id = 17 };
+            rest.CreateOrderCalculationsforloginuser(order).GetAwaiter().GetResult();
+            return rest.Placeorder(order).GetAwaiter().GetResult().order_sid;
+        }
+
+        // What the account page's My Orders / My Invoices items do.
+        static string Open(Host host, Func<Page> page)
+        {
+            Host.Ui.Invoke(() => { Application.Current.MainPage.Navigation.PushAsync(page()); });
+            return host.Screen();
+        }
+
+        // Badges and stamps are images one cannot tap, so the screen does not print them.
+        static bool Visible(Page page, string name) =>
+            Host.Ui.Invoke(() => ((VisualElement)page.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page)).IsVisible);
+
+        CounselServer.Order Order(string sid) => CounselServer.Server.StoreOf(fixture.Server).Orders.Single(o => o.order_sid == sid);
+
+        [Theory]
+        [InlineData("en")]
+        [InlineData("ar")]
+        public void OrderListOpensEachOrderWithItsBadgesAndLines(string lang)
+        {
+            using var host = StartWithOrders(lang, out var paidSid, out var unpaidSid);
+
+            var list = Open(host, () => lang == "en" ? new Views.en.orderlist() : (Page)new Views.ar.orderlist());
+            foreach (var (sid, paid) in new[] { (paidSid, true), (unpaidSid, false) })
+            {
+                var order = Order(sid);
+                Assert.Matches(@"\] > " + order.order_id + @" \| [^\n]*315[^\n]*confirmed", list);
+                var details = PhoneFixture.Tap(host, order.order_id + " |");
+
+                var page = host.TopPage;
+                Assert.Equal(lang == "en" ? typeof(Views.en.orderdetails) : typeof(Views.ar.orderdetails), page.GetType());
+                Assert.Contains(order.order_id.ToString(), details);
+                Assert.Contains("SRV-001", details);
+                Assert.Contains("300", details);
+                Assert.True(Visible(page, "confirm"));
+                Assert.False(Visible(page, "pend"));
+                Assert.Equal(!paid, Visible(page, "unpaid"));
+                list = host.Run("back");
+            }
+            Assert.Null(host.Alert);
+            Assert.Empty(host.Errors);
+        }
+
+        [Theory]
+        [InlineData("en")]
+        [InlineData("ar")]
+        public void InvoiceListOpensEachInvoiceWithItsPaidStamp(string lang)
+        {
+            using var host = StartWithOrders(lang, out var paidSid, out var unpaidSid);
+
+            var list = Open(host, () => lang == "en" ? new Views.en.invoicelist() : (Page)new Views.ar.invoicelist());
+            foreach (var (sid, paid) in new[] { (paidSid, true), (unpaidSid, false) })
+            {
+                var invoice = CounselServer.Server.StoreOf(fixture.Server).Invoices.Single(i => i.order.order_sid == sid);
+                Assert.Matches(@"\] > " + invoice.invoice_id + @" \| [^\n]*315[^\n]*" + (paid ? "image paid_label" : "image unpaid_label"), list);
+                var details = PhoneFixture.Tap(host, invoice.invoice_id + " |");
+
+                var page = host.TopPage;
+                Assert.Equal(lang == "en" ? typeof(Views.en.invoicedetails) : typeof(Views.ar.invoicedetails), page.GetType());
+                Assert.Contains(invoice.invoice_id.ToString(), details);
+                Assert.Contains(invoice.order.order_id.ToString(), details);
+                Assert.Contains("Mona Saleh", details);
+                Assert.Contains("SRV-001", details);
+                Assert.Contains("315", details);
+                Assert.Equal(paid, Visible(page, "paidImage"));
+                list = host.Run("back");
+            }
+            Assert.Null(host.Alert);
+            Assert.Empty(host.Errors);
+        }
+
+        [Theory]
+        [InlineData("en")]
+        [InlineData("ar")]
+        public void WithoutStoredLoginTheListsOpenLogin(string lang)
+        {
+            new dbconnection().AddorupdateLanguage(new Language { lang = lang });
+            using var host = new Host();
+            host.Start();
+            var login = lang == "en" ? typeof(Views.en.loginpage) : typeof(Views.ar.loginpage);
+
+            Open(host, () => lang == "en" ? new Views.en.orderlist() : (Page)new Views.ar.orderlist());
+            Assert.Equal(login, host.TopPage.GetType());
+            host.Run("back");
+            Open(host, () => lang == "en" ? new Views.en.invoicelist() : (Page)new Views.ar.invoicelist());
+            Assert.Equal(login, host.TopPage.GetType());
+            Assert.Null(host.Alert);
+            Assert.Empty(host.Errors);
+        }
+
+        [Fact]
+        public void ExpiredTokenIsRenewedWithTheStoredLogin()
+        {
+            using var host = StartWithOrders("en", out var paidSid, out _);
+            var store = CounselServer.Server.StoreOf(fixture.Server);
+            void Expire() { lock (store) store.Tokens.Clear(); }
+
+            Expire();
+            Open(host, () => new Views.en.orderlist());
+            Expire();
+            PhoneFixture.Tap(host, Order(paidSid).order_id + " |");
+            Assert.Equal(Order(paidSid).order_id, ((ViewModel.orderdetailsviewmodel)Host.Ui.Invoke(() => host.TopPage.BindingContext)).orderdetails.order_id);
+            Expire();
+            Open(host, () => new Views.en.invoicelist());
+            Expire();
+            PhoneFixture.Tap(host, store.Invoices.Single(i => i.order.order_sid == paidSid).invoice_id + " |");
+            Assert.IsType<Views.en.invoicedetails>(host.TopPage);
+            Assert.Contains("SRV-001", host.Screen());
+            Assert.Null(host.Alert);
+            Assert.Empty(host.Errors);
+        }
+    }
+}
