@@ -30,9 +30,7 @@ namespace DrasaVel.Tests
         // through the checkout's calls: the first captured by the card gateway, the second not paid.
         static Host StartWithOrders(string lang, out string paidSid, out string unpaidSid)
         {
-            new dbconnection().AddorupdateLanguage(new Language { lang = lang });
-            var host = new Host();
-            host.Start();
+            var host = PhoneFixture.StartIn(lang);
             var rest = new restservice();
             var name = "h" + Guid.NewGuid().ToString("N").Substring(0, 10);
             rest.Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
@@ -126,9 +124,7 @@ namespace DrasaVel.Tests
         [InlineData("ar")]
         public void WithoutStoredLoginTheListsOpenLogin(string lang)
         {
-            new dbconnection().AddorupdateLanguage(new Language { lang = lang });
-            using var host = new Host();
-            host.Start();
+            using var host = PhoneFixture.StartIn(lang);
             var login = lang == "en" ? typeof(Views.en.loginpage) : typeof(Views.ar.loginpage);
 
             Open(host, () => lang == "en" ? new Views.en.orderlist() : (Page)new Views.ar.orderlist());
@@ -150,14 +146,15 @@ namespace DrasaVel.Tests
             Expire();
             Open(host, () => new Views.en.orderlist());
             Expire();
-            PhoneFixture.Tap(host, Order(paidSid).order_id + " |");
-            Assert.Equal(Order(paidSid).order_id, ((ViewModel.orderdetailsviewmodel)Host.Ui.Invoke(() => host.TopPage.BindingContext)).orderdetails.order_id);
+            var details = PhoneFixture.Tap(host, Order(paidSid).order_id + " |");
+            Assert.IsType<Views.en.orderdetails>(host.TopPage);
+            Assert.Contains("SRV-001", details);
             Expire();
             Open(host, () => new Views.en.invoicelist());
             Expire();
-            PhoneFixture.Tap(host, store.Invoices.Single(i => i.order.order_sid == paidSid).invoice_id + " |");
+            details = PhoneFixture.Tap(host, store.Invoices.Single(i => i.order.order_sid == paidSid).invoice_id + " |");
             Assert.IsType<Views.en.invoicedetails>(host.TopPage);
-            Assert.Contains("SRV-001", host.Screen());
+            Assert.Contains("SRV-001", details);
             Assert.Null(host.Alert);
             Assert.Empty(host.Errors);
         }

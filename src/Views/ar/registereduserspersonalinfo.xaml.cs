@@ -225,7 +225,7 @@ namespace DrasaVel.Views.ar
                         }
                         // The payment page gets no arguments and reads the shipping details back
                         // from the server, so they are saved on the order first.
-                        //MUT
+                        await service.UpdateShippingAddress(ModelToSave);
                         await Navigation.PushAsync(new paymentforregistereduser());
 
                     }

@@ -533,7 +533,7 @@ namespace DrasaVel.Views.en.TabPages
                 FontSize = 13,
                 Style = (Style)Application.Current.Resources["SpanRegularText"]
             };
-            grandTotalValue.SetBinding(Span.TextProperty, new Binding("shoppingcartitems.total_price_str", stringFormat: "AED {0}"));
+            grandTotalValue.SetBinding(Span.TextProperty, new Binding("shoppingcartitems.grand_total", stringFormat: "AED {0}"));
             var grandTotalText = new FormattedString();
             grandTotalText.Spans.Add(grandTotalCaption);
             grandTotalText.Spans.Add(grandTotalValue);
