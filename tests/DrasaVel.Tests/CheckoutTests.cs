@@ -34,29 +34,11 @@ namespace DrasaVel.Tests
             return ((string)s["product_name_" + lang], (decimal)s["price"]);
         }
 
-        static Host StartIn(string lang)
-        {
-            new dbconnection().AddorupdateLanguage(new Language { lang = lang });
-            var host = new Host();
-            host.Start();
-            return host;
-        }
-
-        // Types the values into the page's entries and editors, in screen order (null skips one).
-        static string Fill(Host host, params string[] values)
-        {
-            var fields = host.Screen().Split('\n').Where(l => l.Contains("] entry ") || l.Contains("] editor ")).Select(l => l.Substring(1, l.IndexOf(']') - 1)).ToList();
-            for (int i = 0; i < values.Length; i++)
-                if (values[i] != null)
-                    host.Run("type " + fields[i] + " " + values[i]);
-            return host.Screen();
-        }
-
         // From the home page: the service's details, its request text, ORDER NOW.
         string AddToCart(Host host, int n, string lang, string request)
         {
             PhoneFixture.Tap(host, Service(n, lang).Name + " |");
-            Fill(host, request);
+            PhoneFixture.Fill(host, request);
             return PhoneFixture.Tap(host, lang == "en" ? "ORDER NOW" : "أطلب الآن");
         }
 
@@ -65,7 +47,7 @@ namespace DrasaVel.Tests
         [Fact]
         public void CartListsTheLinesWithTotalsAndRemoveDropsOne()
         {
-            using var host = StartIn("en");
+            using var host = PhoneFixture.StartIn("en");
             var (a, b) = (Service(0, "en"), Service(1, "en"));
 
             AddToCart(host, 0, "en", "A notice to my tenant");
@@ -93,7 +75,7 @@ namespace DrasaVel.Tests
         [Fact]
         public void GuestCheckoutPaysByCardAndThePaidCartIsEmptied()
         {
-            using var host = StartIn("en");
+            using var host = PhoneFixture.StartIn("en");
             var a = Service(0, "en");
 
             AddToCart(host, 0, "en", "A notice to my tenant");
@@ -101,7 +83,7 @@ namespace DrasaVel.Tests
             Assert.IsType<Views.en.chooselogin>(host.TopPage);
             PhoneFixture.Tap(host, "gl-final.svg");
             Assert.IsType<Views.en.guestpersonalinfo>(host.TopPage);
-            Fill(host, "Sara Guest", "0501234567", "sara@example.com", "Dubai", "12 Palm Street");
+            PhoneFixture.Fill(host, "Sara Guest", "0501234567", "sara@example.com", "Dubai", "12 Palm Street");
             var screen = PhoneFixture.Tap(host, "CONTINUE");
             Assert.IsType<Views.en.paymentmethodforguest>(host.TopPage);
             Assert.Contains("Sara Guest", screen);
@@ -109,7 +91,7 @@ namespace DrasaVel.Tests
 
             PhoneFixture.Tap(host, "Edit");
             Assert.IsType<Views.en.editguestuser>(host.TopPage);
-            Fill(host, null, null, null, "Sharjah");
+            PhoneFixture.Fill(host, null, null, null, "Sharjah");
             screen = PhoneFixture.Tap(host, "SAVE");
             Assert.IsType<Views.en.paymentmethodforguest>(host.TopPage);
             Assert.Contains("Sharjah", screen);
@@ -137,23 +119,23 @@ namespace DrasaVel.Tests
         public void RegisteredCheckoutKeepsTheTypedDetailsAndShowsTheOrderUnpaid()
         {
             var name = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            using var host = StartIn("ar");
+            using var host = PhoneFixture.StartIn("ar");
             new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
 
             AddToCart(host, 0, "ar", "إنذار للمستأجر");
             PhoneFixture.Tap(host, "payment-ar-button-01.svg");
             Assert.IsType<Views.ar.chooselogin>(host.TopPage);
-            Fill(host, name, "Secret1!");
+            PhoneFixture.Fill(host, name, "Secret1!");
             PhoneFixture.Tap(host, "login-button-login-page-01.svg");
             Assert.IsType<Views.ar.registereduserspersonalinfo>(host.TopPage);
-            Fill(host, "عمر", "0509876543", name + "@example.com", "العين", "شارع الكورنيش");
+            PhoneFixture.Fill(host, "عمر", "0509876543", name + "@example.com", "العين", "شارع الكورنيش");
             var screen = PhoneFixture.Tap(host, "متابعة");
             Assert.IsType<Views.ar.paymentforregistereduser>(host.TopPage);
             Assert.Contains("العين", screen);
 
             PhoneFixture.Tap(host, "تعديل");
             Assert.IsType<Views.ar.editregistereduser>(host.TopPage);
-            Fill(host, null, null, null, null, "شارع المطار");
+            PhoneFixture.Fill(host, null, null, null, null, "شارع المطار");
             screen = PhoneFixture.Tap(host, "حفظ");
             Assert.Contains("شارع المطار", screen);
             PhoneFixture.Tap(host, "بطاقة ائتمان");
@@ -174,7 +156,7 @@ namespace DrasaVel.Tests
         [Fact]
         public void CheckoutStopsOnMissingRequestDetailsOrCard()
         {
-            using var host = StartIn("ar");
+            using var host = PhoneFixture.StartIn("ar");
             var orders = Store.Orders.Count;
 
             PhoneFixture.Tap(host, Service(0, "ar").Name + " |");
@@ -184,7 +166,7 @@ namespace DrasaVel.Tests
             Assert.Equal(orders, Store.Orders.Count);
 
             PhoneFixture.Tap(host, "موافق");
-            Fill(host, "إنذار للمستأجر");
+            PhoneFixture.Fill(host, "إنذار للمستأجر");
             PhoneFixture.Tap(host, "أطلب الآن");
             PhoneFixture.Tap(host, "payment-ar-button-01.svg");
             PhoneFixture.Tap(host, "gl-final-ar-01.svg");
@@ -193,7 +175,7 @@ namespace DrasaVel.Tests
             Assert.Contains("يرجى ادخال الاسم", screen);
 
             PhoneFixture.Tap(host, "موافق");
-            Fill(host, "سارة", "0501112222", "sara@example.com", "دبي", "شارع النخيل");
+            PhoneFixture.Fill(host, "سارة", "0501112222", "sara@example.com", "دبي", "شارع النخيل");
             PhoneFixture.Tap(host, "متابعة");
             screen = PhoneFixture.Tap(host, "payment-ar-button-01.svg");
             Assert.IsType<Views.ar.paymentmethodforguest>(host.TopPage);
