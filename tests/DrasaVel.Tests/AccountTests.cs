@@ -13,21 +13,11 @@ namespace DrasaVel.Tests
     // Jobs 5, 6, 7 and 8 (issues 5 and 8): register, log in and out, forgot password, Google sign-in, my account,
     // edit profile, change password and the renewal of a token the server no longer knows.
     [Collection("Phone")]
-    public class AccountTests : IDisposable
+    public class AccountTests : FreshInstall
     {
-        readonly PhoneFixture fixture;
-
         // Each test is a fresh install.
-        public AccountTests(PhoneFixture fixture)
+        public AccountTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
-            Environment.SetEnvironmentVariable("PHONE_DATA", Path.Combine(fixture.DataFolder, Guid.NewGuid().ToString("N")));
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("PHONE_DATA", fixture.DataFolder);
-            Environment.SetEnvironmentVariable("PHONE_GOOGLE_ACCOUNT", null);
         }
 
         CounselServer.Store Store => CounselServer.Server.StoreOf(fixture.Server);

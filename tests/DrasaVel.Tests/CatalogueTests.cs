@@ -10,21 +10,11 @@ namespace DrasaVel.Tests
     // Jobs 3 and 4 (issue 7): all services and a service's details, all legal news and an article, with the
     // pager, in both languages, reached from the home page as the app joins them.
     [Collection("Phone")]
-    public class CatalogueTests : IDisposable
+    public class CatalogueTests : FreshInstall
     {
-        readonly PhoneFixture fixture;
-
         // Each test is a fresh install: the home page opens in English.
-        public CatalogueTests(PhoneFixture fixture)
+        public CatalogueTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
-            Environment.SetEnvironmentVariable("PHONE_DATA", Path.Combine(fixture.DataFolder, Guid.NewGuid().ToString("N")));
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("PHONE_DATA", fixture.DataFolder);
-            Environment.SetEnvironmentVariable("PHONE_NETWORK", null);
         }
 
         JsonObject Data => CounselServer.Server.StoreOf(fixture.Server).Data;

@@ -12,18 +12,12 @@ namespace DrasaVel.Tests
     // Jobs 9, 10 and 11 (issue 9): the cart, checkout as a guest and as a registered user, the card-payment
     // page and the payment status, driven through the pages from the home page.
     [Collection("Phone")]
-    public class CheckoutTests : IDisposable
+    public class CheckoutTests : FreshInstall
     {
-        readonly PhoneFixture fixture;
-
         // Each test is a fresh install.
-        public CheckoutTests(PhoneFixture fixture)
+        public CheckoutTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
-            Environment.SetEnvironmentVariable("PHONE_DATA", Path.Combine(fixture.DataFolder, Guid.NewGuid().ToString("N")));
         }
-
-        public void Dispose() => Environment.SetEnvironmentVariable("PHONE_DATA", fixture.DataFolder);
 
         CounselServer.Store Store => CounselServer.Server.StoreOf(fixture.Server);
 

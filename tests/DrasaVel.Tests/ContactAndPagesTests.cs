@@ -9,18 +9,12 @@ namespace DrasaVel.Tests
 {
     // Jobs 13 and 14 (issue 11): the contact form and the firm's pages, reached from the home page's menu.
     [Collection("Phone")]
-    public class ContactAndPagesTests : IDisposable
+    public class ContactAndPagesTests : FreshInstall
     {
-        readonly PhoneFixture fixture;
-
         // Each test is a fresh install.
-        public ContactAndPagesTests(PhoneFixture fixture)
+        public ContactAndPagesTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
-            Environment.SetEnvironmentVariable("PHONE_DATA", Path.Combine(fixture.DataFolder, Guid.NewGuid().ToString("N")));
         }
-
-        public void Dispose() => Environment.SetEnvironmentVariable("PHONE_DATA", fixture.DataFolder);
 
         CounselServer.Store Store => CounselServer.Server.StoreOf(fixture.Server);
 

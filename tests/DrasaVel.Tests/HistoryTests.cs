@@ -13,18 +13,12 @@ namespace DrasaVel.Tests
 {
     // Job 12 (issue 10): my orders and my invoices, with their details.
     [Collection("Phone")]
-    public class HistoryTests : IDisposable
+    public class HistoryTests : FreshInstall
     {
-        readonly PhoneFixture fixture;
-
         // Each test is a fresh install.
-        public HistoryTests(PhoneFixture fixture)
+        public HistoryTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
-            Environment.SetEnvironmentVariable("PHONE_DATA", Path.Combine(fixture.DataFolder, Guid.NewGuid().ToString("N")));
         }
-
-        public void Dispose() => Environment.SetEnvironmentVariable("PHONE_DATA", fixture.DataFolder);
 
         // The app in lang for a new user, logged in with the login page's call, who has placed two orders
         // through the checkout's calls: the first captured by the card gateway, the second not paid.

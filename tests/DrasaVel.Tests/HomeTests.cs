@@ -12,18 +12,12 @@ namespace DrasaVel.Tests
 {
     // Job 2 (issue 6): the home page's side menu, its login and logout items, the pager and the language switch.
     [Collection("Phone")]
-    public class HomeTests : IDisposable
+    public class HomeTests : FreshInstall
     {
-        readonly PhoneFixture fixture;
-
         // A fresh install: the home page opens in English.
-        public HomeTests(PhoneFixture fixture)
+        public HomeTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
-            Environment.SetEnvironmentVariable("PHONE_DATA", Path.Combine(fixture.DataFolder, Guid.NewGuid().ToString("N")));
         }
-
-        public void Dispose() => Environment.SetEnvironmentVariable("PHONE_DATA", fixture.DataFolder);
 
         [Fact]
         public void MenuOpensItsPagesAndTheLanguageSwitchIsKeptForTheNextStart()

@@ -70,6 +70,26 @@ namespace DrasaVel.Tests
         }
     }
 
+    /// <summary>Each test of a derived class is a fresh install (its own PHONE_DATA); the phone's settings are put
+    /// back after it.</summary>
+    public abstract class FreshInstall : IDisposable
+    {
+        protected readonly PhoneFixture fixture;
+
+        protected FreshInstall(PhoneFixture fixture)
+        {
+            this.fixture = fixture;
+            Environment.SetEnvironmentVariable("PHONE_DATA", Path.Combine(fixture.DataFolder, Guid.NewGuid().ToString("N")));
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("PHONE_DATA", fixture.DataFolder);
+            Environment.SetEnvironmentVariable("PHONE_NETWORK", null);
+            Environment.SetEnvironmentVariable("PHONE_GOOGLE_ACCOUNT", null);
+        }
+    }
+
     /// <summary>One phone, one UI thread: the tests of this collection run one after another.</summary>
     [CollectionDefinition("Phone")]
     public class PhoneCollection : ICollectionFixture<PhoneFixture>

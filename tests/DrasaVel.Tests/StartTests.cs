@@ -10,18 +10,12 @@ namespace DrasaVel.Tests
 {
     // Job 1 (issue 4): the start through new App() on the phone's platform services.
     [Collection("Phone")]
-    public class StartTests : IDisposable
+    public class StartTests : FreshInstall
     {
-        readonly PhoneFixture fixture;
-
         // Each start is a fresh install: no language stored yet.
-        public StartTests(PhoneFixture fixture)
+        public StartTests(PhoneFixture fixture) : base(fixture)
         {
-            this.fixture = fixture;
-            Environment.SetEnvironmentVariable("PHONE_DATA", Path.Combine(fixture.DataFolder, Guid.NewGuid().ToString("N")));
         }
-
-        public void Dispose() => Environment.SetEnvironmentVariable("PHONE_DATA", fixture.DataFolder);
 
         static Host StartWith(string network, string version)
         {
