@@ -157,6 +157,7 @@ namespace DrasaVel.Data
                     }
                     settings.userid = userid;
                     settings.access_token = tok;
+                    settings.remember = completed;
                     if (completed == true)
                     {
                         settings.userName = userName;

@@ -100,7 +100,14 @@ namespace DrasaVel.ViewModel
                             }
                             else
                             {
-                                Application.Current.MainPage.Navigation.PushAsync(App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English ? (Page)new Views.en.loginpage() : new Views.ar.loginpage());
+                                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
+                                {
+                                    Application.Current.MainPage.Navigation.PushAsync(new Views.en.loginpage());
+                                }
+                                else
+                                {
+                                    Application.Current.MainPage.Navigation.PushAsync(new Views.ar.loginpage());
+                                }
                             }
                         }
 

@@ -163,8 +163,7 @@ public static class Server
                 shipping_city = o.shipping_city ?? "", email = o.email ?? "", phone_number = o.phone_number ?? "",
                 o.payment_method, payment_method_text = o.payment_method == 6 ? "Credit Card" : "", total_price = tot, is_tax = vat > 0 ? 1 : 0, tax_amount = tax,
                 shipping_charge = 0m, coupon_price = 0m, grand_total = grand, currency_name = cur, OrderDetailsList = o.Lines.Select(l => LineJson(c, o, l)).ToList(),
-                o.order_date, o.is_confirmed, is_cancelled = 0, is_pending = o.is_confirmed == 0, is_notpending = o.is_confirmed == 1,
-                confirmed_status = o.is_confirmed == 1 ? "Confirmed" : "Pending", o.is_paid, returnUrl, paymentgateway_status = o.is_confirmed == 1 ? o.gateway : "",
+                o.order_date, o.is_confirmed, is_cancelled = 0, o.is_paid, returnUrl, paymentgateway_status = o.is_confirmed == 1 ? o.gateway : "",
                 invoiceno = st.Invoices.FirstOrDefault(i => i.order == o)?.invoice_id ?? 0
             };
         }
@@ -174,8 +173,7 @@ public static class Server
             return new
             {
                 i.invoice_id, i.invoice_sid, o.order_id, order_no = o.order_id.ToString(), invoice_no = i.invoice_id.ToString(), grand_total = g.ToString(), grandtotal = g.ToString(),
-                totalprice = t.ToString(), sub_total = t.ToString(), vat_amt = x.ToString(), vat_percentage = vat.ToString(), o.is_paid, paidflag = o.is_paid == 1, unpaidflag = o.is_paid == 0,
-                paid_status_text = o.is_paid == 1 ? "Paid" : "Unpaid", payment_method = "Credit Card", paymnt_mthd = o.payment_method, entry_date = i.entry_date.ToString("dd/MM/yyyy"),
+                totalprice = t.ToString(), sub_total = t.ToString(), vat_amt = x.ToString(), vat_percentage = vat.ToString(), o.is_paid, payment_method = "Credit Card", paymnt_mthd = o.payment_method, entry_date = i.entry_date.ToString("dd/MM/yyyy"),
                 payment_date = o.paid_at?.ToString("dd/MM/yyyy") ?? "", user_id = o.user, currencyname = cur, o.shipping_name, o.shipping_address, o.shipping_city, o.shipping_country,
                 o.country_id, o.email, phoneno = o.phone_number
             };

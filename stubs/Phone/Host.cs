@@ -40,9 +40,6 @@ namespace Phone
         /// <summary>Exceptions that escaped the app's work on the UI thread (a phone would crash).</summary>
         public List<Exception> Errors { get; } = new List<Exception>();
 
-        /// <summary>URIs the app opened through Device.OpenUri during this run.</summary>
-        public List<Uri> OpenedUris { get; } = new List<Uri>();
-
         /// <summary>The page the person sees: the current page of the main page.</summary>
         public Page TopPage => Ui.Invoke(() => Top(App?.MainPage));
 
@@ -122,7 +119,6 @@ namespace Phone
 
         void OnUriOpened(Uri uri)
         {
-            OpenedUris.Add(uri);
             notes.Enqueue("opened: " + uri);
         }
 

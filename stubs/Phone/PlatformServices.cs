@@ -22,9 +22,6 @@ namespace Phone
 
         public PhonePlatformServices(UiThread ui) => this.ui = ui;
 
-        /// <summary>URIs the app asked the phone to open (Device.OpenUri), in order.</summary>
-        public ConcurrentQueue<Uri> OpenedUris { get; } = new ConcurrentQueue<Uri>();
-
         public event Action<Uri> UriOpened;
 
         public bool IsInvokeRequired => !ui.IsCurrent;
@@ -84,7 +81,6 @@ namespace Phone
 
         public void OpenUriAction(Uri uri)
         {
-            OpenedUris.Enqueue(uri);
             UriOpened?.Invoke(uri);
         }
 

@@ -75,9 +75,9 @@ namespace Xamarin.Auth
             Completed?.Invoke(this, new AuthenticatorCompletedEventArgs(account));
         }
 
-        internal void OnError(string message)
+        internal void OnError()
         {
-            Error?.Invoke(this, new AuthenticatorErrorEventArgs(message));
+            Error?.Invoke(this, new AuthenticatorErrorEventArgs());
         }
     }
 
@@ -94,12 +94,6 @@ namespace Xamarin.Auth
 
     public class AuthenticatorErrorEventArgs : EventArgs
     {
-        public AuthenticatorErrorEventArgs(string message)
-        {
-            Message = message;
-        }
-
-        public string Message { get; }
     }
 
     public class OAuth2Request
@@ -173,7 +167,7 @@ namespace Xamarin.Auth.Presenters
                 }
                 else if (!email.Contains("@"))
                 {
-                    authenticator.OnError("The sign-in service does not know the account " + email + ".");
+                    authenticator.OnError();
                 }
                 else
                 {

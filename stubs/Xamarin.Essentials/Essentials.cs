@@ -2,7 +2,6 @@
 // settings PHONE_NETWORK (none = no internet), PHONE_VERSION (installed version, default 1.0) and
 // PHONE_PLATFORM (Android or iOS, default Android). Settings are read at each call.
 using System;
-using System.Collections.Generic;
 
 namespace Xamarin.Essentials
 {
@@ -53,39 +52,5 @@ namespace Xamarin.Essentials
                 return string.IsNullOrEmpty(version) ? "1.0" : version;
             }
         }
-    }
-
-    public static class Preferences
-    {
-        static readonly Dictionary<string, object> values = new Dictionary<string, object>();
-
-        public static string Get(string key, string defaultValue)
-        {
-            lock (values)
-                return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        }
-
-        public static int Get(string key, int defaultValue)
-        {
-            lock (values)
-                return values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        }
-
-        public static void Set(string key, string value)
-        {
-            lock (values)
-                values[key] = value;
-        }
-
-        public static void Set(string key, int value)
-        {
-            lock (values)
-                values[key] = value;
-        }
-    }
-
-    // Named only by a using alias in src.
-    public static class Permissions
-    {
     }
 }

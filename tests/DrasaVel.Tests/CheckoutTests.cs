@@ -143,6 +143,12 @@ namespace DrasaVel.Tests
             Assert.IsType<Views.ar.paymentstatus>(host.TopPage);
             Assert.Contains("لم تكتمل عملية الدفع", screen);
             Assert.Contains("رقم الطلب " + order.order_id, screen);
+
+            // The login after the guest cart is remembered: My account opens without logging in again.
+            PhoneFixture.Tap(host, "login.svg");
+            Assert.IsType<Views.ar.workspace>(host.TopPage);
+            var row = new dbconnection().GetToken();
+            Assert.Equal((name, "Secret1!"), (row.userName, row.password));
             Assert.Empty(host.Errors);
         }
 

@@ -44,12 +44,19 @@ namespace DrasaVel.Tests
             return rest.Placeorder(order).GetAwaiter().GetResult().order_sid;
         }
 
-        // What the account page's My Orders / My Invoices items do.
-        static string Open(Host host, Func<Page> page)
+        // From the page on top: the header's account icon opens My account, then its My Orders or My Invoices item.
+        static string Open(Host host, string lang, bool invoices)
         {
-            Host.Ui.Invoke(() => { Application.Current.MainPage.Navigation.PushAsync(page()); });
-            return host.Screen();
+            PhoneFixture.Tap(host, "login.svg");
+            Assert.Equal(lang == "en" ? typeof(Views.en.workspace) : typeof(Views.ar.workspace), host.TopPage.GetType());
+            return PhoneFixture.Tap(host, invoices ? (lang == "en" ? "My Invoices" : "الفواتير") : (lang == "en" ? "My Orders" : "طلباتي"));
         }
+
+        // With no stored login My account does not open, so this pushes the list as its My Orders / My Invoices item does.
+        static void Push(Func<Page> page) => Host.Ui.Invoke(() => { Application.Current.MainPage.Navigation.PushAsync(page()); });
+
+        // An amount as the pages print it.
+        static string Amount(string lang, int value) => lang == "en" ? "AED " + value : value + " درهم إماراتي";
 
         // Badges and stamps are images one cannot tap, so the screen does not print them.
         static bool Visible(Page page, string name) =>
@@ -64,18 +71,19 @@ namespace DrasaVel.Tests
         {
             using var host = StartWithOrders(lang, out var paidSid, out var unpaidSid);
 
-            var list = Open(host, () => lang == "en" ? new Views.en.orderlist() : (Page)new Views.ar.orderlist());
+            var list = Open(host, lang, false);
             foreach (var (sid, paid) in new[] { (paidSid, true), (unpaidSid, false) })
             {
                 var order = Order(sid);
-                Assert.Matches(@"\] > " + order.order_id + @" \| [^\n]*315[^\n]*confirmed", list);
+                Assert.Matches(@"\] > " + order.order_id + @" \| " + Amount(lang, 315) + @" \|[^\n]*confirmed", list);
                 var details = PhoneFixture.Tap(host, order.order_id + " |");
 
                 var page = host.TopPage;
                 Assert.Equal(lang == "en" ? typeof(Views.en.orderdetails) : typeof(Views.ar.orderdetails), page.GetType());
                 Assert.Contains(order.order_id.ToString(), details);
                 Assert.Contains("SRV-001", details);
-                Assert.Contains("300", details);
+                Assert.Contains(Amount(lang, 300), details);
+                Assert.Contains(Amount(lang, 315), details);
                 Assert.True(Visible(page, "confirm"));
                 Assert.False(Visible(page, "pend"));
                 Assert.Equal(!paid, Visible(page, "unpaid"));
@@ -92,11 +100,11 @@ namespace DrasaVel.Tests
         {
             using var host = StartWithOrders(lang, out var paidSid, out var unpaidSid);
 
-            var list = Open(host, () => lang == "en" ? new Views.en.invoicelist() : (Page)new Views.ar.invoicelist());
+            var list = Open(host, lang, true);
             foreach (var (sid, paid) in new[] { (paidSid, true), (unpaidSid, false) })
             {
                 var invoice = CounselServer.Server.StoreOf(fixture.Server).Invoices.Single(i => i.order.order_sid == sid);
-                Assert.Matches(@"\] > " + invoice.invoice_id + @" \| [^\n]*315[^\n]*" + (paid ? "image paid_label" : "image unpaid_label"), list);
+                Assert.Matches(@"\] > " + invoice.invoice_id + @" \| " + Amount(lang, 315) + @" \|[^\n]*" + (paid ? "image paid_label" : "image unpaid_label"), list);
                 var details = PhoneFixture.Tap(host, invoice.invoice_id + " |");
 
                 var page = host.TopPage;
@@ -105,7 +113,7 @@ namespace DrasaVel.Tests
                 Assert.Contains(invoice.order.order_id.ToString(), details);
                 Assert.Contains("Mona Saleh", details);
                 Assert.Contains("SRV-001", details);
-                Assert.Contains("315", details);
+                Assert.Contains(Amount(lang, 315), details);
                 Assert.Equal(paid, Visible(page, "paidImage"));
                 list = host.Run("back");
             }
@@ -121,10 +129,12 @@ namespace DrasaVel.Tests
             using var host = PhoneFixture.StartIn(lang);
             var login = lang == "en" ? typeof(Views.en.loginpage) : typeof(Views.ar.loginpage);
 
-            Open(host, () => lang == "en" ? new Views.en.orderlist() : (Page)new Views.ar.orderlist());
+            Push(() => lang == "en" ? new Views.en.orderlist() : (Page)new Views.ar.orderlist());
+            host.WaitIdle();
             Assert.Equal(login, host.TopPage.GetType());
             host.Run("back");
-            Open(host, () => lang == "en" ? new Views.en.invoicelist() : (Page)new Views.ar.invoicelist());
+            Push(() => lang == "en" ? new Views.en.invoicelist() : (Page)new Views.ar.invoicelist());
+            host.WaitIdle();
             Assert.Equal(login, host.TopPage.GetType());
             Assert.Null(host.Alert);
             Assert.Empty(host.Errors);
@@ -137,14 +147,17 @@ namespace DrasaVel.Tests
             var store = CounselServer.Server.StoreOf(fixture.Server);
             void Expire() { lock (store) store.Tokens.Clear(); }
 
+            PhoneFixture.Tap(host, "login.svg");
             Expire();
-            Open(host, () => new Views.en.orderlist());
+            PhoneFixture.Tap(host, "My Orders");
             Expire();
             var details = PhoneFixture.Tap(host, Order(paidSid).order_id + " |");
             Assert.IsType<Views.en.orderdetails>(host.TopPage);
             Assert.Contains("SRV-001", details);
+            host.Run("back");
+            host.Run("back");
             Expire();
-            Open(host, () => new Views.en.invoicelist());
+            PhoneFixture.Tap(host, "My Invoices");
             Expire();
             details = PhoneFixture.Tap(host, store.Invoices.Single(i => i.order.order_sid == paidSid).invoice_id + " |");
             Assert.IsType<Views.en.invoicedetails>(host.TopPage);

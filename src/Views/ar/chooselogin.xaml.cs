@@ -171,7 +171,7 @@ namespace DrasaVel.Views.ar
                 }
                 else
                 {
-                    poptext.Text = "اسم المستخدم أو كلمة المرور غير صحيحة";
+                    poptext.Text = "Invalid Login";
                     popup.IsVisible = true;
                 }
 
@@ -182,7 +182,7 @@ namespace DrasaVel.Views.ar
                 // sign-in disabled for the rest of the page's life.
                 HideLoader();
                 Btn_signin.IsEnabled = true;
-                poptext.Text = "اسم المستخدم أو كلمة المرور غير صحيحة";
+                poptext.Text = "Invalid Login";
                 popup.IsVisible = true;
             }
         }

@@ -143,7 +143,7 @@ namespace DrasaVel.Views.ar
         {
             try
             {
-                UserDialogs.Instance.ShowLoading("تحميل البيانات");
+                UserDialogs.Instance.ShowLoading("Loading..");
             }
             catch (Exception E)
             {

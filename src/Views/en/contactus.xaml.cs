@@ -31,6 +31,9 @@ namespace DrasaVel.Views.en
             try
             {
                 InitializeComponent();
+                // The Material visual is set after the layout is built. It applies to this page and
+                // its children.
+                this.Visual = VisualMarker.Material;
                 // The popup starts hidden and is shown only by a validation failure, then hidden
                 // again by its Ok button.
                 popup.IsVisible = false;
