@@ -64,6 +64,8 @@ namespace DrasaVel.Tests
 
         CounselServer.Order Order(string sid) => CounselServer.Server.StoreOf(fixture.Server).Orders.Single(o => o.order_sid == sid);
 
+        CounselServer.Invoice Invoice(string sid) => CounselServer.Server.StoreOf(fixture.Server).Invoices.Single(i => i.order.order_sid == sid);
+
         [Theory]
         [InlineData("en")]
         [InlineData("ar")]
@@ -103,7 +105,7 @@ namespace DrasaVel.Tests
             var list = Open(host, lang, true);
             foreach (var (sid, paid) in new[] { (paidSid, true), (unpaidSid, false) })
             {
-                var invoice = CounselServer.Server.StoreOf(fixture.Server).Invoices.Single(i => i.order.order_sid == sid);
+                var invoice = Invoice(sid);
                 Assert.Matches(@"\] > " + invoice.invoice_id + @" \| " + Amount(lang, 315) + @" \|[^\n]*" + (paid ? "image paid_label" : "image unpaid_label"), list);
                 var details = PhoneFixture.Tap(host, invoice.invoice_id + " |");
 
@@ -159,7 +161,7 @@ namespace DrasaVel.Tests
             Expire();
             PhoneFixture.Tap(host, "My Invoices");
             Expire();
-            details = PhoneFixture.Tap(host, store.Invoices.Single(i => i.order.order_sid == paidSid).invoice_id + " |");
+            details = PhoneFixture.Tap(host, Invoice(paidSid).invoice_id + " |");
             Assert.IsType<Views.en.invoicedetails>(host.TopPage);
             Assert.Contains("SRV-001", details);
             Assert.Null(host.Alert);
