@@ -34,14 +34,14 @@ namespace DrasaVel.ViewModel
                 {
                     if (db != null)
                     {
-                        // The remember flag and credentials are captured before the token refresh
-                        // replaces UserInfo with the object returned by GetToken.
                         UserInfo = db.GetLatest();
-                        bool remember = UserInfo.remember;
-                        string userName = UserInfo.userName;
-                        string password = UserInfo.password;
                         if (UserInfo != null)
                         {
+                            // The remember flag and credentials are captured before the token refresh
+                            // replaces UserInfo with the object returned by GetToken.
+                            bool remember = UserInfo.remember;
+                            string userName = UserInfo.userName;
+                            string password = UserInfo.password;
 
 
                             // Google users refresh through their stored Google ID; everyone else

@@ -103,6 +103,8 @@ namespace DrasaVel.Tests
 
             Assert.Equal(lang == "en" ? typeof(Views.en.loginpage) : typeof(Views.ar.loginpage), host.TopPage.GetType());
             Assert.Null(new dbconnection().GetToken());
+            host.Run("back");
+            Assert.Equal(lang == "en" ? typeof(Views.en.loginpage) : typeof(Views.ar.loginpage), host.TopPage.GetType());
             Assert.Null(host.Alert);
             Assert.Empty(host.Errors);
         }
