@@ -101,10 +101,11 @@ namespace DrasaVel.Tests
 
             Tap(host, lang == "en" ? "Logout" : "تسجيل الخروج");
 
-            Assert.Equal(lang == "en" ? typeof(Views.en.loginpage) : typeof(Views.ar.loginpage), host.TopPage.GetType());
+            var login = lang == "en" ? typeof(Views.en.loginpage) : typeof(Views.ar.loginpage);
+            Assert.Equal(login, host.TopPage.GetType());
             Assert.Null(new dbconnection().GetToken());
             host.Run("back");
-            Assert.Equal(lang == "en" ? typeof(Views.en.loginpage) : typeof(Views.ar.loginpage), host.TopPage.GetType());
+            Assert.Equal(login, host.TopPage.GetType());
             Assert.Null(host.Alert);
             Assert.Empty(host.Errors);
         }

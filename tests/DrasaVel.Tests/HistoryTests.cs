@@ -53,7 +53,11 @@ namespace DrasaVel.Tests
         }
 
         // With no stored login My account does not open, so this pushes the list as its My Orders / My Invoices item does.
-        static void Push(Func<Page> page) => Host.Ui.Invoke(() => { Application.Current.MainPage.Navigation.PushAsync(page()); });
+        static void Push(Host host, Func<Page> page)
+        {
+            Host.Ui.Invoke(() => { Application.Current.MainPage.Navigation.PushAsync(page()); });
+            host.WaitIdle();
+        }
 
         // An amount as the pages print it.
         static string Amount(string lang, int value) => lang == "en" ? "AED " + value : value + " درهم إماراتي";
@@ -131,12 +135,10 @@ namespace DrasaVel.Tests
             using var host = PhoneFixture.StartIn(lang);
             var login = lang == "en" ? typeof(Views.en.loginpage) : typeof(Views.ar.loginpage);
 
-            Push(() => lang == "en" ? new Views.en.orderlist() : (Page)new Views.ar.orderlist());
-            host.WaitIdle();
+            Push(host, () => lang == "en" ? new Views.en.orderlist() : (Page)new Views.ar.orderlist());
             Assert.Equal(login, host.TopPage.GetType());
             host.Run("back");
-            Push(() => lang == "en" ? new Views.en.invoicelist() : (Page)new Views.ar.invoicelist());
-            host.WaitIdle();
+            Push(host, () => lang == "en" ? new Views.en.invoicelist() : (Page)new Views.ar.invoicelist());
             Assert.Equal(login, host.TopPage.GetType());
             Assert.Null(host.Alert);
             Assert.Empty(host.Errors);
