@@ -55,17 +55,14 @@ namespace DrasaVel
                     if (vm != null)
                     {
                         var ismandatory = vm.is_manadtory;
-                        var updatedVersion = vm.latestversion;
-                        // When latestversion is an empty string, no branch below runs, so MainPage
-                        // is never assigned in this path.
-                        if (vm.latestversion != "")
+                        // An empty or missing latestversion counts as the installed version, so
+                        // the home page opens.
+                        var updatedVersion = string.IsNullOrEmpty(vm.latestversion) ? Version : vm.latestversion;
+                        if (updatedVersion != "")
                         {
-                            // Versions are compared as doubles, so only strings that parse as
-                            // numbers work here. For example, "1.10" parses to 1.1, which is lower
-                            // than "1.9" at 1.9, so a two-digit minor version counts as older. A
-                            // string with two dots, such as "1.2.3", throws a FormatException, and
-                            // nothing in this constructor catches it.
-                            if (Convert.ToDouble(vm.latestversion) > Convert.ToDouble(Version))
+                            // Versions are compared part by part, whatever the device culture: "1.10"
+                            // is newer than "1.9", and "1.2.3" is a version too.
+                            if (new System.Version(updatedVersion) > new System.Version(Version))
                             {
                                 // Only the value 1 makes the update mandatory. Any other value
                                 // shows the optional update page.
@@ -176,14 +173,13 @@ namespace DrasaVel
                     if (vm != null)
                     {
                         var ismandatory = vm.is_manadtory;
-                        var updatedVersion = vm.ios_version;
-                        // When ios_version is an empty string, MainPage is left unassigned, the
-                        // same as in the Android branch.
-                        if (vm.ios_version != "")
+                        // An empty or missing ios_version counts as the installed version, as in
+                        // the Android branch.
+                        var updatedVersion = string.IsNullOrEmpty(vm.ios_version) ? Version : vm.ios_version;
+                        if (updatedVersion != "")
                         {
-                            // The same double comparison applies here, so a version string that is
-                            // not numeric throws an exception.
-                            if (Convert.ToDouble(vm.ios_version) > Convert.ToDouble(Version))
+                            // The same comparison part by part as in the Android branch.
+                            if (new System.Version(updatedVersion) > new System.Version(Version))
                             {
                                 if (ismandatory == 1)
                                 {

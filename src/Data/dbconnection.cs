@@ -189,7 +189,7 @@ namespace DrasaVel.Data
                 string userName = "";
                 string tok = "";
                 string pwd = "";
-                settings settings = new settings();
+                settings settings = GetToken() ?? new settings();
                 settings.userid = userid;
                 settings.access_token = tok;
                 settings.userName = userName;
@@ -352,10 +352,15 @@ namespace DrasaVel.Data
 
             try
             {
-                if (settings != null)
+                if (GetToken() != null)
                 {
                     settings = GetToken();
-                    _ = settings.profile_sid;
+                    settings.userid = profile_sid;
+                    settings.session_sid = session_sid;
+                    lock (collisionLock)
+                    {
+                        sqlconnection.Update(settings);
+                    }
                 }
                 else
                 {

@@ -246,9 +246,8 @@ namespace DrasaVel.Models
 				shipping_address = Address;
 				shipping_country_id = CountryId;
 				shipping_city = City;
-				// ConfirmPassword is accepted but never assigned, so it stays null on an instance
-				// built here.
 				this.Password = Password;
+				this.ConfirmPassword = ConfirmPassword;
 			}
 		}
 		/// <summary>
@@ -486,11 +485,7 @@ namespace DrasaVel.Models
 			public static Color backgroundcolor = Color.FromArgb(58, 153, 215);
 			public static Color mainTextcolor = Color.White;
 			public static int loginiconheight = 120;
-			/// <summary>
-			/// Plain HTTP address; on platforms that block cleartext by default, requests to it
-			/// need a platform exception.
-			/// </summary>
-			public static string loginurl = "http://app-backend.example/api/login";
+			public static string loginurl = "https://app-backend.example/api/login";
 		}
 		#endregion
 		#region Catalogue

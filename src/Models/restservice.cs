@@ -13,7 +13,7 @@ namespace DrasaVel.Models
     public class restservice
     {
         HttpClient client;
-        public static string URI = "http://www.counsel-app.example/";
+        public static string URI = "https://www.counsel-app.example/";
         public static string imguri = "http://www.counsel-app.example";
         public const string ApplicationId = "YOUR-APPLICATION-ID";
         public restservice()

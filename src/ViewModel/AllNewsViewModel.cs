@@ -1,6 +1,7 @@
 using DrasaVel.Models;
 using DrasaVel.Models.ecommerce;
 using System;
+using System.Globalization;
 
 namespace DrasaVel.ViewModel
 {
@@ -48,13 +49,12 @@ namespace DrasaVel.ViewModel
                                 newslist.CategoryModel.ItemList[i].field_title = pagetitle.field_title;
                                 if (pagetitle.field_title == "Date")
                                 {
-                                    // DateTime.Parse uses the current culture, so "03/04/2020" can
-                                    // read as March or April; an unparsable value throws and
-                                    // aborts the whole list.
-                                    DateTime translatedDate = DateTime.Parse(pagetitle.default_value);
+                                    // The date is read whatever the device culture; an unparsable
+                                    // value throws and aborts the whole list.
+                                    DateTime translatedDate = DateTime.Parse(pagetitle.default_value, CultureInfo.InvariantCulture);
                                     // Example: 2020-04-03 gives "03/04/2020", day "3", month "4",
                                     // year "2020" (parts are not zero padded).
-                                    newslist.CategoryModel.ItemList[i].default_fulldatestring = translatedDate.ToString("dd/MM/yyyy");
+                                    newslist.CategoryModel.ItemList[i].default_fulldatestring = translatedDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                                     newslist.CategoryModel.ItemList[i].default_date = Convert.ToString(translatedDate.Day);
                                     newslist.CategoryModel.ItemList[i].default_month = Convert.ToString(translatedDate.Month);
                                     newslist.CategoryModel.ItemList[i].default_year = Convert.ToString(translatedDate.Year);

@@ -8,6 +8,7 @@ using Syncfusion.SfNavigationDrawer.XForms;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
@@ -500,8 +501,7 @@ namespace DrasaVel.ViewModel
         }
         /// <summary>
         /// Deletes every stored setting, including the saved token, before showing the home page.
-        /// The home page is pushed on top of the current stack rather than replacing it. IsLoggedIn
-        /// and IsLoggedOut are left unchanged.
+        /// The home page replaces the current stack, so back does not return to the logged-in pages.
         /// </summary>
         public ICommand LogoutButtonCommand
         {
@@ -513,15 +513,17 @@ namespace DrasaVel.ViewModel
                     {
                         dbconnection dbcon = new dbconnection();
                         dbcon.DeleteAllSettings();
+                        IsLoggedIn = false;
+                        IsLoggedOut = true;
                         if (App.AppCurrentLanguage == AppLanguage.English)
                         {
                             DependencyService.Get<IToggleDrawer>().ToggleDrawer();
-                            Application.Current.MainPage.Navigation.PushAsync(new Views.en.TabPages.HomeView());
+                            Application.Current.MainPage = new NavigationPage(new Views.en.TabPages.HomeView());
                         }
                         else
                         {
                             DependencyService.Get<IToggleDrawer>().ToggleDrawer();
-                            Application.Current.MainPage.Navigation.PushAsync(new Views.ar.homepage());
+                            Application.Current.MainPage = new NavigationPage(new Views.ar.homepage());
                         }
                     }
                     catch (Exception ex)
@@ -712,8 +714,7 @@ namespace DrasaVel.ViewModel
             }
         }
         /// <summary>
-        /// Always opens the English order summary, whatever the current language. The command
-        /// parameter is ignored.
+        /// Opens the order summary in the current language. The command parameter is ignored.
         /// </summary>
         public ICommand OrderNowButtonCommand
         {
@@ -723,7 +724,14 @@ namespace DrasaVel.ViewModel
                 {
                     try
                     {
-                        Application.Current.MainPage.Navigation.PushAsync(new Views.en.TabPages.OrderSummaryPage());
+                        if (App.AppCurrentLanguage == AppLanguage.English)
+                        {
+                            Application.Current.MainPage.Navigation.PushAsync(new Views.en.TabPages.OrderSummaryPage());
+                        }
+                        else
+                        {
+                            Application.Current.MainPage.Navigation.PushAsync(new Views.ar.ordersummarypage());
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -1040,16 +1048,16 @@ namespace DrasaVel.ViewModel
                             {
                                 newslist.CategoryModel.ItemList[i].field_title = ci.field_title;
                                 // Only a field titled exactly "Date" (case-sensitive) is parsed.
-                                // Its default_value must be parseable by DateTime.Parse under the
-                                // current culture, or a FormatException escapes the command.
+                                // Its default_value is read whatever the device culture; one that
+                                // does not parse throws a FormatException that escapes the command.
                                 if (ci.field_title == "Date")
                                 {
-                                    DateTime dt = DateTime.Parse(ci.default_value);
+                                    DateTime dt = DateTime.Parse(ci.default_value, CultureInfo.InvariantCulture);
                                     // Worked example: a value of 2021-03-07 gives
                                     // default_fulldatestring "07/03/2021", default_month "3" (no
                                     // leading zero) and default_year "2021".
-                                    newslist.CategoryModel.ItemList[i].default_fulldatestring = dt.ToString("dd/MM/yyyy");
-                                    newslist.CategoryModel.ItemList[i].default_date = Convert.ToString(dt.Date);
+                                    newslist.CategoryModel.ItemList[i].default_fulldatestring = dt.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+                                    newslist.CategoryModel.ItemList[i].default_date = Convert.ToString(dt.Day);
                                     newslist.CategoryModel.ItemList[i].default_month = Convert.ToString(dt.Month);
                                     newslist.CategoryModel.ItemList[i].default_year = Convert.ToString(dt.Year);
                                 }
@@ -1070,7 +1078,7 @@ namespace DrasaVel.ViewModel
 
                 // The view sizes the news list from this count. It must be sent after the list is
                 // assigned, or the height will not match the rows.
-                MessagingCenter.Send(newslist.CategoryModel.ItemList.Count.ToString(), "UpdateLegalNewsListHeight");
+                MessagingCenter.Send((newslist.CategoryModel.ItemList?.Count ?? 0).ToString(), "UpdateLegalNewsListHeight");
             }
             catch (Exception ex)
             {

@@ -76,10 +76,8 @@ namespace DrasaVel.ViewModel
                             else
                             {
                                 shoppingcartitems = restservice.Getshoppingcartdetailsforloggeduser();
-                                // Re-authentication depends on calculationlistforloggeduser from
-                                // an earlier calculation, not on the cart just fetched, so it runs
-                                // only after one of the calculation or coupon methods.
-                                if (calculationlistforloggeduser != null && calculationlistforloggeduser.errorflag == 1)
+                                // An expired session on the cart just fetched signs in again.
+                                if (shoppingcartitems != null && shoppingcartitems.errorflag == 1)
                                 {
                                     dbconnection dbconnection2 = new dbconnection();
                                     settings settingsX = new settings();
@@ -241,7 +239,7 @@ namespace DrasaVel.ViewModel
         }
         /// <summary>
         /// Calculates totals for a logged user and keeps the result in
-        /// calculationlistforloggeduser, which FillshoppingcartDetails reads.
+        /// calculationlistforloggeduser.
         /// </summary>
         public async Task<orders> createordercalculationforloggeduser(orders order)
         {

@@ -33,15 +33,13 @@ namespace DrasaVel.ViewModel
                     if (dbconnection != null)
                     {
 
-                        // settings is read before the null check below, so a missing row throws
-                        // here instead of reaching the else branches.
                         settings = dbconnection.GetLatest();
-                        bool remember = settings.remember;
-                        string userName = settings.userName;
-                        string password = settings.password;
 
                         if (settings != null)
                         {
+                            bool remember = settings.remember;
+                            string userName = settings.userName;
+                            string password = settings.password;
                             if (settings.is_google_user)
                             {
                                 user user = new user();

@@ -34,14 +34,14 @@ namespace DrasaVel.ViewModel
                 {
                     if (db != null)
                     {
-                        // The remember flag and credentials are read before the token refresh,
-                        // because GetToken returns a new settings object that would lose them.
                         UserInfo = db.GetLatest();
-                        bool remember = UserInfo.remember;
-                        string userName = UserInfo.userName;
-                        string password = UserInfo.password;
                         if (UserInfo != null)
                         {
+                            // The remember flag and credentials are read before the token refresh,
+                            // because GetToken returns a new settings object that would lose them.
+                            bool remember = UserInfo.remember;
+                            string userName = UserInfo.userName;
+                            string password = UserInfo.password;
                             // Google users refresh through their stored Google ID; everyone else
                             // signs in again with the stored user name and password.
                             if (UserInfo.is_google_user)
@@ -106,16 +106,18 @@ namespace DrasaVel.ViewModel
                     }
 
                 }
-                // Runs on every path, including those that pushed the login page and left
-                // profiledetails unset.
-                temp = profiledetails.country_id;
-                foreach (var country in CountryList)
+                // Skipped on the paths that pushed the login page and left profiledetails unset.
+                if (profiledetails != null)
                 {
-                    if (country.country_id == temp)
+                    temp = profiledetails.country_id;
+                    foreach (var country in CountryList)
                     {
-                        int result = CountryList.IndexOf(country);
-                        // With duplicate country IDs, the last match wins.
-                        profiledetails.index = result;
+                        if (country.country_id == temp)
+                        {
+                            int result = CountryList.IndexOf(country);
+                            // With duplicate country IDs, the last match wins.
+                            profiledetails.index = result;
+                        }
                     }
                 }
 

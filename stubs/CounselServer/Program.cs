@@ -215,6 +215,7 @@ public static class Server
             {
                 string name = S(b, "UserName")?.Trim(), mail = S(b, "Email")?.Trim(), pw = S(b, "Password");
                 if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(mail) || string.IsNullOrEmpty(pw)) return Err(400, "User name, e-mail and password are required.");
+                if (pw != S(b, "ConfirmPassword")) return Err(400, "The password and confirmation password do not match.");
                 if (st.Users.Any(u => Eq(u.UserName, name))) return Err(400, $"The user name {name} is already taken.");
                 if (st.Users.Any(u => Eq(u.Email, mail))) return Err(400, $"The e-mail {mail} is already registered.");
                 var nu = new User { Id = Guid.NewGuid().ToString(), UserName = name, Email = mail, Password = pw };

@@ -176,6 +176,24 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
+        // A stored login without its password (not remembered) sends Edit Profile to the login page, with no error.
+        [Fact]
+        public void EditProfileWithoutAStoredPasswordOpensLogin()
+        {
+            using var host = StartIn("en");
+            LogIn(host, "en", Registered(), "Secret1!");
+            var db = new dbconnection();
+            var row = db.GetToken();
+            row.password = "";
+            db.update(row);
+
+            Tap(host, "Edit Profile");
+
+            Assert.IsType<Views.en.loginpage>(host.TopPage);
+            Assert.Null(host.Alert);
+            Assert.Empty(host.Errors);
+        }
+
         [Fact]
         public void ATokenTheServerForgotIsRenewedWithTheStoredCredentials()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -93,6 +94,27 @@ namespace DrasaVel.Tests
             Assert.Contains(DateTime.Parse((string)newest["date"]).ToString("dd/MM/yyyy"), screen);
             Assert.Contains((string)newest["description_" + lang], screen);
             Assert.Empty(host.Errors);
+        }
+
+        // A device in Saudi Arabic (day first, Umm al-Qura calendar) reads the server's dates as they are.
+        [Fact]
+        public void NewsDatesAreReadTheSameUnderAnArabicDeviceCulture()
+        {
+            var culture = CultureInfo.DefaultThreadCurrentCulture;
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("ar-SA");
+            try
+            {
+                using var host = StartIn("ar");
+
+                OpenAllNews(host, "ar");
+                var date = DateTime.Parse((string)News[0]["date"], CultureInfo.InvariantCulture);
+                Assert.Contains(date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture), host.Screen());
+                Assert.Empty(host.Errors);
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = culture;
+            }
         }
 
         // The pager's second page shows only what the first page does not hold (20 services, 10 news a page).

@@ -114,7 +114,7 @@ namespace DrasaVel.Tests
         {
             var name = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
             using var host = PhoneFixture.StartIn("ar");
-            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
+            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
 
             AddToCart(host, 0, "ar", "إنذار للمستأجر");
             PhoneFixture.Tap(host, "payment-ar-button-01.svg");
@@ -149,6 +149,25 @@ namespace DrasaVel.Tests
             Assert.IsType<Views.ar.workspace>(host.TopPage);
             var row = new dbconnection().GetToken();
             Assert.Equal((name, "Secret1!"), (row.userName, row.password));
+            Assert.Empty(host.Errors);
+        }
+
+        // A session the server no longer knows is renewed with the stored login when the checkout reads the cart.
+        [Fact]
+        public void RegisteredCheckoutRenewsAnExpiredSession()
+        {
+            var name = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            using var host = PhoneFixture.StartIn("en");
+            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
+            Assert.True(new restservice().Login(name, "Secret1!", true));
+            AddToCart(host, 0, "en", "A notice to my tenant");
+            foreach (var token in Store.Tokens.Where(t => t.Value.UserName == name).Select(t => t.Key).ToList())
+                Store.Tokens.Remove(token);
+
+            PhoneFixture.Tap(host, "payment_button_active-01.svg");
+
+            Assert.IsType<Views.en.paymentforregistereduser>(host.TopPage);
+            Assert.Contains(new dbconnection().GetToken().access_token, Store.Tokens.Keys);
             Assert.Empty(host.Errors);
         }
 

@@ -27,7 +27,7 @@ namespace DrasaVel.Tests
             var host = PhoneFixture.StartIn(lang);
             var rest = new restservice();
             var name = "h" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            rest.Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
+            rest.Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
             Assert.True(rest.Login(name, "Secret1!", true));
             paidSid = PlaceOrder(rest);
             Assert.True(CounselServer.Server.Capture(paidSid));

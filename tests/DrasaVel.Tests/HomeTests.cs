@@ -38,7 +38,7 @@ namespace DrasaVel.Tests
             host.Run("back");
 
             var name = "h" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
+            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
             Assert.True(new restservice().Login(name, "Secret1!", true));
             Tap(host, "☰");
             Tap(host, "العربية");
@@ -50,6 +50,8 @@ namespace DrasaVel.Tests
             Assert.IsType<Views.ar.homepage>(next.TopPage);
             Assert.Contains("] > تسجيل الخروج", Tap(next, "☰"));
             Tap(next, "تسجيل الخروج");
+            // The logged-out home replaces the pages below it: back has nothing to return to.
+            Assert.Contains("back: at the first page", next.Run("back"));
             Assert.Contains("] > تسجيل الدخول", Tap(next, "☰"));
             Tap(next, "English");
             Assert.IsType<Views.en.TabPages.HomeView>(next.TopPage);

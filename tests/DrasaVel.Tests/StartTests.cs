@@ -17,10 +17,11 @@ namespace DrasaVel.Tests
         {
         }
 
-        static Host StartWith(string network, string version)
+        static Host StartWith(string network, string version, string platform = null)
         {
             Environment.SetEnvironmentVariable("PHONE_NETWORK", network);
             Environment.SetEnvironmentVariable("PHONE_VERSION", version);
+            Environment.SetEnvironmentVariable("PHONE_PLATFORM", platform);
             try
             {
                 var host = new Host();
@@ -31,6 +32,7 @@ namespace DrasaVel.Tests
             {
                 Environment.SetEnvironmentVariable("PHONE_NETWORK", null);
                 Environment.SetEnvironmentVariable("PHONE_VERSION", null);
+                Environment.SetEnvironmentVariable("PHONE_PLATFORM", null);
             }
         }
 
@@ -68,6 +70,32 @@ namespace DrasaVel.Tests
 
             Assert.IsType<DrasaVel.Views.en.versionupdate>(host.TopPage);
             Assert.Empty(host.Errors);
+        }
+
+        // The server's version against the installed one, part by part: none given opens home, 1.10 is newer
+        // than 1.9, and a three-part version is read too; on Android and on iOS.
+        [Theory]
+        [InlineData("Android", "", "1.9", typeof(DrasaVel.Views.en.TabPages.HomeView))]
+        [InlineData("Android", "1.10", "1.9", typeof(DrasaVel.Views.en.versionupdate))]
+        [InlineData("iOS", "", "1.9", typeof(DrasaVel.Views.en.TabPages.HomeView))]
+        [InlineData("iOS", "1.2.1", "1.2", typeof(DrasaVel.Views.en.versionupdate))]
+        public void ServerVersionIsComparedPartByPart(string platform, string latest, string installed, Type page)
+        {
+            var versions = CounselServer.Server.StoreOf(fixture.Server).Data["versions"];
+            var field = platform == "iOS" ? "ios_version" : "latestversion";
+            var before = (string)versions[field];
+            versions[field] = latest;
+            try
+            {
+                using var host = StartWith(null, installed, platform);
+
+                Assert.IsType(page, host.TopPage);
+                Assert.Empty(host.Errors);
+            }
+            finally
+            {
+                versions[field] = before;
+            }
         }
     }
 }
