@@ -183,5 +183,125 @@ namespace DrasaVel.Tests
             Assert.Equal(0, Store.Orders.Last().is_confirmed);
             Assert.Empty(host.Errors);
         }
+
+        // Issue 24: a server that cannot be reached, as on a network failure.
+        const string Unreachable = "http://127.0.0.1:1/";
+
+        // The cart seen empty, then again after a service was added (here by the checkout's own call), lists it.
+        [Fact]
+        public void CartSeenEmptyListsTheServiceAddedSinceWhenItShowsAgain()
+        {
+            var name = "e" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            using var host = PhoneFixture.StartIn("en");
+            var rest = new restservice();
+            rest.Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
+            Assert.True(rest.Login(name, "Secret1!", true));
+
+            Assert.Contains("0 orders", PhoneFixture.Tap(host, "order.svg"));
+            rest.Addtocart(new items { id = 1, inventory_id = 101, quantity = 1, user = new dbconnection().GetToken().userid, session_id = Guid.NewGuid(), request_description = "A lease dispute" }).GetAwaiter().GetResult();
+            PhoneFixture.Tap(host, "login.svg");
+            var screen = host.Run("back");
+            Assert.IsType<Views.en.TabPages.OrderSummaryPage>(host.TopPage);
+            Assert.Contains("1 order", screen);
+            Assert.Contains("Request: A lease dispute", screen);
+            Assert.Empty(host.Errors);
+        }
+
+        // A guest with a four-letter domain ending; the failures on the way are shown and leave no loader up.
+        [Fact]
+        public void GuestCheckoutShowsFailuresWithoutLeavingTheLoader()
+        {
+            using var host = PhoneFixture.StartIn("en");
+            AddToCart(host, 0, "en", "A notice to my tenant");
+            PhoneFixture.Tap(host, "payment_button_active-01.svg");
+            PhoneFixture.Tap(host, "gl-final.svg");
+            PhoneFixture.Fill(host, "Sara Guest", "0501234567", "sara@counsel.legal", "Dubai", "12 Palm Street");
+            PhoneFixture.Tap(host, "CONTINUE");
+            Assert.IsType<Views.en.paymentmethodforguest>(host.TopPage);
+
+            // Ticking the card and placing the order while the server cannot be reached.
+            restservice.URI = Unreachable;
+            Assert.Contains("-- alert: Error", PhoneFixture.Tap(host, "Credit Card"));
+            host.Run("ok");
+            var screen = PhoneFixture.Tap(host, "payment_button_active-01.svg");
+            Assert.Contains("-- alert: Error", screen);
+            Assert.DoesNotContain("... Loading", screen);
+            Assert.Contains("payment_button_active-01.svg", screen);
+            host.Run("ok");
+            restservice.URI = fixture.Api;
+            PhoneFixture.Tap(host, "Credit Card");
+            PhoneFixture.Tap(host, "Credit Card");
+            PhoneFixture.Tap(host, "payment_button_active-01.svg");
+            Assert.IsType<Views.en.ngeniuspaymentlink>(host.TopPage);
+
+            // The card page, then the status page, shown offline; the status request failing.
+            PhoneFixture.Tap(host, "close-button.svg");
+            Environment.SetEnvironmentVariable("PHONE_NETWORK", "none");
+            screen = host.Run("back");
+            Assert.IsType<Views.en.networkerror>(host.TopPage);
+            Assert.DoesNotContain("... Loading", screen);
+            Environment.SetEnvironmentVariable("PHONE_NETWORK", null);
+            host.Run("back");
+            Environment.SetEnvironmentVariable("PHONE_NETWORK", "none");
+            screen = PhoneFixture.Tap(host, "close-button.svg");
+            Assert.IsType<Views.en.networkerror>(host.TopPage);
+            Assert.DoesNotContain("... Loading", screen);
+            Environment.SetEnvironmentVariable("PHONE_NETWORK", null);
+            restservice.URI = Unreachable;
+            screen = host.Run("back");
+            Assert.IsType<Views.en.paymentstatus>(host.TopPage);
+            Assert.Contains("-- alert: Error", screen);
+            Assert.DoesNotContain("... Loading", screen);
+            host.Run("ok");
+            restservice.URI = fixture.Api;
+
+            // The placed order is confirmed, so the cart cannot remove it, and says so.
+            PhoneFixture.Tap(host, "HOME");
+            PhoneFixture.Tap(host, "order.svg");
+            screen = PhoneFixture.Tap(host, "Remove");
+            Assert.IsType<Views.en.TabPages.OrderSummaryPage>(host.TopPage);
+            Assert.Contains("You cannot delete Confirmed Order", screen);
+            Assert.Empty(host.Errors);
+        }
+
+        // A registered user: details left empty are asked for, an expired session is renewed with the stored
+        // login, and an order that fails to go out leaves the pay button.
+        [Fact]
+        public void RegisteredCheckoutAsksForEmptyDetailsRenewsTheSessionAndSurvivesAFailedOrder()
+        {
+            var name = "r" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            using var host = PhoneFixture.StartIn("en");
+            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
+            AddToCart(host, 0, "en", "A notice to my tenant");
+            PhoneFixture.Tap(host, "payment_button_active-01.svg");
+            PhoneFixture.Fill(host, name, "Secret1!");
+            PhoneFixture.Tap(host, "login_button_login-page.svg");
+            Assert.IsType<Views.en.registereduserspersonalinfo>(host.TopPage);
+
+            // Only the e-mail and the country are filled in.
+            var screen = PhoneFixture.Tap(host, "CONTINUE");
+            Assert.IsType<Views.en.registereduserspersonalinfo>(host.TopPage);
+            Assert.Contains("Please enter name", screen);
+            PhoneFixture.Tap(host, "OK");
+            PhoneFixture.Fill(host, "Omar", "0509876543", null, "Al Ain", "Corniche Street");
+            PhoneFixture.Tap(host, "CONTINUE");
+            Assert.IsType<Views.en.paymentforregistereduser>(host.TopPage);
+
+            lock (Store) Store.Tokens.Clear();
+            PhoneFixture.Tap(host, "Credit Card");
+            Assert.IsType<Views.en.paymentforregistereduser>(host.TopPage);
+            restservice.URI = Unreachable;
+            screen = PhoneFixture.Tap(host, "payment_button_active-01.svg");
+            Assert.Contains("-- alert: Error", screen);
+            Assert.DoesNotContain("... Loading", screen);
+            Assert.Contains("payment_button_active-01.svg", screen);
+            host.Run("ok");
+            restservice.URI = fixture.Api;
+            screen = PhoneFixture.Tap(host, "payment_button_active-01.svg");
+            Assert.IsType<Views.en.ngeniuspaymentlink>(host.TopPage);
+            var order = Store.Orders.Single(o => o.order_sid == SidOf(screen));
+            Assert.Equal(("Omar", "Al Ain"), (order.shipping_name, order.shipping_city));
+            Assert.Empty(host.Errors);
+        }
     }
 }

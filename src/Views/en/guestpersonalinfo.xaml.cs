@@ -125,7 +125,7 @@ namespace DrasaVel.Views.en
                 {
                     int EmailCheck = 0;
                     checkoutforguestviewmodel viewmodel = this.BindingContext as checkoutforguestviewmodel;
-                    Regex rEmail = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,3})+)$");
+                    Regex rEmail = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,})+)$");
 
                     string emailaddress = txtEmail.Text;
 

@@ -34,10 +34,10 @@ namespace DrasaVel.Views.en
                 base.OnAppearing();
                 ShowLoader();
                 
-                // The loader is already shown here, and this path returns without hiding it, so
-                // the overlay stays up over the offline page.
+                // The loader is already shown here, so this path hides it before the offline page.
                 if (Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
                 {
+                    HideLoader();
                     await Navigation.PushAsync(new networkerror());
                     return;
                 }

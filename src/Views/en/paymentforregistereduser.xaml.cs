@@ -149,18 +149,17 @@ namespace DrasaVel.Views.en
                     if (order.errorflag == 1)
                     {
                         string lang = "en";
-                        // The login page is pushed before the stored credentials are checked. The
-                        // silent re-login below then runs with that page already on the stack.
-                        await Navigation.PushAsync(new loginpage());
+                        // The stored credentials are checked first; the login page is pushed only
+                        // when there are none, and a failed silent re-login ends in the catch.
                         if (db != null)
                         {
                             settings = db.GetLatest();
                             var remember = settings.remember;
                             var username = settings.userName;
                             var pass = settings.password;
-                            // With no stored user name or password, a second login page is pushed
-                            // on the main page's navigation. The lang check leads to the same page
-                            // in both branches.
+                            // With no stored user name or password, the login page is pushed on
+                            // the main page's navigation. The lang check leads to the same page in
+                            // both branches.
                             if (settings.userName == null || settings.userName == "" || settings.password == null || settings.password == "")
                             {
                                 if (lang == "en") { await Application.Current.MainPage.Navigation.PushAsync(new loginpage()); }
@@ -227,7 +226,7 @@ namespace DrasaVel.Views.en
                     {
                         ShowLoader();
                         // Swaps the active pay button for the inactive one while the order is
-                        // sent. Nothing in this page swaps them back.
+                        // sent. Only a failure below swaps them back.
                         paynowinactive.IsVisible = true; paynowactive.IsVisible = false;
 
                         DrasaVel.Data.dbconnection db = new DrasaVel.Data.dbconnection();
@@ -257,6 +256,8 @@ namespace DrasaVel.Views.en
             }
             catch (Exception ex)
             {
+                HideLoader();
+                paynowinactive.IsVisible = false; paynowactive.IsVisible = true;
                 await DisplayAlert("Error", ex.Message, "Ok");
             }
         }
@@ -324,7 +325,6 @@ namespace DrasaVel.Views.en
                         if (order.errorflag == 1)
                         {
                             string lang = "en";
-                            await Navigation.PushAsync(new loginpage());
                             if (db != null)
                             {
                                 settings = db.GetLatest();
@@ -397,7 +397,8 @@ namespace DrasaVel.Views.en
             try
             {
                 // The loader is a global dialog. Every ShowLoader on this page is matched by a
-                // HideLoader only on the paths that finish without an exception.
+                // HideLoader only on the paths that finish without an exception, and in
+                // placeorder also when placing the order fails.
                 Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Loading..", null);
             }
             catch (Exception ex)

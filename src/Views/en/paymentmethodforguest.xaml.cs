@@ -164,6 +164,9 @@ namespace DrasaVel.Views.en
 			catch (Exception ex)
 			{
 
+				HideLoader();
+				paynowinactive.IsVisible = false;
+				paynowactive.IsVisible = true;
 				await DisplayAlert("Error", ex.Message, "Ok");
 				return;
 			}
@@ -195,49 +198,58 @@ namespace DrasaVel.Views.en
 		}
 		private async void CheckBox_StateChanged(object sender, StateChangedEventArgs e)
 		{
-			// Unchecking does nothing, so the last calculated totals stay on screen.
-			if (e.IsChecked.HasValue)
+			try
 			{
-				if (e.IsChecked.Value == true)
+				// Unchecking does nothing, so the last calculated totals stay on screen.
+				if (e.IsChecked.HasValue)
 				{
-
-					if (Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
+					if (e.IsChecked.Value == true)
 					{
-						await Navigation.PushAsync(new networkerror());
-						return;
-					}
 
-					// This local model hides the page field, so the recalculated order does not
-					// replace the order that placeorder later submits.
-					orders model = new orders();
-					model.order_id = vmguestmodel.calculationlistforguest.order_id;
-					model.order_sid = vmguestmodel.calculationlistforguest.order_sid;
-					model.shipping_name = vmguestmodel.calculationlistforguest.shipping_name;
-                    model.guest_user_id = vmguestmodel.calculationlistforguest.guest_user_id;
-					model.phone_number = vmguestmodel.calculationlistforguest.phone_number;
-					model.email = vmguestmodel.calculationlistforguest.email;
-					model.shipping_city = vmguestmodel.calculationlistforguest.shipping_city;
-					model.shipping_address = vmguestmodel.calculationlistforguest.shipping_address;
-					model.payment_method = 6;
-					paymentmethod = 6;
-					model.shipping_country = vmguestmodel.calculationlistforguest.shipping_country;
-					model.country_id = vmguestmodel.calculationlistforguest.country_id;
-					// The recalculated totals are shown from calculationlistforguest, not from the
-					// returned model. The view model is expected to update that property itself.
-					model = await vmguestmodel.createordercalculationforguest(model);
-					// The calculation call returns a new orders object, so the card code 6 is set
-					// again on the result.
-					model.payment_method = paymentmethod;
-					txtgrandtotal.Text = vmguestmodel.calculationlistforguest.grand_total.ToString();
-					txtsubtotal.Text = vmguestmodel.calculationlistforguest.total_price.ToString();
-					txtvat.Text = vmguestmodel.calculationlistforguest.tax_amount.ToString();
-					txtname.Text = vmguestmodel.calculationlistforguest.shipping_name.ToString();
-					txtaddress.Text = vmguestmodel.calculationlistforguest.shipping_address.ToString();
-					txtcity.Text = vmguestmodel.calculationlistforguest.shipping_city.ToString();
-					txtemail.Text = vmguestmodel.calculationlistforguest.email.ToString();
-					txtphone.Text = vmguestmodel.calculationlistforguest.phone_number.ToString();
-					txtcountry.Text = vmguestmodel.calculationlistforguest.shipping_country.ToString();
+						if (Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
+						{
+							await Navigation.PushAsync(new networkerror());
+							return;
+						}
+
+						// The page field is replaced, so placeorder later submits the recalculated
+						// order with its payment method.
+						model = new orders();
+						model.order_id = vmguestmodel.calculationlistforguest.order_id;
+						model.order_sid = vmguestmodel.calculationlistforguest.order_sid;
+						model.shipping_name = vmguestmodel.calculationlistforguest.shipping_name;
+	                    model.guest_user_id = vmguestmodel.calculationlistforguest.guest_user_id;
+						model.phone_number = vmguestmodel.calculationlistforguest.phone_number;
+						model.email = vmguestmodel.calculationlistforguest.email;
+						model.shipping_city = vmguestmodel.calculationlistforguest.shipping_city;
+						model.shipping_address = vmguestmodel.calculationlistforguest.shipping_address;
+						model.payment_method = 6;
+						paymentmethod = 6;
+						model.shipping_country = vmguestmodel.calculationlistforguest.shipping_country;
+						model.country_id = vmguestmodel.calculationlistforguest.country_id;
+						// The recalculated totals are shown from calculationlistforguest, not from the
+						// returned model. The view model is expected to update that property itself.
+						model = await vmguestmodel.createordercalculationforguest(model);
+						// The calculation call returns a new orders object, so the card code 6 is set
+						// again on the result.
+						model.payment_method = paymentmethod;
+						txtgrandtotal.Text = vmguestmodel.calculationlistforguest.grand_total.ToString();
+						txtsubtotal.Text = vmguestmodel.calculationlistforguest.total_price.ToString();
+						txtvat.Text = vmguestmodel.calculationlistforguest.tax_amount.ToString();
+						txtname.Text = vmguestmodel.calculationlistforguest.shipping_name.ToString();
+						txtaddress.Text = vmguestmodel.calculationlistforguest.shipping_address.ToString();
+						txtcity.Text = vmguestmodel.calculationlistforguest.shipping_city.ToString();
+						txtemail.Text = vmguestmodel.calculationlistforguest.email.ToString();
+						txtphone.Text = vmguestmodel.calculationlistforguest.phone_number.ToString();
+						txtcountry.Text = vmguestmodel.calculationlistforguest.shipping_country.ToString();
+					}
 				}
+			}
+			catch (Exception ex)
+			{
+
+				await DisplayAlert("Error", ex.Message, "Ok");
+				return;
 			}
 		}
 		public async void PopUpOkButton(object sender, EventArgs e)

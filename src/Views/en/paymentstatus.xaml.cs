@@ -57,10 +57,11 @@ namespace DrasaVel.Views.en
                 /*Used to show Busy indicator*/
                 ShowLoader();
 
-                // Without internet the page pushes the network error page and returns, leaving
-                // every status panel hidden and the loader shown.
+                // Without internet the page hides the loader, pushes the network error page and
+                // returns, leaving every status panel hidden.
                 if(Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
+                    HideLoader();
                     await this.Navigation.PushAsync(new networkerror());
                     return;
                 }
@@ -117,7 +118,7 @@ namespace DrasaVel.Views.en
                 /*Page binding context*/
                 this.BindingContext = this.vmodel;
             }
-            catch (Exception ex) { await DisplayAlert("Error", ex.Message, "Ok"); }
+            catch (Exception ex) { HideLoader(); await DisplayAlert("Error", ex.Message, "Ok"); }
            
         }
 

@@ -71,10 +71,10 @@ namespace DrasaVel.Views.en
 					int emailvalidation = 0;
 					string emailsearch = "";
 					checkoutforregisteredusersviewmodel checkoutforregisteredusersList = this.BindingContext as checkoutforregisteredusersviewmodel;
-					Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+					Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
 					emailsearch = txtEmail.Text;
 					// A null e-mail skips the regex, leaving emailvalidation at 0; the
-					// empty-string checks below only catch "" and not null.
+					// empty-field checks below catch it.
 					if (emailsearch != null)
 					{
 						if(regex.IsMatch(emailsearch))
@@ -100,9 +100,9 @@ namespace DrasaVel.Views.en
 					address = txtAddress.Text;
 					email = txtEmail.Text;
 					country = pickercountry.SelectedIndex;
-					// Entries that were never typed in are null rather than "", so this gate can
-					// let them through to the order; the popup branches below test both.
-					if (name == "" || phone == "" || city == "" || address == "" || email == "" || country == -1 || emailvalidation == 1)
+					// Entries that were never typed in are null rather than "", so this gate and
+					// the popup branches below test both.
+					if (name == null || phone == null || city == null || address == null || email == null || name == "" || phone == "" || city == "" || address == "" || email == "" || country == -1 || emailvalidation == 1)
 					{
 						// Only the first failing field is reported, in this order: name, phone,
 						// e-mail, city, address, country.

@@ -159,7 +159,7 @@ namespace DrasaVel.Views.en.TabPages
                     model.OrdersCountText = count.ToString() + " orders";
                     disable.IsVisible = true;
                     enable.IsVisible = false;
-                    orderList.IsVisible = false;
+                    model.IsListDataAvailable = false;
                 }
                 else
                 {
@@ -236,17 +236,17 @@ namespace DrasaVel.Views.en.TabPages
 
                 restservice rs = new restservice();
                 // A true result sends the user home. Any other result is treated as the order
-                // being confirmed: the popup text is set and a fresh summary page is pushed on
-                // top.
+                // being confirmed: a fresh summary page is pushed on top with the popup shown.
                 if (await rs.deletefromcart(model) == true)
                 {
                     await Navigation.PushAsync(new HomeView());
                 }
                 else
                 {
-                    poptext.Text = "You cannot delete Confirmed Order";
-                    popup.IsVisible = true;
-                    await Navigation.PushAsync(new OrderSummaryPage());
+                    var page = new OrderSummaryPage();
+                    page.poptext.Text = "You cannot delete Confirmed Order";
+                    page.popup.IsVisible = true;
+                    await Navigation.PushAsync(page);
                 }
             }
             catch (Exception ex)
