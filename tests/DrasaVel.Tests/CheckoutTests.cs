@@ -278,12 +278,12 @@ namespace DrasaVel.Tests
             PhoneFixture.Tap(host, "login_button_login-page.svg");
             Assert.IsType<Views.en.registereduserspersonalinfo>(host.TopPage);
 
-            // Only the e-mail and the country are filled in.
+            // Only the e-mail and the country are filled in; then the rest, with a four-letter domain ending.
             var screen = PhoneFixture.Tap(host, "CONTINUE");
             Assert.IsType<Views.en.registereduserspersonalinfo>(host.TopPage);
             Assert.Contains("Please enter name", screen);
             PhoneFixture.Tap(host, "OK");
-            PhoneFixture.Fill(host, "Omar", "0509876543", null, "Al Ain", "Corniche Street");
+            PhoneFixture.Fill(host, "Omar", "0509876543", name + "@counsel.legal", "Al Ain", "Corniche Street");
             PhoneFixture.Tap(host, "CONTINUE");
             Assert.IsType<Views.en.paymentforregistereduser>(host.TopPage);
 
@@ -300,7 +300,7 @@ namespace DrasaVel.Tests
             screen = PhoneFixture.Tap(host, "payment_button_active-01.svg");
             Assert.IsType<Views.en.ngeniuspaymentlink>(host.TopPage);
             var order = Store.Orders.Single(o => o.order_sid == SidOf(screen));
-            Assert.Equal(("Omar", "Al Ain"), (order.shipping_name, order.shipping_city));
+            Assert.Equal(("Omar", name + "@counsel.legal", "Al Ain"), (order.shipping_name, order.email, order.shipping_city));
             Assert.Empty(host.Errors);
         }
     }
