@@ -213,7 +213,7 @@ namespace DrasaVel.Tests
             var name = "e" + Guid.NewGuid().ToString("N").Substring(0, 10);
             using var host = PhoneFixture.StartIn("en");
             var rest = new restservice();
-            rest.Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
+            rest.Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
             Assert.True(rest.Login(name, "Secret1!", true));
 
             Assert.Contains("0 orders", PhoneFixture.Tap(host, "order.svg"));
@@ -290,7 +290,7 @@ namespace DrasaVel.Tests
         {
             var name = "r" + Guid.NewGuid().ToString("N").Substring(0, 10);
             using var host = PhoneFixture.StartIn("en");
-            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
+            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
             AddToCart(host, 0, "en", "A notice to my tenant");
             PhoneFixture.Tap(host, "payment_button_active-01.svg");
             PhoneFixture.Fill(host, name, "Secret1!");

@@ -150,7 +150,7 @@ namespace DrasaVel.Views.en
                     {
                         string lang = "en";
                         // The stored credentials are checked first; the login page is pushed only
-                        // when there are none, and a failed silent re-login ends in the catch.
+                        // when there are none or the silent re-login gives no token.
                         if (db != null)
                         {
                             settings = db.GetLatest();
@@ -176,6 +176,10 @@ namespace DrasaVel.Views.en
                                     settings.remember = remember;
                                     db.AddorupdateToken(settings);
                                     order = await vrmodel.createordercalculationforloggeduser(order);
+                                }
+                                else
+                                {
+                                    await Navigation.PushAsync(new loginpage());
                                 }
                             }
                         }
@@ -344,6 +348,10 @@ namespace DrasaVel.Views.en
                                         settings.remember = remember;
                                         db.AddorupdateToken(settings);
                                         order = await vrmodel.createordercalculationforloggeduser(order);
+                                    }
+                                    else
+                                    {
+                                        await Navigation.PushAsync(new loginpage());
                                     }
                                 }
                             }
