@@ -91,6 +91,8 @@ namespace DrasaVel.Tests
             Assert.Equal($"DrasaVel.Views.{lang}.legalnewsdetails", TypeOf(host));
             Assert.Contains((string)newest["item_" + lang], screen);
             Assert.Contains(DateTime.Parse((string)newest["date"]).ToString("dd/MM/yyyy"), screen);
+            if (lang == "en")
+                Assert.Equal(DateTime.Parse((string)newest["date"]).Day.ToString(), ((Views.en.legalnewsdetails)host.TopPage).model.newsdetails.defaultdate);
             Assert.Contains((string)newest["description_" + lang], screen);
             Assert.Empty(host.Errors);
         }
@@ -113,6 +115,48 @@ namespace DrasaVel.Tests
             screen = PhoneFixture.Tap(host, "2");
             Assert.All(News.Skip(10), n => Assert.Contains((string)n["item_" + lang], screen));
             Assert.All(News.Take(10), n => Assert.DoesNotContain((string)n["item_" + lang], screen));
+            Assert.Empty(host.Errors);
+        }
+
+        // The server stops answering while a list is shown: each page that then fails to load shows the error, and
+        // the loader does not stay up over it.
+        [Fact]
+        public void PagesThatFailToLoadShowTheErrorWithoutTheLoader()
+        {
+            using var host = StartIn("en");
+            OpenAllServices(host, "en");
+            DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
+            var screen = PhoneFixture.Tap(host, (string)Services[0]["product_name_en"]);
+            Assert.Equal("DrasaVel.Views.en.servicedetails", TypeOf(host));
+            Assert.Contains("-- alert: Error", screen);
+            Assert.DoesNotContain("... Loading", screen);
+
+            DrasaVel.Models.restservice.URI = fixture.Api;
+            host.Run("cancel");
+            host.Run("back");
+            host.Run("back");
+            OpenAllNews(host, "en");
+            DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
+            screen = PhoneFixture.Tap(host, (string)News[0]["item_en"]);
+            Assert.Equal("DrasaVel.Views.en.legalnewsdetails", TypeOf(host));
+            Assert.Contains("-- alert: Error", screen);
+            Assert.DoesNotContain("... Loading", screen);
+
+            host.Run("cancel");
+            host.Run("back");
+            host.Run("back");
+            screen = PhoneFixture.Tap(host, "VIEW MORE");
+            Assert.Equal("DrasaVel.Views.en.allnews", TypeOf(host));
+            Assert.Contains("-- alert: Error", screen);
+            Assert.DoesNotContain("... Loading", screen);
+
+            host.Run("cancel");
+            host.Run("back");
+            PhoneFixture.Tap(host, "SERVICES");
+            screen = PhoneFixture.Tap(host, "VIEW MORE");
+            Assert.Equal("DrasaVel.Views.en.allservices", TypeOf(host));
+            Assert.Contains("-- alert: Error", screen);
+            Assert.DoesNotContain("... Loading", screen);
             Assert.Empty(host.Errors);
         }
 

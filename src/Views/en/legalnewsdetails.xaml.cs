@@ -75,9 +75,7 @@ namespace DrasaVel.Views.en
                                     DateTime defaultdate = DateTime.Parse(model.newsdetails.FieldList[i].default_value);
                                         // Example: a value of 2021-03-05 gives "05/03/2021".
                                         model.newsdetails.defaultdatefullstring = defaultdate.ToString("dd/MM/yyyy");
-                                        // defaultdate.Date is a full DateTime at midnight, not the
-                                        // day number, so this string includes a time part.
-                                        string date = Convert.ToString(defaultdate.Date);
+                                        string date = Convert.ToString(defaultdate.Day);
                                         model.newsdetails.defaultdate = date;
                                         string month = Convert.ToString(defaultdate.Month);
                                         model.newsdetails.defaultmonth = month;
@@ -109,6 +107,7 @@ namespace DrasaVel.Views.en
             }
             catch (Exception err)
             {
+                HideLoader();
                 await DisplayAlert("Error", err.Message, "Ok");
             }
         }

@@ -75,6 +75,7 @@ namespace DrasaVel.Views.en
             }
             catch (Exception e)
             {
+                HideLoader();
                 await DisplayAlert("Error", e.Message, "Ok");
             }
         }
