@@ -73,7 +73,7 @@ namespace DrasaVel.Tests
             Fill(host, "Sara Ali", taken, "Secret1!", "Secret2!", "0501234567", "sara@example", "Dubai", "Street 1");
             Assert.Contains("Please enter valid email", Tap(host, "REGISTER"));
             Tap(host, "OK");
-            Fill(host, null, null, null, null, null, "sara@example.com");
+            Fill(host, null, null, null, null, null, "sara@example.info");
             Assert.Contains("do not match", Tap(host, "REGISTER"));
             Tap(host, "OK");
             Fill(host, null, null, null, "Secret1!");
@@ -135,6 +135,10 @@ namespace DrasaVel.Tests
             Assert.Contains("Please enter valid email", Tap(host, "update_button"));
             Tap(host, "OK");
             Fill(host, "nobody@example.com");
+            Tap(host, "update_button");
+            Assert.Equal("No account is registered with this e-mail.", host.Alert?.Message);
+            host.Run("ok");
+            Fill(host, "nobody@example.info");
             Tap(host, "update_button");
             Assert.Equal("No account is registered with this e-mail.", host.Alert?.Message);
             host.Run("ok");

@@ -45,6 +45,19 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
+        // An address whose ending has four or more letters is a valid one.
+        [Fact]
+        public void ContactFormSendsAnEmailWithALongEnding()
+        {
+            using var host = StartIn("en");
+            Tap(host, "☰");
+            Tap(host, "CONTACT US");
+            Fill(host, "Sara", "0501234567", "sara@example.info", "A lease", "Please call me.");
+            Tap(host, "submit_button");
+            Assert.IsType<Views.en.contactussuccesspage>(host.TopPage);
+            Assert.Equal("sara@example.info", (string)Store.Messages.Last()["email"]);
+        }
+
         [Theory]
         [InlineData("en", "ABOUT US", "aboutusid", "PRIVACY POLICY", "privacyid", "SUPPORT", "support", "TERMS AND CONDITIONS", "termsid")]
         [InlineData("ar", "نبذة عنا", "aboutusid", "سياسة الخصوصية", "privacyid", "الدعم", "support", "الشروط والاحكام", "termsid")]

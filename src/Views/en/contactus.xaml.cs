@@ -82,7 +82,7 @@ namespace DrasaVel.Views.en
                 else
                 {
                     int checkvalue = 0;
-                    Regex reg = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,3})+)$");
+                    Regex reg = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,})+)$");
                     string email1 = email.Text;
                     // A null email skips the regex and leaves checkvalue at 0; the null check
                     // below still rejects it, so a format error is only reported for non-empty

@@ -101,7 +101,7 @@ namespace DrasaVel.Views.en
                 else
                 {
                     string newemail = txtNewemail.Text;
-                    Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                    Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                     // Text is null when the entry was never typed into; an empty string skips this
                     // branch and is rejected by the pattern instead.
                     if (newemail == null)

@@ -78,7 +78,7 @@ namespace DrasaVel.Views.en
                 // This stays 0 when the email is null or valid, and becomes 1 only when there is
                 // text that fails the pattern. Empty email is reported by its own check below.
                 int i = 0;
-                System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 string a = txtEmail.Text;
                 if (a !=null) {
                     if (regex.IsMatch(a))
