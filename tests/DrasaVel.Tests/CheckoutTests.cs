@@ -152,6 +152,45 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
+        // Edit, offline or with the server down, shows the network error page or the error with no loader over it.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void EditOfflineOrWithTheServerDownShowsTheErrorWithoutTheLoader(bool registered)
+        {
+            var name = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            using var host = PhoneFixture.StartIn("en");
+            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
+            AddToCart(host, 0, "en", "A notice to my tenant");
+            PhoneFixture.Tap(host, "payment_button_active-01.svg");
+            if (registered)
+            {
+                PhoneFixture.Fill(host, name, "Secret1!");
+                PhoneFixture.Tap(host, "login_button_login-page.svg");
+            }
+            else
+                PhoneFixture.Tap(host, "gl-final.svg");
+            PhoneFixture.Fill(host, "Omar", "0509876543", name + "@example.com", "Al Ain", "Corniche Street");
+            PhoneFixture.Tap(host, "CONTINUE");
+            var edit = registered ? typeof(Views.en.editregistereduser) : typeof(Views.en.editguestuser);
+
+            Environment.SetEnvironmentVariable("PHONE_NETWORK", "none");
+            var screen = PhoneFixture.Tap(host, "Edit");
+            Assert.IsType<Views.en.networkerror>(host.TopPage);
+            Assert.DoesNotContain("... Loading", screen);
+            Environment.SetEnvironmentVariable("PHONE_NETWORK", null);
+            host.Run("back");
+            Assert.IsType(edit, host.TopPage);
+            host.Run("back");
+
+            restservice.URI = "http://127.0.0.1:1/";
+            screen = PhoneFixture.Tap(host, "Edit");
+            Assert.IsType(edit, host.TopPage);
+            Assert.Contains("-- alert: Error", screen);
+            Assert.DoesNotContain("... Loading", screen);
+            Assert.Empty(host.Errors);
+        }
+
         // The checks on the way: no request text, no guest details, the card not ticked. Nothing is sent.
         [Fact]
         public void CheckoutStopsOnMissingRequestDetailsOrCard()

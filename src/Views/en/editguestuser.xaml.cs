@@ -43,10 +43,11 @@ namespace DrasaVel.Views.en
             {
                 base.OnAppearing();
                 ShowLoader();
-                // Without internet the page pushes the network error page and stops, so the loader
-                // shown above stays visible and no binding context is set.
+                // Without internet the page hides the loader shown above, pushes the network error
+                // page and stops, so no binding context is set.
                 if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
+                    HideLoader();
                     await Navigation.PushAsync(new networkerror());
                     return;
                 }
@@ -87,6 +88,7 @@ namespace DrasaVel.Views.en
             }
             catch (Exception ex)
             {
+                HideLoader();
                 await DisplayAlert("Error", ex.Message, "Ok");
             }
         }

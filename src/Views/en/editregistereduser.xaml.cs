@@ -61,6 +61,7 @@ namespace DrasaVel.Views.en
                 var current = Connectivity.NetworkAccess;
                 if (current != NetworkAccess.Internet)
                 {
+                    HideLoader();
                     await Navigation.PushAsync(new Views.en.networkerror());
                 }
                 else
@@ -84,6 +85,7 @@ namespace DrasaVel.Views.en
             }
             catch (Exception ex)
             {
+                HideLoader();
                 await DisplayAlert("Error", ex.Message, "Ok");
             }
         }
