@@ -180,6 +180,19 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
+        // Edit profile, when the server does not answer, shows the error with no loader over it.
+        [Fact]
+        public void EditProfileThatFailsToLoadShowsTheErrorWithoutTheLoader()
+        {
+            using var host = StartIn("en");
+            LogIn(host, "en", Registered(), "Secret1!");
+            restservice.URI = "http://127.0.0.1:1/";
+            var screen = Tap(host, "Edit Profile");
+            Assert.IsType<Views.en.editprofile>(host.TopPage);
+            Assert.Contains("-- alert: Error", screen);
+            Assert.DoesNotContain("... Loading", screen);
+        }
+
         [Fact]
         public void ATokenTheServerForgotIsRenewedWithTheStoredCredentials()
         {

@@ -58,6 +58,19 @@ namespace DrasaVel.Tests
             Assert.Equal("sara@example.info", (string)Store.Messages.Last()["email"]);
         }
 
+        // Help, when the server does not answer, shows the error with no loader over it.
+        [Fact]
+        public void HelpThatFailsToLoadShowsTheErrorWithoutTheLoader()
+        {
+            using var host = StartIn("en");
+            Tap(host, "☰");
+            DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
+            var screen = Tap(host, "HELP");
+            Assert.IsType<Views.en.help>(host.TopPage);
+            Assert.Contains("-- alert: Error", screen);
+            Assert.DoesNotContain("... Loading", screen);
+        }
+
         [Theory]
         [InlineData("en", "ABOUT US", "aboutusid", "PRIVACY POLICY", "privacyid", "SUPPORT", "support", "TERMS AND CONDITIONS", "termsid")]
         [InlineData("ar", "نبذة عنا", "aboutusid", "سياسة الخصوصية", "privacyid", "الدعم", "support", "الشروط والاحكام", "termsid")]

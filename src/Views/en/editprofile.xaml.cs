@@ -85,6 +85,7 @@ namespace DrasaVel.Views.en
 
             catch (Exception ex)
             {
+                HideLoader();
                 await DisplayAlert("Error", ex.Message, "Ok");
             }
         }
