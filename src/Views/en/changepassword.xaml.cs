@@ -96,9 +96,9 @@ namespace DrasaVel.Views.en
                             // Remember flag and credentials are copied before sett is replaced,
                             // because the token call returns a new settings object that lacks the
                             // remember choice.
-                            bool temprem = sett.remember;
-                            var tempusername = sett.userName;
-                            var temppwd = sett.password;
+                            bool temprem = sett?.remember ?? false;
+                            var tempusername = sett?.userName;
+                            var temppwd = sett?.password;
                             if (sett != null)
                             {
                                 // Google users refresh through their stored Google id; other users

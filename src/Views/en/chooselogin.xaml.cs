@@ -532,7 +532,7 @@ namespace DrasaVel.Views.en
                     return;
                 }
                 DrasaVel.Models.restservice restservice = new DrasaVel.Models.restservice();
-                var retriveLogin = restservice.Login(username, password, signin);
+                var retriveLogin = await Task.Run(() => restservice.Login(username, password, signin));
                 // The continuation may run off the UI thread, so the loader and button are
                 // restored through BeginInvokeOnMainThread. The navigation or popup below can run
                 // before that happens.

@@ -125,9 +125,9 @@ namespace DrasaVel.Views.en
                     }
 
                     var server = new restservice();
-                    // Login is synchronous, so the calling thread waits for the server answer
-                    // while the loader is shown.
-                    bool temp = server.Login(us, ps, status);
+                    // Login is synchronous, so it runs on a worker thread and the UI thread stays
+                    // free while the loader is shown.
+                    bool temp = await Task.Run(() => server.Login(us, ps, status));
                     // The continuation runs off the UI thread, so hiding the loader and enabling
                     // the button are marshalled back with BeginInvokeOnMainThread. The delay is
                     // awaited, so navigation or the error pop-up follows it.
