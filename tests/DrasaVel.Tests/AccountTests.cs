@@ -73,7 +73,7 @@ namespace DrasaVel.Tests
             Fill(host, "Sara Ali", taken, "Secret1!", "Secret2!", "0501234567", "sara@example", "Dubai", "Street 1");
             Assert.Contains("Please enter valid email", Tap(host, "REGISTER"));
             Tap(host, "OK");
-            Fill(host, null, null, null, null, null, "sara@example.com");
+            Fill(host, null, null, null, null, null, "sara@example.info");
             Assert.Contains("do not match", Tap(host, "REGISTER"));
             Tap(host, "OK");
             Fill(host, null, null, null, "Secret1!");
@@ -138,6 +138,10 @@ namespace DrasaVel.Tests
             Tap(host, "update_button");
             Assert.Equal("No account is registered with this e-mail.", host.Alert?.Message);
             host.Run("ok");
+            Fill(host, "nobody@example.info");
+            Tap(host, "update_button");
+            Assert.Equal("No account is registered with this e-mail.", host.Alert?.Message);
+            host.Run("ok");
             Fill(host, name + "@example.com");
 
             Assert.Contains("Reset Password link has been successfully sent", Tap(host, "update_button"));
@@ -192,6 +196,19 @@ namespace DrasaVel.Tests
             Assert.IsType<Views.en.loginpage>(host.TopPage);
             Assert.Null(host.Alert);
             Assert.Empty(host.Errors);
+        }
+
+        // Edit profile, when the server does not answer, shows the error with no loader over it.
+        [Fact]
+        public void EditProfileThatFailsToLoadShowsTheErrorWithoutTheLoader()
+        {
+            using var host = StartIn("en");
+            LogIn(host, "en", Registered(), "Secret1!");
+            restservice.URI = "http://127.0.0.1:1/";
+            var screen = Tap(host, "Edit Profile");
+            Assert.IsType<Views.en.editprofile>(host.TopPage);
+            Assert.Contains("-- alert: Error", screen);
+            Assert.DoesNotContain("... Loading", screen);
         }
 
         [Fact]
