@@ -86,7 +86,7 @@ namespace DrasaVel.Views.ar
                 // 1 means the email is present but does not match the pattern. It stays 0 when the
                 // email is null, so a missing email is reported by the empty-email branch instead.
                 int eissuccess = 0;
-                Regex mail = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                Regex mail = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 //Set email string rule
                 string vemail = email.Text;
                 if (vemail != null)

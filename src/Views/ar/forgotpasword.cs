@@ -92,7 +92,7 @@ namespace DrasaVel.Views.ar
                     return;
                 }
                 var email= txtNewemail.Text;
-                Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 // A field that was never typed in has null Text. The null check must come before
                 // IsMatch, which would throw on null.
                 if (email==null)

@@ -131,7 +131,7 @@ namespace DrasaVel.Views.ar
                     orders orderslist = new orders();
 
 
-                    Regex EmailRegex = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,3})+)$");
+                    Regex EmailRegex = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,})+)$");
                     var email = txtEmail.Text;
                     // A null email skips the pattern check. The empty and null checks below still
                     // reject it.

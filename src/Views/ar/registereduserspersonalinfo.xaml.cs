@@ -95,7 +95,7 @@ namespace DrasaVel.Views.ar
                     checkoutforregisteredusersviewmodel modelview = this.BindingContext as checkoutforregisteredusersviewmodel;
                     //---------------------------------------Model----------//
                     //-------------------Regular expression for Validating for email----------------------//
-                    Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                    Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                     //---------------------------------------------------------email-----------//
                     emailtext = txtEmail.Text;
                     // A null e-mail skips the format check and leaves setvalue at 0; the

@@ -82,7 +82,7 @@ namespace DrasaVel.Views.ar
                     // This stays 0 when the email is null, so a missing email is caught by the
                     // null and empty checks below rather than by the pattern.
                     int matchemail = 0;
-                    string pattern = @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$";
+                    string pattern = @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$";
 
                     var isMatch = new Regex(pattern);
 
