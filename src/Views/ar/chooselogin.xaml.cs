@@ -261,13 +261,13 @@ namespace DrasaVel.Views.ar
                 }
 
                 account = store.FindAccountsForService(socialmedialogin.AppName).FirstOrDefault();
-                // The Facebook authenticator uses the implicit-flow overload with no redirect URI
-                // argument, and false keeps the embedded browser UI.
+                // The Facebook authenticator uses the implicit-flow overload with the platform
+                // redirect URI chosen above, and false keeps the embedded browser UI.
                 var authenticator = new OAuth2Authenticator(
                     clientID1,
                     socialmedialogin.FacebookScope,
                     new Uri(socialmedialogin.FacebookAuthorizeUrl),
-                    new Uri(socialmedialogin.FacebookAccessTokenUrl),
+                    new Uri(redirectUri1),
                     null,
                     false);
 

@@ -45,6 +45,7 @@ namespace DrasaVel.Views.ar
 				ShowLoader();
 				if (Connectivity.NetworkAccess != NetworkAccess.Internet)
 				{
+					HideLoader();
 					await Navigation.PushAsync(new networkerror());
 					return;
 				}

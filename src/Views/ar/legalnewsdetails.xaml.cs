@@ -59,7 +59,7 @@ namespace DrasaVel.Views.ar
                                 DateTime date = DateTime.Parse(model.newsdetails.FieldList[i].default_value);
                                 // Example: 2020-03-05 becomes "05/03/2020".
                                 model.newsdetails.defaultdatefullstring = date.ToString("dd/MM/yyyy");
-                                model.newsdetails.defaultdate = Convert.ToString(date.Date);
+                                model.newsdetails.defaultdate = Convert.ToString(date.Day);
                                 model.newsdetails.defaultmonth = Convert.ToString(date.Month);
                                 model.newsdetails.defaultyear = Convert.ToString(date.Year);
                             }
@@ -83,6 +83,7 @@ namespace DrasaVel.Views.ar
             }
             catch (Exception e)
             {
+                this.HideLoader();
                 await DisplayAlert("Error", e.Message, "Ok");
             }
         }

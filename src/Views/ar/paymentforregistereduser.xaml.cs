@@ -124,6 +124,7 @@ namespace DrasaVel.Views.ar
             }
             catch (Exception ex)
             {
+                HideLoader();
                 await DisplayAlert("Error", ex.Message, "Ok");
             }
         }
@@ -299,15 +300,23 @@ namespace DrasaVel.Views.ar
                     }));
 
                     // The provider page opens only when the server returned a non-empty returnUrl.
-                    // When it is empty, the user stays here with no message.
-                    if (orderresult.returnUrl != "")
+                    // When it is empty, the user stays here with no message and the pay button back.
+                    if (!string.IsNullOrEmpty(orderresult.returnUrl))
                     {
                         await Navigation.PushAsync(new Views.ar.ngeniuspaymentlink(orderresult));
+                    }
+                    else
+                    {
+                        paynowinactive.IsVisible = false;
+                        paynowactive.IsVisible = true;
                     }
                 }
             }
             catch (Exception ex)
             {
+                HideLoader();
+                paynowinactive.IsVisible = false;
+                paynowactive.IsVisible = true;
                 await DisplayAlert("Error", ex.Message, "Ok");
             }
         }

@@ -158,17 +158,25 @@ namespace DrasaVel.Views.ar
                     this.HideLoader();
                 }));
                 // The card-payment page opens only when the server returns a payment link.
-                // Otherwise the page stays where it is after the loader closes.
-                if (orderresult.returnUrl != "")
+                // Otherwise the page stays where it is after the loader closes, with the pay button back.
+                if (!string.IsNullOrEmpty(orderresult.returnUrl))
                 {
                    
                     await Navigation.PushAsync(new Views.ar.ngeniuspaymentlink(orderresult));
 
                 }
+                else
+                {
+                    this.paynowinactive.IsVisible = false;
+                    this.paynowactive.IsVisible = true;
+                }
 
             }
             catch (Exception ex)
             {
+                this.HideLoader();
+                this.paynowinactive.IsVisible = false;
+                this.paynowactive.IsVisible = true;
                 await DisplayAlert("Error", ex.Message, "Ok");
             }
         }
@@ -206,56 +214,63 @@ namespace DrasaVel.Views.ar
         /// </summary>
         private async void CheckBox_StateChanged(object sender, StateChangedEventArgs e)
         {
-            if (e.IsChecked.HasValue)
+            try
             {
-                if (e.IsChecked.Value)
+                if (e.IsChecked.HasValue)
                 {
-                    if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                    if (e.IsChecked.Value)
                     {
-                        await Navigation.PushAsync(new Views.ar.networkerror());
+                        if (Connectivity.NetworkAccess != NetworkAccess.Internet)
+                        {
+                            await Navigation.PushAsync(new Views.ar.networkerror());
 
-                        return;
+                            return;
+
+                        }
+
+                        // Only the identity, contact and shipping fields are copied into a fresh order
+                        // for the calculation request.
+                        orders VariableName = new orders();
+                    
+                        VariableName.order_id = vmguestmodel.calculationlistforguest.order_id;
+                        VariableName.order_sid = vmguestmodel.calculationlistforguest.order_sid;
+                        VariableName.shipping_name = vmguestmodel.calculationlistforguest.shipping_name;
+
+                        VariableName.guest_user_id = vmguestmodel.calculationlistforguest.guest_user_id;
+                        VariableName.phone_number = vmguestmodel.calculationlistforguest.phone_number;
+                        VariableName.email = vmguestmodel.calculationlistforguest.email;
+                        VariableName.shipping_city = vmguestmodel.calculationlistforguest.shipping_city;
+                        VariableName.shipping_address = vmguestmodel.calculationlistforguest.shipping_address;
+                        // Card payment is the only option offered, and it is sent as method 6 so the
+                        // totals are calculated for that method.
+                        VariableName.payment_method = 6;
+                        paymentmethod = 6;
+                        VariableName.shipping_country = vmguestmodel.calculationlistforguest.shipping_country;
+                        VariableName.country_id = vmguestmodel.calculationlistforguest.country_id;
+
+                         VariableName = await vmguestmodel.createordercalculationforguest(VariableName);
+                        // The calculation call returns a new object, so the chosen method (6) is
+                        // applied again to the result instead of relying on what the server sent back.
+                        VariableName.payment_method = paymentmethod;
+                        // The labels read from the view model's calculationlistforguest, not from the
+                        // returned object, so they show whatever that call left in the view model.
+                        this.txtgrandtotal.Text = vmguestmodel.calculationlistforguest.grand_total.ToString();
+                        this.txtsubtotal.Text = vmguestmodel.calculationlistforguest.total_price.ToString();
+                        this.txtvat.Text = vmguestmodel.calculationlistforguest.tax_amount.ToString();
+                        this.txtname.Text = vmguestmodel.calculationlistforguest.shipping_name.ToString();
+                        this.txtaddress.Text = vmguestmodel.calculationlistforguest.shipping_address.ToString();
+                        this.txtcity.Text = vmguestmodel.calculationlistforguest.shipping_city.ToString();
+                        this.txtemail.Text = vmguestmodel.calculationlistforguest.email.ToString();
+                        this.txtphone.Text = vmguestmodel.calculationlistforguest.phone_number.ToString();
+                        this.txtcountry.Text = vmguestmodel.calculationlistforguest.shipping_country.ToString();
 
                     }
 
-                    // Only the identity, contact and shipping fields are copied into a fresh order
-                    // for the calculation request.
-                    orders VariableName = new orders();
-                    
-                    VariableName.order_id = vmguestmodel.calculationlistforguest.order_id;
-                    VariableName.order_sid = vmguestmodel.calculationlistforguest.order_sid;
-                    VariableName.shipping_name = vmguestmodel.calculationlistforguest.shipping_name;
-
-                    VariableName.guest_user_id = vmguestmodel.calculationlistforguest.guest_user_id;
-                    VariableName.phone_number = vmguestmodel.calculationlistforguest.phone_number;
-                    VariableName.email = vmguestmodel.calculationlistforguest.email;
-                    VariableName.shipping_city = vmguestmodel.calculationlistforguest.shipping_city;
-                    VariableName.shipping_address = vmguestmodel.calculationlistforguest.shipping_address;
-                    // Card payment is the only option offered, and it is sent as method 6 so the
-                    // totals are calculated for that method.
-                    VariableName.payment_method = 6;
-                    paymentmethod = 6;
-                    VariableName.shipping_country = vmguestmodel.calculationlistforguest.shipping_country;
-                    VariableName.country_id = vmguestmodel.calculationlistforguest.country_id;
-
-                     VariableName = await vmguestmodel.createordercalculationforguest(VariableName);
-                    // The calculation call returns a new object, so the chosen method (6) is
-                    // applied again to the result instead of relying on what the server sent back.
-                    VariableName.payment_method = paymentmethod;
-                    // The labels read from the view model's calculationlistforguest, not from the
-                    // returned object, so they show whatever that call left in the view model.
-                    this.txtgrandtotal.Text = vmguestmodel.calculationlistforguest.grand_total.ToString();
-                    this.txtsubtotal.Text = vmguestmodel.calculationlistforguest.total_price.ToString();
-                    this.txtvat.Text = vmguestmodel.calculationlistforguest.tax_amount.ToString();
-                    this.txtname.Text = vmguestmodel.calculationlistforguest.shipping_name.ToString();
-                    this.txtaddress.Text = vmguestmodel.calculationlistforguest.shipping_address.ToString();
-                    this.txtcity.Text = vmguestmodel.calculationlistforguest.shipping_city.ToString();
-                    this.txtemail.Text = vmguestmodel.calculationlistforguest.email.ToString();
-                    this.txtphone.Text = vmguestmodel.calculationlistforguest.phone_number.ToString();
-                    this.txtcountry.Text = vmguestmodel.calculationlistforguest.shipping_country.ToString();
-
                 }
-
+            }
+            catch (Exception ex)
+            {
+                await DisplayAlert("Error", ex.Message, "Ok");
             }
         }
 

@@ -63,7 +63,13 @@ namespace DrasaVel.Views.ar
                     order4.Text = "رقم الطلب " + Convert.ToString(model.order_id);
                     order5.Text = "رقم الطلب " + Convert.ToString(model.order_id);
                     // Matching is exact and case-sensitive. Any other value, including null or an
-                    // empty string, falls through to the failure panel.
+                    // empty string, falls through to the failure panel. The panel of an earlier
+                    // appearance is hidden first, so only the latest result shows.
+                    cap.IsVisible = false;
+                    await3d.IsVisible = false;
+                    auth.IsVisible = false;
+                    start.IsVisible = false;
+                    fail.IsVisible = false;
                     if (model.paymentgateway_status == "CAPTURED")
                     {
                         cap.IsVisible = true;
@@ -96,11 +102,13 @@ namespace DrasaVel.Views.ar
                 }
                 else
                 {
+                    HideLoader();
                     await Navigation.PushAsync(new networkerror());
                 }
             }
             catch (Exception ex)
             {
+                HideLoader();
                 await DisplayAlert("Error", ex.Message, "Ok");
             }
         }

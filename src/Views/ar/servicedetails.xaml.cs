@@ -160,7 +160,7 @@ namespace DrasaVel.Views.ar
                 // The server-assigned session and user replace the locally generated values.
                 itemmodel.session_id = res.session_id;
                 itemmodel.user = res.user;
-                orders shoppingcartitems = new orders();
+                orders shoppingcartitems = res;
                 model.shoppingcartitems = res;
 
                 model.shoppingcartitems = shoppingcartitems;
