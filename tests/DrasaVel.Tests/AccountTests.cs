@@ -60,6 +60,28 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
+        // Issue 23: the Arabic forms take an e-mail whose ending has four letters or more.
+        [Fact]
+        public void ArabicRegisterAndForgotPasswordTakeALongDomainEnding()
+        {
+            using var host = StartIn("ar");
+            var name = NewName();
+            var email = name.Substring(1, 6) + "@law.legal";
+
+            Tap(host, "login.svg");
+            Tap(host, "signup");
+            Fill(host, "Sara Ali", name, "Secret1!", "Secret1!", "0501234567", email, "Dubai", "Street 1");
+            Tap(host, "تسجيل");
+            Assert.IsType<Views.ar.accountsetup>(host.TopPage);
+            Assert.Equal(email, Store.Users.Single(u => u.UserName == name).Email);
+
+            Tap(host, "login.svg");
+            Tap(host, "فقدان كلمة المرور ؟");
+            Fill(host, email);
+            Assert.Contains("تم ارسال بريد الكتروني", Tap(host, "تحديث"));
+            Assert.Single(Store.ResetRequests, r => r.Email == email);
+        }
+
         [Fact]
         public void RegisterFormChecksAndTakenUserNameShowTheirMessages()
         {

@@ -95,6 +95,18 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
+        // Issue 23: an article the server cannot be reached for shows the error, with no loader left over the page.
+        [Fact]
+        public void ArabicArticleThatCannotBeLoadedLeavesNoLoader()
+        {
+            using var host = StartIn("ar");
+            OpenAllNews(host, "ar");
+            DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
+            PhoneFixture.Tap(host, (string)News[0]["item_ar"]);
+            Assert.NotNull(host.Alert);
+            Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
+        }
+
         // The pager's second page shows only what the first page does not hold (20 services, 10 news a page).
         [Theory]
         [InlineData("en")]

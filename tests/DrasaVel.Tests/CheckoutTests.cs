@@ -66,6 +66,105 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
+        // Issue 23: from the Arabic home page to the guest's payment page, with an e-mail whose ending has four letters.
+        void ArabicGuestToPayment(Host host)
+        {
+            AddToCart(host, 0, "ar", "إنذار للمستأجر");
+            PhoneFixture.Tap(host, "payment-ar-button-01.svg");
+            PhoneFixture.Tap(host, "gl-final-ar-01.svg");
+            PhoneFixture.Fill(host, "سارة", "0501112222", "sara@example.info", "دبي", "شارع النخيل");
+            PhoneFixture.Tap(host, "متابعة");
+            Assert.IsType<Views.ar.paymentmethodforguest>(host.TopPage);
+        }
+
+        // While the server cannot be reached, paying or ticking the card shows the error, and the pay button is back.
+        [Fact]
+        public void ArabicGuestPaymentThatCannotReachTheServerCanBeTriedAgain()
+        {
+            using var host = PhoneFixture.StartIn("ar");
+            ArabicGuestToPayment(host);
+            PhoneFixture.Tap(host, "بطاقة ائتمان");
+
+            restservice.URI = "http://127.0.0.1:1/";
+            PhoneFixture.Tap(host, "payment-ar-button-01.svg");
+            Assert.NotNull(host.Alert);
+            var screen = host.Run("cancel");
+            Assert.DoesNotContain("... تحميل البيانات", screen);
+            Assert.Contains("payment-ar-button-01.svg", screen);
+            PhoneFixture.Tap(host, "بطاقة ائتمان");
+            PhoneFixture.Tap(host, "بطاقة ائتمان");
+            Assert.NotNull(host.Alert);
+            host.Run("cancel");
+            Assert.Empty(host.Errors);
+
+            restservice.URI = fixture.Api;
+            PhoneFixture.Tap(host, "payment-ar-button-01.svg");
+            Assert.IsType<Views.ar.ngeniuspaymentlink>(host.TopPage);
+        }
+
+        [Fact]
+        public void ArabicRegisteredPaymentCanBeTriedAgainAndThePaidCartLeavesNoLoader()
+        {
+            var name = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            using var host = PhoneFixture.StartIn("ar");
+            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!" }).GetAwaiter().GetResult();
+            AddToCart(host, 0, "ar", "إنذار للمستأجر");
+            PhoneFixture.Tap(host, "payment-ar-button-01.svg");
+            PhoneFixture.Fill(host, name, "Secret1!");
+            PhoneFixture.Tap(host, "login-button-login-page-01.svg");
+            PhoneFixture.Fill(host, "عمر", "0509876543", name + "@example.info", "العين", "شارع الكورنيش");
+            PhoneFixture.Tap(host, "متابعة");
+            Assert.IsType<Views.ar.paymentforregistereduser>(host.TopPage);
+            Environment.SetEnvironmentVariable("PHONE_NETWORK", "none");
+            Assert.DoesNotContain("... تحميل البيانات", PhoneFixture.Tap(host, "تعديل"));
+            Assert.IsType<Views.ar.networkerror>(host.TopPage);
+            Environment.SetEnvironmentVariable("PHONE_NETWORK", null);
+            host.Run("back");
+            host.Run("back");
+            PhoneFixture.Tap(host, "بطاقة ائتمان");
+
+            restservice.URI = "http://127.0.0.1:1/";
+            PhoneFixture.Tap(host, "payment-ar-button-01.svg");
+            Assert.NotNull(host.Alert);
+            var screen = host.Run("cancel");
+            Assert.DoesNotContain("... تحميل البيانات", screen);
+            Assert.Contains("payment-ar-button-01.svg", screen);
+
+            restservice.URI = fixture.Api;
+            screen = PhoneFixture.Tap(host, "payment-ar-button-01.svg");
+            Assert.IsType<Views.ar.ngeniuspaymentlink>(host.TopPage);
+            Assert.True(CounselServer.Server.Capture(SidOf(screen)));
+            // Back on the payment page the paid cart is empty: an error, and no loader left over it.
+            host.Run("back");
+            Assert.IsType<Views.ar.paymentforregistereduser>(host.TopPage);
+            Assert.NotNull(host.Alert);
+            Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
+        }
+
+        // Coming back to the status page shows only the gateway's latest state; offline, no loader stays up.
+        [Fact]
+        public void ArabicPaymentStatusShowsTheLatestStateOnlyAndNoLoaderOffline()
+        {
+            using var host = PhoneFixture.StartIn("ar");
+            ArabicGuestToPayment(host);
+            PhoneFixture.Tap(host, "بطاقة ائتمان");
+            var sid = SidOf(PhoneFixture.Tap(host, "payment-ar-button-01.svg"));
+            Assert.Contains("لم تكتمل عملية الدفع", PhoneFixture.Tap(host, "close-button-ar-01.svg"));
+            Assert.True(CounselServer.Server.Capture(sid));
+            PhoneFixture.Tap(host, "الدعم");
+            var screen = host.Run("back");
+            Assert.IsType<Views.ar.paymentstatus>(host.TopPage);
+            Assert.Contains("تمت عملية الدفع بنجاح", screen);
+            Assert.DoesNotContain("لم تكتمل عملية الدفع", screen);
+
+            host.Run("back");
+            Environment.SetEnvironmentVariable("PHONE_NETWORK", "none");
+            screen = PhoneFixture.Tap(host, "close-button-ar-01.svg");
+            Assert.IsType<Views.ar.networkerror>(host.TopPage);
+            Assert.DoesNotContain("... تحميل البيانات", screen);
+            Assert.Empty(host.Errors);
+        }
+
         [Fact]
         public void GuestCheckoutPaysByCardAndThePaidCartIsEmptied()
         {

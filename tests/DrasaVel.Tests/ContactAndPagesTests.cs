@@ -45,6 +45,19 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
+        // Issue 23: the Arabic form takes an e-mail whose ending has four letters.
+        [Fact]
+        public void ArabicContactFormTakesAnEmailWithALongEnding()
+        {
+            using var host = StartIn("ar");
+            Tap(host, "☰");
+            Tap(host, "اتصل بنا");
+            Fill(host, "Sara", "0501234567", "sara@example.info", "A lease", "Please call me.");
+            Tap(host, "إرسال");
+            Assert.IsType<Views.ar.contactussuccesspage>(host.TopPage);
+            Assert.Equal("sara@example.info", (string)Store.Messages.Last()["email"]);
+        }
+
         [Theory]
         [InlineData("en", "ABOUT US", "aboutusid", "PRIVACY POLICY", "privacyid", "SUPPORT", "support", "TERMS AND CONDITIONS", "termsid")]
         [InlineData("ar", "نبذة عنا", "aboutusid", "سياسة الخصوصية", "privacyid", "الدعم", "support", "الشروط والاحكام", "termsid")]
