@@ -70,6 +70,7 @@ namespace DrasaVel.Views.ar
             }
             catch (Exception ex)
             {
+                HideLoader();
                 await DisplayAlert("Error", ex.Message, "Ok");
             }
         }

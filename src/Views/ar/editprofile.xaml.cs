@@ -79,6 +79,7 @@ namespace DrasaVel.Views.ar
             }
             catch (Exception e)
             {
+                HideLoader();
                 await DisplayAlert("Error", e.Message, "Ok");
             }
 

@@ -73,7 +73,8 @@ namespace DrasaVel.Views.ar
             }
             catch (Exception ex)
             {
-                throw ex;
+                HideLoader();
+                await DisplayAlert("Error", ex.Message, "Ok");
             }
         }
         public async void save(object sender, EventArgs e)
