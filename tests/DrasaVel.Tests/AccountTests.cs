@@ -82,6 +82,19 @@ namespace DrasaVel.Tests
             Assert.Single(Store.ResetRequests, r => r.Email == email);
         }
 
+        // Issue 23: Edit profile, when the server cannot be reached, shows the error with no loader left over it.
+        [Fact]
+        public void ArabicEditProfileThatCannotBeLoadedLeavesNoLoader()
+        {
+            using var host = StartIn("ar");
+            LogIn(host, "ar", Registered(), "Secret1!");
+            restservice.URI = "http://127.0.0.1:1/";
+            Tap(host, "تعديل الحساب");
+            Assert.IsType<Views.ar.editprofile>(host.TopPage);
+            Assert.NotNull(host.Alert);
+            Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
+        }
+
         [Fact]
         public void RegisterFormChecksAndTakenUserNameShowTheirMessages()
         {

@@ -95,16 +95,28 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
-        // Issue 23: an article the server cannot be reached for shows the error, with no loader left over the page.
+        // Issue 23: a list or details page the server cannot be reached for shows the error, with no loader left over it.
         [Fact]
-        public void ArabicArticleThatCannotBeLoadedLeavesNoLoader()
+        public void ArabicPagesThatCannotBeLoadedLeaveNoLoader()
         {
             using var host = StartIn("ar");
+            void Unreachable(string tap)
+            {
+                DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
+                PhoneFixture.Tap(host, tap);
+                Assert.NotNull(host.Alert);
+                Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
+                DrasaVel.Models.restservice.URI = fixture.Api;
+                host.Run("back");
+            }
+
+            Unreachable("تحميل المزيد");
+            Unreachable("اطلب الان");
+            PhoneFixture.Tap(host, "الاخبار القانونية");
+            Unreachable("تحميل المزيد");
             OpenAllNews(host, "ar");
-            DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
-            PhoneFixture.Tap(host, (string)News[0]["item_ar"]);
-            Assert.NotNull(host.Alert);
-            Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
+            Unreachable((string)News[0]["item_ar"]);
+            Assert.Empty(host.Errors);
         }
 
         // The pager's second page shows only what the first page does not hold (20 services, 10 news a page).

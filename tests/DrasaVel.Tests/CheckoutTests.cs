@@ -83,6 +83,15 @@ namespace DrasaVel.Tests
         {
             using var host = PhoneFixture.StartIn("ar");
             ArabicGuestToPayment(host);
+            // Edit: its constructor and its appearing each show the error.
+            restservice.URI = "http://127.0.0.1:1/";
+            PhoneFixture.Tap(host, "تعديل");
+            Assert.IsType<Views.ar.editguestuser>(host.TopPage);
+            Assert.NotNull(host.Alert);
+            host.Run("cancel");
+            Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
+            restservice.URI = fixture.Api;
+            host.Run("back");
             PhoneFixture.Tap(host, "بطاقة ائتمان");
 
             restservice.URI = "http://127.0.0.1:1/";
@@ -121,6 +130,15 @@ namespace DrasaVel.Tests
             Environment.SetEnvironmentVariable("PHONE_NETWORK", null);
             host.Run("back");
             host.Run("back");
+            // Back on the details page while the server cannot be reached: an error, not a crash, and no loader.
+            restservice.URI = "http://127.0.0.1:1/";
+            host.Run("back");
+            Assert.IsType<Views.ar.registereduserspersonalinfo>(host.TopPage);
+            Assert.NotNull(host.Alert);
+            Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
+            Assert.Empty(host.Errors);
+            restservice.URI = fixture.Api;
+            PhoneFixture.Tap(host, "متابعة");
             PhoneFixture.Tap(host, "بطاقة ائتمان");
 
             restservice.URI = "http://127.0.0.1:1/";

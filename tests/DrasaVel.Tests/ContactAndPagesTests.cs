@@ -58,6 +58,19 @@ namespace DrasaVel.Tests
             Assert.Equal("sara@example.info", (string)Store.Messages.Last()["email"]);
         }
 
+        // Issue 23: Help, when the server cannot be reached, shows the error with no loader left over it.
+        [Fact]
+        public void ArabicHelpThatCannotBeLoadedLeavesNoLoader()
+        {
+            using var host = StartIn("ar");
+            Tap(host, "☰");
+            DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
+            Tap(host, "مساعدة");
+            Assert.IsType<Views.ar.help>(host.TopPage);
+            Assert.NotNull(host.Alert);
+            Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
+        }
+
         [Theory]
         [InlineData("en", "ABOUT US", "aboutusid", "PRIVACY POLICY", "privacyid", "SUPPORT", "support", "TERMS AND CONDITIONS", "termsid")]
         [InlineData("ar", "نبذة عنا", "aboutusid", "سياسة الخصوصية", "privacyid", "الدعم", "support", "الشروط والاحكام", "termsid")]

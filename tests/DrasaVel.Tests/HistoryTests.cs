@@ -99,6 +99,32 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
+        // Issue 23: a list or details page the server cannot be reached for shows the error, with no loader left over it.
+        [Fact]
+        public void ArabicPagesThatCannotBeLoadedLeaveNoLoader()
+        {
+            using var host = StartWithOrders("ar", out var paidSid, out _);
+            void Unreachable(string tap)
+            {
+                restservice.URI = "http://127.0.0.1:1/";
+                PhoneFixture.Tap(host, tap);
+                Assert.NotNull(host.Alert);
+                Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
+                restservice.URI = fixture.Api;
+                host.Run("back");
+            }
+
+            PhoneFixture.Tap(host, "login.svg");
+            Unreachable("طلباتي");
+            PhoneFixture.Tap(host, "طلباتي");
+            Unreachable(Order(paidSid).order_id + " |");
+            host.Run("back");
+            Unreachable("الفواتير");
+            PhoneFixture.Tap(host, "الفواتير");
+            Unreachable(Invoice(paidSid).invoice_id + " |");
+            Assert.Empty(host.Errors);
+        }
+
         [Theory]
         [InlineData("en")]
         [InlineData("ar")]
