@@ -60,6 +60,41 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
+        // Issue 23: the Arabic forms take an e-mail whose ending has four letters or more.
+        [Fact]
+        public void ArabicRegisterAndForgotPasswordTakeALongDomainEnding()
+        {
+            using var host = StartIn("ar");
+            var name = NewName();
+            var email = name.Substring(1, 6) + "@law.legal";
+
+            Tap(host, "login.svg");
+            Tap(host, "signup");
+            Fill(host, "Sara Ali", name, "Secret1!", "Secret1!", "0501234567", email, "Dubai", "Street 1");
+            Tap(host, "تسجيل");
+            Assert.IsType<Views.ar.accountsetup>(host.TopPage);
+            Assert.Equal(email, Store.Users.Single(u => u.UserName == name).Email);
+
+            Tap(host, "login.svg");
+            Tap(host, "فقدان كلمة المرور ؟");
+            Fill(host, email);
+            Assert.Contains("تم ارسال بريد الكتروني", Tap(host, "تحديث"));
+            Assert.Single(Store.ResetRequests, r => r.Email == email);
+        }
+
+        // Issue 23: Edit profile, when the server cannot be reached, shows the error with no loader left over it.
+        [Fact]
+        public void ArabicEditProfileThatCannotBeLoadedLeavesNoLoader()
+        {
+            using var host = StartIn("ar");
+            LogIn(host, "ar", Registered(), "Secret1!");
+            restservice.URI = "http://127.0.0.1:1/";
+            Tap(host, "تعديل الحساب");
+            Assert.IsType<Views.ar.editprofile>(host.TopPage);
+            Assert.NotNull(host.Alert);
+            Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
+        }
+
         [Fact]
         public void RegisterFormChecksAndTakenUserNameShowTheirMessages()
         {
