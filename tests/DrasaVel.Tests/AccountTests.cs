@@ -50,49 +50,30 @@ namespace DrasaVel.Tests
 
             Tap(host, "login.svg");
             Tap(host, "signup");
-            Fill(host, "Sara Ali", name, "Secret1!", "Secret1!", "0501234567", name + "@example.com", "Dubai", "Street 1");
+            Fill(host, "Sara Ali", name, "Secret1!", "Secret1!", "0501234567", name + "@example.legal", "Dubai", "Street 1");
             var screen = Tap(host, lang == "en" ? "REGISTER" : "تسجيل");
 
             Assert.Equal(lang == "en" ? typeof(Views.en.accountsetup) : typeof(Views.ar.accountsetup), host.TopPage.GetType());
             Assert.Contains(name, screen);
             var user = Store.Users.Single(u => u.UserName == name);
-            Assert.Equal((name + "@example.com", "Sara Ali", "Dubai", 222), (user.Email, user.full_name_en, user.city, user.country_id));
+            Assert.Equal((name + "@example.legal", "Sara Ali", "Dubai", 222), (user.Email, user.full_name_en, user.city, user.country_id));
             Assert.Empty(host.Errors);
         }
 
-        // Issue 23: the Arabic forms take an e-mail whose ending has four letters or more.
+        // The Arabic forgot-password form takes an e-mail whose ending has four letters or more.
         [Fact]
-        public void ArabicRegisterAndForgotPasswordTakeALongDomainEnding()
+        public void ArabicForgotPasswordTakesALongDomainEnding()
         {
             using var host = StartIn("ar");
             var name = NewName();
             var email = name.Substring(1, 6) + "@law.legal";
-
-            Tap(host, "login.svg");
-            Tap(host, "signup");
-            Fill(host, "Sara Ali", name, "Secret1!", "Secret1!", "0501234567", email, "Dubai", "Street 1");
-            Tap(host, "تسجيل");
-            Assert.IsType<Views.ar.accountsetup>(host.TopPage);
-            Assert.Equal(email, Store.Users.Single(u => u.UserName == name).Email);
+            new restservice().Registration(new register(email, name, "Secret1!", "Secret1!", "Sara Ali", "0501234567", "Dubai", "Street 1", 222)).GetAwaiter().GetResult();
 
             Tap(host, "login.svg");
             Tap(host, "فقدان كلمة المرور ؟");
             Fill(host, email);
             Assert.Contains("تم ارسال بريد الكتروني", Tap(host, "تحديث"));
             Assert.Single(Store.ResetRequests, r => r.Email == email);
-        }
-
-        // Issue 23: Edit profile, when the server cannot be reached, shows the error with no loader left over it.
-        [Fact]
-        public void ArabicEditProfileThatCannotBeLoadedLeavesNoLoader()
-        {
-            using var host = StartIn("ar");
-            LogIn(host, "ar", Registered(), "Secret1!");
-            restservice.URI = "http://127.0.0.1:1/";
-            Tap(host, "تعديل الحساب");
-            Assert.IsType<Views.ar.editprofile>(host.TopPage);
-            Assert.NotNull(host.Alert);
-            Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
         }
 
         [Fact]
@@ -233,17 +214,19 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
-        // Edit profile, when the server does not answer, shows the error with no loader over it.
-        [Fact]
-        public void EditProfileThatFailsToLoadShowsTheErrorWithoutTheLoader()
+        // Edit profile, when the server cannot be reached, shows the error with no loader left over it.
+        [Theory]
+        [InlineData("en", "Edit Profile", "... Loading")]
+        [InlineData("ar", "تعديل الحساب", "... تحميل البيانات")]
+        public void EditProfileThatCannotBeLoadedShowsTheErrorWithoutTheLoader(string lang, string item, string loader)
         {
-            using var host = StartIn("en");
-            LogIn(host, "en", Registered(), "Secret1!");
+            using var host = StartIn(lang);
+            LogIn(host, lang, Registered(), "Secret1!");
             restservice.URI = "http://127.0.0.1:1/";
-            var screen = Tap(host, "Edit Profile");
-            Assert.IsType<Views.en.editprofile>(host.TopPage);
-            Assert.Contains("-- alert: Error", screen);
-            Assert.DoesNotContain("... Loading", screen);
+            Tap(host, item);
+            Assert.Equal($"DrasaVel.Views.{lang}.editprofile", host.TopPage.GetType().FullName);
+            Assert.NotNull(host.Alert);
+            Assert.DoesNotContain(loader, host.Run("cancel"));
         }
 
         [Fact]

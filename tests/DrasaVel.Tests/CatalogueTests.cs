@@ -117,31 +117,6 @@ namespace DrasaVel.Tests
             {
                 CultureInfo.DefaultThreadCurrentCulture = culture;
             }
-            }
-        }
-
-        // Issue 23: a list or details page the server cannot be reached for shows the error, with no loader left over it.
-        [Fact]
-        public void ArabicPagesThatCannotBeLoadedLeaveNoLoader()
-        {
-            using var host = StartIn("ar");
-            void Unreachable(string tap)
-            {
-                DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
-                PhoneFixture.Tap(host, tap);
-                Assert.NotNull(host.Alert);
-                Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
-                DrasaVel.Models.restservice.URI = fixture.Api;
-                host.Run("back");
-            }
-
-            Unreachable("تحميل المزيد");
-            Unreachable("اطلب الان");
-            PhoneFixture.Tap(host, "الاخبار القانونية");
-            Unreachable("تحميل المزيد");
-            OpenAllNews(host, "ar");
-            Unreachable((string)News[0]["item_ar"]);
-            Assert.Empty(host.Errors);
         }
 
         // The pager's second page shows only what the first page does not hold (20 services, 10 news a page).
@@ -165,45 +140,29 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
-        // The server stops answering while a list is shown: each page that then fails to load shows the error, and
-        // the loader does not stay up over it.
-        [Fact]
-        public void PagesThatFailToLoadShowTheErrorWithoutTheLoader()
+        // A list or details page that the server cannot be reached for shows the error, with no loader left over it.
+        [Theory]
+        [InlineData("en")]
+        [InlineData("ar")]
+        public void PagesThatCannotBeLoadedShowTheErrorWithoutTheLoader(string lang)
         {
-            using var host = StartIn("en");
-            OpenAllServices(host, "en");
-            DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
-            var screen = PhoneFixture.Tap(host, (string)Services[0]["product_name_en"]);
-            Assert.Equal("DrasaVel.Views.en.servicedetails", TypeOf(host));
-            Assert.Contains("-- alert: Error", screen);
-            Assert.DoesNotContain("... Loading", screen);
+            using var host = StartIn(lang);
+            void Unreachable(string tap)
+            {
+                DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
+                PhoneFixture.Tap(host, tap);
+                Assert.NotNull(host.Alert);
+                Assert.DoesNotContain(lang == "en" ? "... Loading" : "... تحميل البيانات", host.Run("cancel"));
+                DrasaVel.Models.restservice.URI = fixture.Api;
+                host.Run("back");
+            }
 
-            DrasaVel.Models.restservice.URI = fixture.Api;
-            host.Run("cancel");
-            host.Run("back");
-            host.Run("back");
-            OpenAllNews(host, "en");
-            DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
-            screen = PhoneFixture.Tap(host, (string)News[0]["item_en"]);
-            Assert.Equal("DrasaVel.Views.en.legalnewsdetails", TypeOf(host));
-            Assert.Contains("-- alert: Error", screen);
-            Assert.DoesNotContain("... Loading", screen);
-
-            host.Run("cancel");
-            host.Run("back");
-            host.Run("back");
-            screen = PhoneFixture.Tap(host, "VIEW MORE");
-            Assert.Equal("DrasaVel.Views.en.allnews", TypeOf(host));
-            Assert.Contains("-- alert: Error", screen);
-            Assert.DoesNotContain("... Loading", screen);
-
-            host.Run("cancel");
-            host.Run("back");
-            PhoneFixture.Tap(host, "SERVICES");
-            screen = PhoneFixture.Tap(host, "VIEW MORE");
-            Assert.Equal("DrasaVel.Views.en.allservices", TypeOf(host));
-            Assert.Contains("-- alert: Error", screen);
-            Assert.DoesNotContain("... Loading", screen);
+            Unreachable(lang == "en" ? "VIEW MORE" : "تحميل المزيد");
+            Unreachable(lang == "en" ? "ORDER NOW" : "اطلب الان");
+            PhoneFixture.Tap(host, lang == "en" ? "LEGAL NEWS" : "الاخبار القانونية");
+            Unreachable(lang == "en" ? "VIEW MORE" : "تحميل المزيد");
+            OpenAllNews(host, lang);
+            Unreachable((string)News[0]["item_" + lang]);
             Assert.Empty(host.Errors);
         }
 

@@ -34,67 +34,30 @@ namespace DrasaVel.Tests
             Tap(host, ok);
             Assert.Equal(before, Store.Messages.Count);
 
-            Fill(host, null, null, "sara@example.com");
+            Fill(host, null, null, "sara@example.info");
             Tap(host, submit);
             Assert.Equal($"DrasaVel.Views.{lang}.contactussuccesspage", host.TopPage.GetType().FullName);
             var sent = Store.Messages.Last();
-            Assert.Equal(new[] { "Sara", "0501234567", "sara@example.com", "A lease", "Please call me.", lang },
+            Assert.Equal(new[] { "Sara", "0501234567", "sara@example.info", "A lease", "Please call me.", lang },
                 new[] { "name", "phone", "email", "subject", "message", "lang" }.Select(k => (string)sent[k]));
             Tap(host, "home-button");
             Assert.Equal(lang == "en" ? typeof(Views.en.TabPages.HomeView) : typeof(Views.ar.homepage), host.TopPage.GetType());
             Assert.Empty(host.Errors);
         }
 
-        // An address whose ending has four or more letters is a valid one.
-        [Fact]
-        public void ContactFormSendsAnEmailWithALongEnding()
+        // Help, when the server cannot be reached, shows the error with no loader left over it.
+        [Theory]
+        [InlineData("en", "HELP", "... Loading")]
+        [InlineData("ar", "مساعدة", "... تحميل البيانات")]
+        public void HelpThatCannotBeLoadedShowsTheErrorWithoutTheLoader(string lang, string item, string loader)
         {
-            using var host = StartIn("en");
-            Tap(host, "☰");
-            Tap(host, "CONTACT US");
-            Fill(host, "Sara", "0501234567", "sara@example.info", "A lease", "Please call me.");
-            Tap(host, "submit_button");
-            Assert.IsType<Views.en.contactussuccesspage>(host.TopPage);
-            Assert.Equal("sara@example.info", (string)Store.Messages.Last()["email"]);
-        }
-
-        // Help, when the server does not answer, shows the error with no loader over it.
-        [Fact]
-        public void HelpThatFailsToLoadShowsTheErrorWithoutTheLoader()
-        {
-            using var host = StartIn("en");
+            using var host = StartIn(lang);
             Tap(host, "☰");
             DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
-            var screen = Tap(host, "HELP");
-            Assert.IsType<Views.en.help>(host.TopPage);
-            Assert.Contains("-- alert: Error", screen);
-            Assert.DoesNotContain("... Loading", screen);
-        }
-
-        // Issue 23: the Arabic form takes an e-mail whose ending has four letters.
-        [Fact]
-        public void ArabicContactFormTakesAnEmailWithALongEnding()
-        {
-            using var host = StartIn("ar");
-            Tap(host, "☰");
-            Tap(host, "اتصل بنا");
-            Fill(host, "Sara", "0501234567", "sara@example.info", "A lease", "Please call me.");
-            Tap(host, "إرسال");
-            Assert.IsType<Views.ar.contactussuccesspage>(host.TopPage);
-            Assert.Equal("sara@example.info", (string)Store.Messages.Last()["email"]);
-        }
-
-        // Issue 23: Help, when the server cannot be reached, shows the error with no loader left over it.
-        [Fact]
-        public void ArabicHelpThatCannotBeLoadedLeavesNoLoader()
-        {
-            using var host = StartIn("ar");
-            Tap(host, "☰");
-            DrasaVel.Models.restservice.URI = "http://127.0.0.1:1/";
-            Tap(host, "مساعدة");
-            Assert.IsType<Views.ar.help>(host.TopPage);
+            Tap(host, item);
+            Assert.Equal($"DrasaVel.Views.{lang}.help", host.TopPage.GetType().FullName);
             Assert.NotNull(host.Alert);
-            Assert.DoesNotContain("... تحميل البيانات", host.Run("cancel"));
+            Assert.DoesNotContain(loader, host.Run("cancel"));
         }
 
         [Theory]

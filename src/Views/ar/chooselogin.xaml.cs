@@ -151,7 +151,7 @@ namespace DrasaVel.Views.ar
                 }
 
                 restservice data = new restservice();
-                var result = data.Login(username, password, loginbypassword);
+                var result = await Task.Run(() => data.Login(username, password, loginbypassword));
 
                 // The continuation runs off the UI thread, so the loader and button state are
                 // restored through BeginInvokeOnMainThread.

@@ -54,11 +54,11 @@ namespace DrasaVel.Views.ar
                             // several match, the last one wins.
                             if (model.newsdetails.FieldList[i].field_title == "Date")
                             {
-                                // DateTime.Parse uses the current culture and throws on a
-                                // malformed value, which lands in the catch and shows an alert.
-                                DateTime date = DateTime.Parse(model.newsdetails.FieldList[i].default_value);
+                                // The date is read whatever the device culture; a malformed value
+                                // throws, lands in the catch and shows an alert.
+                                DateTime date = DateTime.Parse(model.newsdetails.FieldList[i].default_value, System.Globalization.CultureInfo.InvariantCulture);
                                 // Example: 2020-03-05 becomes "05/03/2020".
-                                model.newsdetails.defaultdatefullstring = date.ToString("dd/MM/yyyy");
+                                model.newsdetails.defaultdatefullstring = date.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                                 model.newsdetails.defaultdate = Convert.ToString(date.Day);
                                 model.newsdetails.defaultmonth = Convert.ToString(date.Month);
                                 model.newsdetails.defaultyear = Convert.ToString(date.Year);

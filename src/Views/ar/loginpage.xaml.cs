@@ -83,7 +83,7 @@ namespace DrasaVel.Views.ar
                     Btn_signin.IsEnabled = true;
                     return;
                 }
-                bool result = new restservice().Login(username, password, true);
+                bool result = await Task.Run(() => new restservice().Login(username, password, true));
                 HideLoader();
                 Btn_signin.IsEnabled = true;
                 if (result == true)

@@ -171,7 +171,7 @@ namespace DrasaVel.Views.ar
                         model.OrdersCountText = listcount.ToString() + " الطلبات ";
                         disable.IsVisible = true;
                         enable.IsVisible = false;
-                        orderList.IsVisible = false;
+                        model.IsListDataAvailable = false;
 
                     }
                     else
@@ -261,7 +261,7 @@ namespace DrasaVel.Views.ar
                     bool res = await model.deletefromcart(detailsitem);
 
                     // A successful delete leaves this page for the home page. A failed delete is
-                    // reported as a confirmed order, and a fresh summary page is pushed.
+                    // reported as a confirmed order on a fresh summary page that is pushed.
                     if (res == true)
                     {
                         await Navigation.PushAsync(new homepage());
@@ -269,9 +269,10 @@ namespace DrasaVel.Views.ar
 
                     else
                     {
-                        poptext.Text = "لايمكنكم تعديل او حذف طلب مؤكد";
-                        popup.IsVisible = true;
-                        await Navigation.PushAsync(new ordersummarypage());
+                        var page = new ordersummarypage();
+                        page.poptext.Text = "لايمكنكم تعديل او حذف طلب مؤكد";
+                        page.popup.IsVisible = true;
+                        await Navigation.PushAsync(page);
                     }
                 }
             }

@@ -180,13 +180,12 @@ namespace DrasaVel.Views.ar
                 // request.
                 order = await vrmodel.createordercalculationforloggeduser(order);
 
-                // errorflag 1 is treated as an expired session. The login page is pushed first,
-                // then stored credentials are tried for a silent re-login.
+                // errorflag 1 is treated as an expired session. Stored credentials are tried for
+                // a silent re-login; the login page is pushed only when that cannot be done.
                 if (order.errorflag == 1)
                 {
                     string lang = "ar";
 
-                    await Navigation.PushAsync(new loginpage());
                     if (db != null)
                     {
                         token = db.GetLatest();
@@ -220,6 +219,10 @@ namespace DrasaVel.Views.ar
                                 // After a successful re-login the calculation is repeated, but the
                                 // total labels are only refreshed in the success branch below.
                                 order = await vrmodel.createordercalculationforloggeduser(order);
+                            }
+                            else
+                            {
+                                await Navigation.PushAsync(new loginpage());
                             }
                         }
                     }
@@ -398,7 +401,6 @@ namespace DrasaVel.Views.ar
                         {
                             string lang = "ar";
 
-                            await Navigation.PushAsync(new loginpage());
                             if (db != null)
                             {
                                 token = db.GetLatest();
@@ -424,6 +426,10 @@ namespace DrasaVel.Views.ar
                                         token.remember = remember_value;
                                         db.AddorupdateToken(token);
                                         order = await vrmodel.createordercalculationforloggeduser(order);
+                                    }
+                                    else
+                                    {
+                                        await Navigation.PushAsync(new loginpage());
                                     }
 
 

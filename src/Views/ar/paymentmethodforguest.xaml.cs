@@ -252,6 +252,8 @@ namespace DrasaVel.Views.ar
                         // The calculation call returns a new object, so the chosen method (6) is
                         // applied again to the result instead of relying on what the server sent back.
                         VariableName.payment_method = paymentmethod;
+                        // placeorder submits the recalculated order with its payment method.
+                        model = VariableName;
                         // The labels read from the view model's calculationlistforguest, not from the
                         // returned object, so they show whatever that call left in the view model.
                         this.txtgrandtotal.Text = vmguestmodel.calculationlistforguest.grand_total.ToString();

@@ -653,7 +653,7 @@ namespace DrasaVel.Views.en
                         clientId,
                         Models.socialmedialogin.FacebookScope,
                         new Uri(DrasaVel.Models.socialmedialogin.FacebookAuthorizeUrl),
-                        new Uri(DrasaVel.Models.socialmedialogin.FacebookAccessTokenUrl),
+                        new Uri(redirectUri),
                         null,
                         false
                     );

@@ -69,12 +69,12 @@ namespace DrasaVel.Views.en
                             {
                                 if (model.newsdetails.FieldList[i].field_title == "Date")
                                 {
-                                    // DateTime.Parse follows the device culture and throws on a
-                                    // bad value; the catch below then shows the message as an
+                                    // The date is read whatever the device culture; a bad value
+                                    // throws and the catch below then shows the message as an
                                     // alert.
-                                    DateTime defaultdate = DateTime.Parse(model.newsdetails.FieldList[i].default_value);
+                                    DateTime defaultdate = DateTime.Parse(model.newsdetails.FieldList[i].default_value, System.Globalization.CultureInfo.InvariantCulture);
                                         // Example: a value of 2021-03-05 gives "05/03/2021".
-                                        model.newsdetails.defaultdatefullstring = defaultdate.ToString("dd/MM/yyyy");
+                                        model.newsdetails.defaultdatefullstring = defaultdate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                                         string date = Convert.ToString(defaultdate.Day);
                                         model.newsdetails.defaultdate = date;
                                         string month = Convert.ToString(defaultdate.Month);

@@ -248,7 +248,7 @@ namespace DrasaVel.Views.en
                    clientId,
                    socialmedialogin.FacebookScope,
                    new Uri(socialmedialogin.FacebookAuthorizeUrl),
-                   new Uri(socialmedialogin.FacebookAccessTokenUrl), 
+                   new Uri(redirectUri), 
                    null,
                    false);
 

@@ -251,9 +251,10 @@ namespace DrasaVel.Views.en
                                 HideLoader();
                             });
                         });
-                        // Navigation to card payment happens only when returnUrl is not the empty
-                        // string. A null returnUrl also passes this check.
-                        if (orderresult.returnUrl != "") { await Navigation.PushAsync(new ngeniuspaymentlink(orderresult)); }
+                        // Navigation to card payment happens only when returnUrl is neither null nor
+                        // empty; otherwise the pay button is back.
+                        if (!string.IsNullOrEmpty(orderresult.returnUrl)) { await Navigation.PushAsync(new ngeniuspaymentlink(orderresult)); }
+                        else { paynowinactive.IsVisible = false; paynowactive.IsVisible = true; }
 
                     }
                 }

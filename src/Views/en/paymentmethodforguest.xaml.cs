@@ -154,11 +154,16 @@ namespace DrasaVel.Views.en
 
 				});
 				// The payment page opens only when the server returns a non-empty return URL. Any
-				// other result keeps the guest on this page with the button left inactive.
-				if(orderresult.returnUrl != "")
+				// other result keeps the guest on this page with the pay button back.
+				if(!string.IsNullOrEmpty(orderresult.returnUrl))
 				{
 					await Navigation.PushAsync(new Views.en.ngeniuspaymentlink(orderresult));
 					
+				}
+				else
+				{
+					paynowinactive.IsVisible = false;
+					paynowactive.IsVisible = true;
 				}
 			}
 			catch (Exception ex)

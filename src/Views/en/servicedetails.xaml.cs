@@ -151,7 +151,7 @@ namespace DrasaVel.Views.en
                         orders orders = await rest.Addtocart(itemmodel);
                         itemmodel.session_id = orders.session_id;
                         itemmodel.user = orders.user;
-                        orders myorders = new orders();
+                        orders myorders = orders;
                         model.shoppingcartitems = orders;
                         model.shoppingcartitems = myorders;
                         await Navigation.PushAsync(new TabPages.OrderSummaryPage());
