@@ -99,18 +99,22 @@ namespace DrasaVel.Tests
         }
 
         // A device in Saudi Arabic (day first, Umm al-Qura calendar) reads the server's dates as they are.
-        [Fact]
-        public void NewsDatesAreReadTheSameUnderAnArabicDeviceCulture()
+        [Theory]
+        [InlineData("en")]
+        [InlineData("ar")]
+        public void NewsDatesAreReadTheSameUnderAnArabicDeviceCulture(string lang)
         {
             var culture = CultureInfo.DefaultThreadCurrentCulture;
             CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("ar-SA");
             try
             {
-                using var host = StartIn("ar");
+                using var host = StartIn(lang);
 
-                OpenAllNews(host, "ar");
-                var date = DateTime.Parse((string)News[0]["date"], CultureInfo.InvariantCulture);
-                Assert.Contains(date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture), host.Screen());
+                OpenAllNews(host, lang);
+                var date = DateTime.Parse((string)News[0]["date"], CultureInfo.InvariantCulture).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+                Assert.Contains(date, host.Screen());
+                Assert.Contains(date, PhoneFixture.Tap(host, (string)News[0]["item_" + lang]));
+                Assert.Null(host.Alert);
                 Assert.Empty(host.Errors);
             }
             finally

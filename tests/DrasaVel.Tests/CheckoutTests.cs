@@ -139,7 +139,10 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
             restservice.URI = fixture.Api;
             PhoneFixture.Tap(host, "متابعة");
+            // Ticking the card once the session has expired renews it without a login page.
+            lock (Store) Store.Tokens.Clear();
             PhoneFixture.Tap(host, "بطاقة ائتمان");
+            Assert.IsType<Views.ar.paymentforregistereduser>(host.TopPage);
 
             restservice.URI = "http://127.0.0.1:1/";
             PhoneFixture.Tap(host, "payment-ar-button-01.svg");
@@ -363,22 +366,24 @@ namespace DrasaVel.Tests
         const string Unreachable = "http://127.0.0.1:1/";
 
         // The cart seen empty, then again after a service was added (here by the checkout's own call), lists it.
-        [Fact]
-        public void CartSeenEmptyListsTheServiceAddedSinceWhenItShowsAgain()
+        [Theory]
+        [InlineData("en", "0 orders", "1 order", typeof(Views.en.TabPages.OrderSummaryPage))]
+        [InlineData("ar", "0 الطلبات", "1 الطلبات", typeof(Views.ar.ordersummarypage))]
+        public void CartSeenEmptyListsTheServiceAddedSinceWhenItShowsAgain(string lang, string none, string one, Type cart)
         {
             var name = "e" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            using var host = PhoneFixture.StartIn("en");
+            using var host = PhoneFixture.StartIn(lang);
             var rest = new restservice();
             rest.Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
             Assert.True(rest.Login(name, "Secret1!", true));
 
-            Assert.Contains("0 orders", PhoneFixture.Tap(host, "order.svg"));
+            Assert.Contains(none, PhoneFixture.Tap(host, "order.svg"));
             rest.Addtocart(new items { id = 1, inventory_id = 101, quantity = 1, user = new dbconnection().GetToken().userid, session_id = Guid.NewGuid(), request_description = "A lease dispute" }).GetAwaiter().GetResult();
             PhoneFixture.Tap(host, "login.svg");
             var screen = host.Run("back");
-            Assert.IsType<Views.en.TabPages.OrderSummaryPage>(host.TopPage);
-            Assert.Contains("1 order", screen);
-            Assert.Contains("Request: A lease dispute", screen);
+            Assert.IsType(cart, host.TopPage);
+            Assert.Contains(one, screen);
+            Assert.Contains("A lease dispute", screen);
             Assert.Empty(host.Errors);
         }
 
