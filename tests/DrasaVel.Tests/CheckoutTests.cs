@@ -36,6 +36,23 @@ namespace DrasaVel.Tests
             return PhoneFixture.Tap(host, lang == "en" ? "ORDER NOW" : "أطلب الآن");
         }
 
+        // A user made through the registration call (once the app has started).
+        static string NewUser()
+        {
+            var name = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
+            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
+            return name;
+        }
+
+        // From the cart: the pay button opens the checkout's login, where the user logs in.
+        static void LogInAtCheckout(Host host, string lang, string name)
+        {
+            PhoneFixture.Tap(host, lang == "en" ? "payment_button_active-01.svg" : "payment-ar-button-01.svg");
+            Assert.Equal($"DrasaVel.Views.{lang}.chooselogin", host.TopPage.GetType().FullName);
+            PhoneFixture.Fill(host, name, "Secret1!");
+            PhoneFixture.Tap(host, lang == "en" ? "login_button_login-page.svg" : "login-button-login-page-01.svg");
+        }
+
         static string SidOf(string screen) => screen.Split('\n').Single(l => l.StartsWith("web: ")).Trim().Split('/').Last();
 
         [Fact]
@@ -114,13 +131,10 @@ namespace DrasaVel.Tests
         [Fact]
         public void ArabicRegisteredPaymentCanBeTriedAgainAndThePaidCartLeavesNoLoader()
         {
-            var name = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
             using var host = PhoneFixture.StartIn("ar");
-            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
+            var name = NewUser();
             AddToCart(host, 0, "ar", "إنذار للمستأجر");
-            PhoneFixture.Tap(host, "payment-ar-button-01.svg");
-            PhoneFixture.Fill(host, name, "Secret1!");
-            PhoneFixture.Tap(host, "login-button-login-page-01.svg");
+            LogInAtCheckout(host, "ar", name);
             PhoneFixture.Fill(host, "عمر", "0509876543", name + "@example.info", "العين", "شارع الكورنيش");
             PhoneFixture.Tap(host, "متابعة");
             Assert.IsType<Views.ar.paymentforregistereduser>(host.TopPage);
@@ -232,15 +246,11 @@ namespace DrasaVel.Tests
         [Fact]
         public void RegisteredCheckoutKeepsTheTypedDetailsAndShowsTheOrderUnpaid()
         {
-            var name = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
             using var host = PhoneFixture.StartIn("ar");
-            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
+            var name = NewUser();
 
             AddToCart(host, 0, "ar", "إنذار للمستأجر");
-            PhoneFixture.Tap(host, "payment-ar-button-01.svg");
-            Assert.IsType<Views.ar.chooselogin>(host.TopPage);
-            PhoneFixture.Fill(host, name, "Secret1!");
-            PhoneFixture.Tap(host, "login-button-login-page-01.svg");
+            LogInAtCheckout(host, "ar", name);
             Assert.IsType<Views.ar.registereduserspersonalinfo>(host.TopPage);
             PhoneFixture.Fill(host, "عمر", "0509876543", name + "@example.com", "العين", "شارع الكورنيش");
             var screen = PhoneFixture.Tap(host, "متابعة");
@@ -276,9 +286,8 @@ namespace DrasaVel.Tests
         [Fact]
         public void RegisteredCheckoutRenewsAnExpiredSession()
         {
-            var name = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
             using var host = PhoneFixture.StartIn("en");
-            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
+            var name = NewUser();
             Assert.True(new restservice().Login(name, "Secret1!", true));
             AddToCart(host, 0, "en", "A notice to my tenant");
             foreach (var token in Store.Tokens.Where(t => t.Value.UserName == name).Select(t => t.Key).ToList())
@@ -297,9 +306,8 @@ namespace DrasaVel.Tests
         [InlineData(true)]
         public void EditOfflineOrWithTheServerDownShowsTheErrorWithoutTheLoader(bool registered)
         {
-            var name = "c" + Guid.NewGuid().ToString("N").Substring(0, 10);
             using var host = PhoneFixture.StartIn("en");
-            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
+            var name = NewUser();
             AddToCart(host, 0, "en", "A notice to my tenant");
             PhoneFixture.Tap(host, "payment_button_active-01.svg");
             if (registered)
@@ -371,10 +379,9 @@ namespace DrasaVel.Tests
         [InlineData("ar", "0 الطلبات", "1 الطلبات", typeof(Views.ar.ordersummarypage))]
         public void CartSeenEmptyListsTheServiceAddedSinceWhenItShowsAgain(string lang, string none, string one, Type cart)
         {
-            var name = "e" + Guid.NewGuid().ToString("N").Substring(0, 10);
             using var host = PhoneFixture.StartIn(lang);
             var rest = new restservice();
-            rest.Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
+            var name = NewUser();
             Assert.True(rest.Login(name, "Secret1!", true));
 
             Assert.Contains(none, PhoneFixture.Tap(host, "order.svg"));
@@ -449,13 +456,10 @@ namespace DrasaVel.Tests
         [Fact]
         public void RegisteredCheckoutAsksForEmptyDetailsRenewsTheSessionAndSurvivesAFailedOrder()
         {
-            var name = "r" + Guid.NewGuid().ToString("N").Substring(0, 10);
             using var host = PhoneFixture.StartIn("en");
-            new restservice().Registration(new register { UserName = name, Email = name + "@example.com", Password = "Secret1!", ConfirmPassword = "Secret1!" }).GetAwaiter().GetResult();
+            var name = NewUser();
             AddToCart(host, 0, "en", "A notice to my tenant");
-            PhoneFixture.Tap(host, "payment_button_active-01.svg");
-            PhoneFixture.Fill(host, name, "Secret1!");
-            PhoneFixture.Tap(host, "login_button_login-page.svg");
+            LogInAtCheckout(host, "en", name);
             Assert.IsType<Views.en.registereduserspersonalinfo>(host.TopPage);
 
             // Only the e-mail and the country are filled in; then the rest, with a four-letter domain ending.
