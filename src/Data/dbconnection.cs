@@ -352,9 +352,10 @@ namespace DrasaVel.Data
 
             try
             {
-                if (GetToken() != null)
+                settings stored = GetToken();
+                if (stored != null)
                 {
-                    settings = GetToken();
+                    settings = stored;
                     settings.userid = profile_sid;
                     settings.session_sid = session_sid;
                     lock (collisionLock)

@@ -102,7 +102,7 @@ namespace DrasaVel.Views.en
 					country = pickercountry.SelectedIndex;
 					// Entries that were never typed in are null rather than "", so this gate and
 					// the popup branches below test both.
-					if (name == null || phone == null || city == null || address == null || email == null || name == "" || phone == "" || city == "" || address == "" || email == "" || country == -1 || emailvalidation == 1)
+					if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(phone) || string.IsNullOrEmpty(city) || string.IsNullOrEmpty(address) || string.IsNullOrEmpty(email) || country == -1 || emailvalidation == 1)
 					{
 						// Only the first failing field is reported, in this order: name, phone,
 						// e-mail, city, address, country.
