@@ -10,7 +10,7 @@ using static DrasaVel.Tests.PhoneFixture;
 
 namespace DrasaVel.Tests
 {
-    // Jobs 5, 6, 7 and 8 (issues 5 and 8): register, log in and out, forgot password, Google sign-in, my account,
+    // Register, log in and out, forgot password, Google sign-in, my account,
     // edit profile, change password and the renewal of a token the server no longer knows.
     [Collection("Phone")]
     public class AccountTests : FreshInstall

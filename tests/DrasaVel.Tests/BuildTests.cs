@@ -8,7 +8,7 @@ namespace DrasaVel.Tests
     [Collection("Phone")]
     public class BuildTests
     {
-        // Issue 2: the register page's country list comes from the embedded countries.xml.
+        // The register page's country list comes from the embedded countries.xml.
         [Fact]
         public void RegisterCountryListIsReadFromEmbeddedCountriesXml()
         {

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DrasaVel.Tests
 {
-    // Jobs 3 and 4 (issue 7): all services and a service's details, all legal news and an article, with the
+    // All services and a service's details, all legal news and an article, with the
     // pager, in both languages, reached from the home page as the app joins them.
     [Collection("Phone")]
     public class CatalogueTests : FreshInstall

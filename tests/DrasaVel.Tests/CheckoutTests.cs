@@ -9,7 +9,7 @@ using Xunit;
 
 namespace DrasaVel.Tests
 {
-    // Jobs 9, 10 and 11 (issue 9): the cart, checkout as a guest and as a registered user, the card-payment
+    // The cart, checkout as a guest and as a registered user, the card-payment
     // page and the payment status, driven through the pages from the home page.
     [Collection("Phone")]
     public class CheckoutTests : FreshInstall
@@ -83,7 +83,7 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
-        // Issue 23: from the Arabic home page to the guest's payment page, with an e-mail whose ending has four letters.
+        // From the Arabic home page to the guest's payment page, with an e-mail whose ending has four letters.
         void ArabicGuestToPayment(Host host)
         {
             AddToCart(host, 0, "ar", "إنذار للمستأجر");
@@ -370,7 +370,7 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
-        // Issue 24: a server that cannot be reached, as on a network failure.
+        // A server that cannot be reached, as on a network failure.
         const string Unreachable = "http://127.0.0.1:1/";
 
         // The cart seen empty, then again after a service was added (here by the checkout's own call), lists it.

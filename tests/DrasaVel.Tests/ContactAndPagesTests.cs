@@ -7,7 +7,7 @@ using static DrasaVel.Tests.PhoneFixture;
 
 namespace DrasaVel.Tests
 {
-    // Jobs 13 and 14 (issue 11): the contact form and the firm's pages, reached from the home page's menu.
+    // The contact form and the firm's pages, reached from the home page's menu.
     [Collection("Phone")]
     public class ContactAndPagesTests : FreshInstall
     {

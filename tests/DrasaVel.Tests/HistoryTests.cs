@@ -11,7 +11,7 @@ using Xunit;
 
 namespace DrasaVel.Tests
 {
-    // Job 12 (issue 10): my orders and my invoices, with their details.
+    // My orders and my invoices, with their details.
     [Collection("Phone")]
     public class HistoryTests : FreshInstall
     {
@@ -99,7 +99,7 @@ namespace DrasaVel.Tests
             Assert.Empty(host.Errors);
         }
 
-        // Issue 23: a list or details page the server cannot be reached for shows the error, with no loader left over it.
+        // A list or details page the server cannot be reached for shows the error, with no loader left over it.
         [Fact]
         public void ArabicPagesThatCannotBeLoadedLeaveNoLoader()
         {

@@ -10,7 +10,7 @@ using static DrasaVel.Tests.PhoneFixture;
 
 namespace DrasaVel.Tests
 {
-    // Job 2 (issue 6): the home page's side menu, its login and logout items, the pager and the language switch.
+    // The home page's side menu, its login and logout items, the pager and the language switch.
     [Collection("Phone")]
     public class HomeTests : FreshInstall
     {

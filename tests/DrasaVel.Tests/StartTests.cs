@@ -8,7 +8,7 @@ using Xunit;
 
 namespace DrasaVel.Tests
 {
-    // Job 1 (issue 4): the start through new App() on the phone's platform services.
+    // The start through new App() on the phone's platform services.
     [Collection("Phone")]
     public class StartTests : FreshInstall
     {
