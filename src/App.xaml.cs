@@ -32,24 +32,23 @@ namespace DrasaVel
             Xamarin.Forms.Device.SetFlags(new string[] { "CarouselView_Experimental", "IndicatorView_Experimental" });
             // Network access is read only once, at construction. With no internet, the app shows
             // the network-error page and skips the version check.
-            var va = Connectivity.NetworkAccess;
+            var networkAccess = Connectivity.NetworkAccess;
             var platform = DeviceInfo.Platform;
             string Version = VersionTracking.CurrentVersion;
             // Every platform other than Android goes through the iOS version endpoint and compares
             // against the App Store version fields.
             if (Convert.ToString(platform) == "Android")
             {
-                restservice rts = new restservice();
-                if (va != NetworkAccess.Internet)
+                restservice restService = new restservice();
+                if (networkAccess != NetworkAccess.Internet)
                 {
                     MainPage = new NavigationPage(new Views.en.networkerror());
                 }
                 else
                 {
-                    ApplicationViewModel vm = new ApplicationViewModel();
                     // This call runs synchronously on the startup thread, so the first page waits
                     // for the server's reply.
-                    vm = rts.ValidateAppVersion(Version);
+                    ApplicationViewModel vm = restService.ValidateAppVersion(Version);
                     // A null result from the version check still sends the user to the optional
                     // update page.
                     if (vm != null)
@@ -153,23 +152,21 @@ namespace DrasaVel
                     {
                         // This path uses "/" as the store link because there is no view model to
                         // take one from.
-                        var asda = "/";
-                        MainPage = new NavigationPage(new Views.en.versionupdate(asda));
+                        MainPage = new NavigationPage(new Views.en.versionupdate("/"));
                     }
 
                 }
             }
             else
             {
-                restservice rts = new restservice();
-                if (va != NetworkAccess.Internet)
+                restservice restService = new restservice();
+                if (networkAccess != NetworkAccess.Internet)
                 {
                     MainPage = new NavigationPage(new Views.en.networkerror());
                 }
                 else
                 {
-                    ApplicationViewModel vm = new ApplicationViewModel();
-                    vm = rts.ValidateAppVersionforios(Version);
+                    ApplicationViewModel vm = restService.ValidateAppVersionforios(Version);
                     if (vm != null)
                     {
                         var ismandatory = vm.is_manadtory;
@@ -257,8 +254,7 @@ namespace DrasaVel
                     {
                         // This uses the same "/" link as the Android branch when the iOS check
                         // returns null.
-                        var asda = "/";
-                        MainPage = new NavigationPage(new Views.en.versionupdate(asda));
+                        MainPage = new NavigationPage(new Views.en.versionupdate("/"));
                     }
 
                 }
