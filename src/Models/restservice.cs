@@ -259,7 +259,7 @@ namespace DrasaVel.Models
             var items = new ObservableCollection<ecommerce.register>();
             try
             {
-                var items1 = new ecommerce.register();
+                var profile = new ecommerce.register();
                 var applicationid = restservice.ApplicationId;
                 using (var client = new HttpClient())
                 {
@@ -277,14 +277,14 @@ namespace DrasaVel.Models
                                 var response = client.GetAsync("/api/login/getprofiledetails?applicationid=" + applicationid).Result;
                                 if (response.IsSuccessStatusCode)
                                 {
-                                    items1 = JsonConvert.DeserializeObject<ecommerce.register>(response.Content.ReadAsStringAsync().Result);
+                                    profile = JsonConvert.DeserializeObject<ecommerce.register>(response.Content.ReadAsStringAsync().Result);
                                 }
                                 else
                                 {
                                     var errString = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                                     if (response.StatusCode.ToString() == "Unauthorized")
                                     {
-                                        items1.errorflag = 1;
+                                        profile.errorflag = 1;
                                     }
                                     else
                                     {
@@ -292,7 +292,7 @@ namespace DrasaVel.Models
                                     }
                                 }
 
-                                return items1;
+                                return profile;
                             }
 
                         }
@@ -336,14 +336,14 @@ namespace DrasaVel.Models
                                 }
                                 else
                                 {
-                                    var str1 = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                                    var errString = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                                     if (response.StatusCode.ToString() == "Unauthorized")
                                     {
                                         return false;
                                     }
                                     else
                                     {
-                                        throw new Exception(str1);
+                                        throw new Exception(errString);
                                     }
 
                                 }
@@ -393,14 +393,14 @@ namespace DrasaVel.Models
                                 }
                                 else
                                 {
-                                    var str1 = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
+                                    var errString = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                                     if (response.StatusCode.ToString() == "Unauthorized")
                                     {
                                         return false;
                                     }
                                     else
                                     {
-                                        throw new Exception(str1);
+                                        throw new Exception(errString);
                                     }
 
                                 }
@@ -529,7 +529,7 @@ namespace DrasaVel.Models
         {
             var db = new dbconnection();
             var items = new ObservableCollection<ecommerce.orders>();
-            var itemss = new ecommerce.orders();
+            var order = new ecommerce.orders();
             try
             {
                 var applicationid = restservice.ApplicationId;
@@ -550,14 +550,14 @@ namespace DrasaVel.Models
                                 if (response.IsSuccessStatusCode)
                                 {
                                     var responseStr = response.Content.ReadAsStringAsync().Result;
-                                    itemss = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
+                                    order = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
                                 }
                                 else
                                 {
                                     var errString = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                                     if (response.StatusCode.ToString() == "Unauthorized")
                                     {
-                                        itemss.errorflag = 1;
+                                        order.errorflag = 1;
                                     }
                                     else
                                     {
@@ -566,7 +566,7 @@ namespace DrasaVel.Models
 
                                 }
 
-                                return itemss;
+                                return order;
                             }
 
                         }
@@ -583,7 +583,7 @@ namespace DrasaVel.Models
         {
             var db = new dbconnection();
             var items = new ObservableCollection<ecommerce.invoice_details>();
-            var itemss = new ecommerce.invoice_details();
+            var invoice = new ecommerce.invoice_details();
             try
             {
                 var applicationid = restservice.ApplicationId;
@@ -604,14 +604,14 @@ namespace DrasaVel.Models
                                 if (response.IsSuccessStatusCode)
                                 {
                                     var responseStr = response.Content.ReadAsStringAsync().Result;
-                                    itemss = JsonConvert.DeserializeObject<ecommerce.invoice_details>(response.Content.ReadAsStringAsync().Result);
+                                    invoice = JsonConvert.DeserializeObject<ecommerce.invoice_details>(response.Content.ReadAsStringAsync().Result);
                                 }
                                 else
                                 {
                                     var errString = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
                                     if (response.StatusCode.ToString() == "Unauthorized")
                                     {
-                                        itemss.errorflag = 1;
+                                        invoice.errorflag = 1;
                                     }
                                     else
                                     {
@@ -620,7 +620,7 @@ namespace DrasaVel.Models
 
                                 }
 
-                                return itemss;
+                                return invoice;
                             }
 
                         }
@@ -655,18 +655,16 @@ namespace DrasaVel.Models
                         if (response.IsSuccessStatusCode)
                         {
                             var responseStr = response.Content.ReadAsStringAsync().Result;
-                            var its = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
-                            ecommerce.orders itss = new ecommerce.orders();
-                            itss = its;
-                            if (itss.OrderDetailsList != null)
+                            var cart = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
+                            if (cart.OrderDetailsList != null)
                             {
-                                foreach (var order in itss.OrderDetailsList)
+                                foreach (var order in cart.OrderDetailsList)
                                 {
                                     order.itemmodel.img_file = imguri + order.itemmodel.img_file;
-                                    itss.order_sid = order.order_sid;
+                                    cart.order_sid = order.order_sid;
                                 }
                             }
-                            return itss;
+                            return cart;
                         }
                         else
                         {
@@ -708,15 +706,13 @@ namespace DrasaVel.Models
                                     if (response.IsSuccessStatusCode)
                                     {
                                         var responseStr = response.Content.ReadAsStringAsync().Result;
-                                        var its = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
-                                        ecommerce.orders itss = new ecommerce.orders();
-                                        itss = its;
-                                        if (itss.OrderDetailsList != null)
+                                        var cart = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
+                                        if (cart.OrderDetailsList != null)
                                         {
-                                            foreach (var order in itss.OrderDetailsList)
+                                            foreach (var order in cart.OrderDetailsList)
                                             {
                                                 order.itemmodel.img_file = imguri + order.itemmodel.img_file;
-                                                itss.order_sid = order.order_sid;
+                                                cart.order_sid = order.order_sid;
                                                 order.total_price_str_en = order.currencyname_en + order.total_price.ToString();
                                                 order.total_price_str_ar = order.currencyname_ar + order.total_price.ToString();
                                                 order.grand_total_str_en = order.currencyname_en + order.grand_total.ToString();
@@ -724,17 +720,17 @@ namespace DrasaVel.Models
                                             }
                                         }
 
-                                        return itss;
+                                        return cart;
                                     }
                                     else
                                     {
                                         var errString = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
-                                        var items1 = new ecommerce.orders();
+                                        var expiredCart = new ecommerce.orders();
                                         if (response.StatusCode.ToString() == "Unauthorized")
                                         {
 
-                                            items1.errorflag = 1;
-                                            return items1;
+                                            expiredCart.errorflag = 1;
+                                            return expiredCart;
                                         }
                                         else
                                         {
@@ -828,7 +824,7 @@ namespace DrasaVel.Models
         {
             var db = new dbconnection();
             var items = new ObservableCollection<ecommerce.items>();
-            var itss = new ecommerce.orders();
+            var shippingDetails = new ecommerce.orders();
             try
             {
                 {
@@ -843,31 +839,31 @@ namespace DrasaVel.Models
                         if (response.IsSuccessStatusCode)
                         {
                             var responseStr = response.Content.ReadAsStringAsync().Result;
-                            var its = JsonConvert.DeserializeObject<ecommerce.register>(response.Content.ReadAsStringAsync().Result);
-                            itss.is_cashondelivery = its.is_cashondelivery;
-                            itss.shipping_name = its.shipping_name;
-                            if(its.shipping_name == null)
+                            var profile = JsonConvert.DeserializeObject<ecommerce.register>(response.Content.ReadAsStringAsync().Result);
+                            shippingDetails.is_cashondelivery = profile.is_cashondelivery;
+                            shippingDetails.shipping_name = profile.shipping_name;
+                            if(profile.shipping_name == null)
                             {
-                                itss.shipping_name = its.full_name_en;
+                                shippingDetails.shipping_name = profile.full_name_en;
                             }
-                            itss.shipping_city = its.shipping_city;
-                            if (its.shipping_city == null)
+                            shippingDetails.shipping_city = profile.shipping_city;
+                            if (profile.shipping_city == null)
                             {
-                                itss.shipping_city = its.city;
+                                shippingDetails.shipping_city = profile.city;
                             }
-                            itss.country_id = its.country_id;
-                            itss.shipping_address = its.shipping_address;
-                            if (its.shipping_address == null)
+                            shippingDetails.country_id = profile.country_id;
+                            shippingDetails.shipping_address = profile.shipping_address;
+                            if (profile.shipping_address == null)
                             {
-                                itss.shipping_address = its.address_en;
+                                shippingDetails.shipping_address = profile.address_en;
                             }
-                            itss.email = its.Email;
-                            if (its.Email == null)
+                            shippingDetails.email = profile.Email;
+                            if (profile.Email == null)
                             {
-                                itss.email = its.Email;
+                                shippingDetails.email = profile.Email;
                             }
-                            itss.shipping_country = its.country_name_en;
-                            itss.phone_number = its.phone;
+                            shippingDetails.shipping_country = profile.country_name_en;
+                            shippingDetails.phone_number = profile.phone;
 
 
                         }
@@ -877,7 +873,7 @@ namespace DrasaVel.Models
 
                         }
                     }
-                    return itss;
+                    return shippingDetails;
                 }
             }
             catch (Exception ex)
@@ -1093,8 +1089,7 @@ namespace DrasaVel.Models
 
                         if (response.IsSuccessStatusCode)
                         {
-                            var reponse1 = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
-                            order = reponse1;
+                            order = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
                             return order;
                         }
                         else
@@ -1116,7 +1111,6 @@ namespace DrasaVel.Models
             var items = new ObservableCollection<ecommerce.items>();
             try
             {
-                var items4 = new ecommerce.items();
                 var applicationId = restservice.ApplicationId;
                 item.applicationid = applicationId;
                 var model = new ecommerce.settings();
@@ -1161,13 +1155,12 @@ namespace DrasaVel.Models
                     {
                         var orders = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
                         var session_id = orders.session_id;
-                        var itemss = new ecommerce.orders();
                         var modelsettings = new ecommerce.settings();
                         orders.user = model.userid;
                         modelsettings.session_sid = session_id;
                         
-                        var db1 = new dbconnection();
-                        db1.updatesession(modelsettings);
+                        var sessiondb = new dbconnection();
+                        sessiondb.updatesession(modelsettings);
                         return orders;
                     }
                     else
@@ -1438,7 +1431,7 @@ namespace DrasaVel.Models
             try
             {
                 var applicationid = restservice.ApplicationId;
-                var catal = new ecommerce.Documents();
+                var documents = new ecommerce.Documents();
                 using (var client = new HttpClient())
                 {
                     client.BaseAddress = new Uri(URI);
@@ -1448,11 +1441,11 @@ namespace DrasaVel.Models
                     if (response.IsSuccessStatusCode)
                     {
                         var responseStr = response.Content.ReadAsStringAsync().Result;
-                        catal = JsonConvert.DeserializeObject<ecommerce.Documents>(response.Content.ReadAsStringAsync().Result);
-                        foreach (var items1 in catal.list)
+                        documents = JsonConvert.DeserializeObject<ecommerce.Documents>(response.Content.ReadAsStringAsync().Result);
+                        foreach (var document in documents.list)
                         {
-                            items1.url = imguri + items1.url;
-                            catal.url = items1.url;
+                            document.url = imguri + document.url;
+                            documents.url = document.url;
                         }
                     }
                     else
@@ -1460,7 +1453,7 @@ namespace DrasaVel.Models
                         throw new Exception(response.Content.ReadAsStringAsync().GetAwaiter().GetResult());
 
                     }
-                    return catal;
+                    return documents;
                 }
             }
             catch (Exception ex)
@@ -1633,7 +1626,6 @@ namespace DrasaVel.Models
                                 else
                                 {
                                     var errString = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
-                                    var items1 = new ecommerce.orders();
                                     throw new Exception(errString);
                                 }
 
@@ -1678,7 +1670,6 @@ namespace DrasaVel.Models
                                 else
                                 {
                                     var errString = response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
-                                    var items1 = new ecommerce.orders();
                                     throw new Exception(errString);
                                 }
 
@@ -1738,7 +1729,7 @@ namespace DrasaVel.Models
             try
             {
                 var applicationid = restservice.ApplicationId;
-                var catal = new ecommerce.settingsdocumentapimodel();
+                var documentIds = new ecommerce.settingsdocumentapimodel();
                 using (var client = new HttpClient())
                 {
                     client.BaseAddress = new Uri(URI);
@@ -1747,14 +1738,14 @@ namespace DrasaVel.Models
                     var response = client.GetAsync("/api/cms/GetDocumentInfo?applicationid=" + applicationid).Result;
                     if (response.IsSuccessStatusCode)
                     {
-                        catal = JsonConvert.DeserializeObject<ecommerce.settingsdocumentapimodel>(response.Content.ReadAsStringAsync().Result);
+                        documentIds = JsonConvert.DeserializeObject<ecommerce.settingsdocumentapimodel>(response.Content.ReadAsStringAsync().Result);
                     }
                     else
                     {
                         throw new Exception(response.Content.ReadAsStringAsync().GetAwaiter().GetResult());
 
                     }
-                    return catal;
+                    return documentIds;
                 }
             }
             catch (Exception ex)
