@@ -111,7 +111,7 @@ namespace DrasaVel.ViewModel
 
         }
 
-        public ICommand Back1Command
+        public ICommand BackHomeCommand
         {
             get
             {
@@ -148,12 +148,10 @@ namespace DrasaVel.ViewModel
         public loginviewmodel()
         {
             try {
-                dbconnection obj = new dbconnection();
-                settings settings1 = new settings();
+                dbconnection db = new dbconnection();
                 
                    // settinginfo is null when no token row is stored.
-                   settings1 = obj.GetToken();
-                settinginfo = settings1;
+                settinginfo = db.GetToken();
              
                
                 

@@ -270,7 +270,7 @@ namespace DrasaVel.Views.ar
                 Source = SvgSource("resource://DrasaVel.SvgImages.back_icon-ar-white-01.svg")
             };
             Grid.SetColumn(backIcon, 0);
-            backIcon.GestureRecognizers.Add(CommandTap("Back1Command"));
+            backIcon.GestureRecognizers.Add(CommandTap("BackHomeCommand"));
             header.Children.Add(backIcon);
 
             var titleLabel = new Label();

@@ -508,7 +508,7 @@ namespace DrasaVel.Views.en
 			var backTap = new TapGestureRecognizer ();
 			// Command bindings resolve against the page's BindingContext, which this code never
 			// sets. Until something assigns it, these taps do nothing.
-			backTap.SetBinding (TapGestureRecognizer.CommandProperty, "Back1Command");
+			backTap.SetBinding (TapGestureRecognizer.CommandProperty, "BackHomeCommand");
 			backIcon.GestureRecognizers.Add (backTap);
 			Grid.SetColumn (backIcon, 0);
 			header.Children.Add (backIcon);
