@@ -22,9 +22,8 @@ namespace DrasaVel.ViewModel
                 // checkout.
                 FillshoppingcartDetails();
                 CountryList = purchasedata.Listshippingcountries();
-                List<string> paymentmethods = new List<string>
+                paymentmethodsList = new List<string>
                   {"Credit Card"};
-                paymentmethodsList = paymentmethods;
               
             }
             catch (Exception ex)

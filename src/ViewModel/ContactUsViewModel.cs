@@ -19,8 +19,8 @@ namespace DrasaVel.ViewModel
         {
             try
             {
-                restservice postconatctform = new restservice();
-                contactList = postconatctform.GetContactInfo();
+                restservice contactDataHandler = new restservice();
+                contactList = contactDataHandler.GetContactInfo();
 
             }
             catch (Exception ex)

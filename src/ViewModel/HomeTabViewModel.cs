@@ -194,11 +194,11 @@ namespace DrasaVel.ViewModel
                     try
                     {
                         dbconnection db = new dbconnection();
-                        Language l = new Language();
-                        if (l != null)
+                        Language language = new Language();
+                        if (language != null)
                         {
-                            l.lang = "ar";
-                            db.AddorupdateLanguage(l);
+                            language.lang = "ar";
+                            db.AddorupdateLanguage(language);
                         }
                         App.AppCurrentLanguage = AppLanguage.Arabic;
                         // Setting MainPage resets navigation. Pages opened before the switch
@@ -625,14 +625,14 @@ namespace DrasaVel.ViewModel
                     try
                     {
                         dbconnection dbcon = new dbconnection();
-                        settings s = new settings();
-                        if (s != null)
+                        settings settings = new settings();
+                        if (settings != null)
                         {
                             // GetToken is only called once at least one settings row exists.
                             if (dbcon.GetCount()>0)
                             {
-                                s = dbcon.GetToken();
-                                if (s.access_token == null || s.access_token == "")
+                                settings = dbcon.GetToken();
+                                if (settings.access_token == null || settings.access_token == "")
                                 {
                                     if (App.AppCurrentLanguage == AppLanguage.English)
                                     {
@@ -1029,9 +1029,9 @@ namespace DrasaVel.ViewModel
         {
             try
             {
-                restservice ers = new restservice();
+                restservice restService = new restservice();
                 ShowLoader();
-                newslist = ers.GetAllFeauturedNews();
+                newslist = restService.GetAllFeauturedNews();
                 // Items are changed in place, so the same objects the view binds to carry the
                 // derived date strings. An empty or null item list skips the loop, and the height
                 // message below still runs.
@@ -1044,15 +1044,15 @@ namespace DrasaVel.ViewModel
                             // field_title on the item is overwritten for every field, so after the
                             // loop it holds the title of the last field in FieldList, not
                             // necessarily "Date".
-                            foreach (Catalogue_FieldTemplateModel ci in newslist.CategoryModel.ItemList[i].FieldList)
+                            foreach (Catalogue_FieldTemplateModel field in newslist.CategoryModel.ItemList[i].FieldList)
                             {
-                                newslist.CategoryModel.ItemList[i].field_title = ci.field_title;
+                                newslist.CategoryModel.ItemList[i].field_title = field.field_title;
                                 // Only a field titled exactly "Date" (case-sensitive) is parsed.
                                 // Its default_value is read whatever the device culture; one that
                                 // does not parse throws a FormatException that escapes the command.
-                                if (ci.field_title == "Date")
+                                if (field.field_title == "Date")
                                 {
-                                    DateTime dt = DateTime.Parse(ci.default_value, CultureInfo.InvariantCulture);
+                                    DateTime dt = DateTime.Parse(field.default_value, CultureInfo.InvariantCulture);
                                     // Worked example: a value of 2021-03-07 gives
                                     // default_fulldatestring "07/03/2021", default_month "3" (no
                                     // leading zero) and default_year "2021".
@@ -1094,9 +1094,9 @@ namespace DrasaVel.ViewModel
         {
             try
             {
-                restservice ers = new restservice();
+                restservice restService = new restservice();
 
-                latestservicesList = ers.ListLatestItems();
+                latestservicesList = restService.ListLatestItems();
                 
                 MessagingCenter.Send(latestservicesList.Count.ToString(), "UpdateServicesListHeight");
             }

@@ -44,12 +44,12 @@ namespace DrasaVel.ViewModel
                                 // token with, so the login screen opens.
                                 if(user.Id!= null && user.Id != "")
                                 {
-                                    dbconnection p = new dbconnection();
+                                    dbconnection dbgoogle = new dbconnection();
                                     user = restservice.GetGoogleToken(user);
-                                    if (p != null) {
+                                    if (dbgoogle != null) {
                                         // The new Google token is saved before the list is fetched
                                         // again, so the retry uses it.
-                                        p.UpdateGoogleAccessToken(user.access_token, user.userid);
+                                        dbgoogle.UpdateGoogleAccessToken(user.access_token, user.userid);
                                        
                                     }
                                     InvoiceList = restservice.ListInvoices();

@@ -79,29 +79,29 @@ namespace DrasaVel.ViewModel
                                 // An expired session on the cart just fetched signs in again.
                                 if (shoppingcartitems != null && shoppingcartitems.errorflag == 1)
                                 {
-                                    dbconnection dbconnection2 = new dbconnection();
-                                    settings settingsX = new settings();
-                                    if (dbconnection2 != null)
+                                    dbconnection renewdb = new dbconnection();
+                                    settings stored = new settings();
+                                    if (renewdb != null)
                                     {
-                                        settingsX = dbconnection2.GetLatest();
-                                        if (settingsX != null)
+                                        stored = renewdb.GetLatest();
+                                        if (stored != null)
                                         {
-                                            bool remember = settingsX.remember;
-                                            string userName = settingsX.userName;
-                                            string password = settingsX.password;
+                                            bool remember = stored.remember;
+                                            string userName = stored.userName;
+                                            string password = stored.password;
                                             // Google sign-in is tried before stored credentials,
                                             // as in the other view models.
-                                            if (settingsX.is_google_user)
+                                            if (stored.is_google_user)
                                             {
                                                 user user = new user();
-                                                user.Id = settingsX.googleuserid;
+                                                user.Id = stored.googleuserid;
                                                 if (user.Id != null && user.Id != "")
                                                 {
-                                                    dbconnection p = new dbconnection();
+                                                    dbconnection dbgoogle = new dbconnection();
                                                     user = restservice.GetGoogleToken(user);
-                                                    if (p != null)
+                                                    if (dbgoogle != null)
                                                     {
-                                                        p.UpdateGoogleAccessToken(user.access_token, user.userid);
+                                                        dbgoogle.UpdateGoogleAccessToken(user.access_token, user.userid);
                                                     }
                                                     shoppingcartitems = restservice.Getshoppingcartdetailsforloggeduser();
                                                 }
@@ -119,7 +119,7 @@ namespace DrasaVel.ViewModel
                                                 }
 
                                             }
-                                            else if ((settingsX.userName == null || settingsX.userName == "") || (settingsX.password == null || settingsX.password == ""))// remember me is disabled
+                                            else if ((stored.userName == null || stored.userName == "") || (stored.password == null || stored.password == ""))// remember me is disabled
                                             {
                                                 if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                                                 {
@@ -134,11 +134,11 @@ namespace DrasaVel.ViewModel
                                             else
                                             {
 
-                                                settingsX = restservice.GetToken(userName, password);
-                                                if (settingsX != null)
+                                                stored = restservice.GetToken(userName, password);
+                                                if (stored != null)
                                                 {
-                                                    settingsX.remember = remember;
-                                                    dbconnection2.AddorupdateToken(settingsX);
+                                                    stored.remember = remember;
+                                                    renewdb.AddorupdateToken(stored);
                                                     shoppingcartitems = restservice.Getshoppingcartdetailsforloggeduser();
                                                 }
 
@@ -177,21 +177,20 @@ namespace DrasaVel.ViewModel
                         // fields are reset and the next visit starts a new cart.
                         if (shoppingcartitems != null && shoppingcartitems.is_paid == 1)
                         {
-                            dbconnection dbconnection1 = new dbconnection();
+                            dbconnection paiddb = new dbconnection();
                             // The reset runs only when a settings row exists, because GetToken is
                             // read and written back.
-                            if (dbconnection1.GetCount() > 0)
+                            if (paiddb.GetCount() > 0)
                             {
-                                settings settings1 = new settings();
-                                settings1 = dbconnection1.GetToken();
-                                settings1.session_sid = System.Guid.Empty;
-                                settings1.shipping_address = "";
-                                settings1.country_id = 0;
-                                settings1.shipping_city = "";
-                                settings1.shipping_address = "";
-                                settings1.phone_number = "";
-                                settings1.personal_email = "";
-                                dbconnection1.updatesession(settings1);
+                                settings paidsettings = paiddb.GetToken();
+                                paidsettings.session_sid = System.Guid.Empty;
+                                paidsettings.shipping_address = "";
+                                paidsettings.country_id = 0;
+                                paidsettings.shipping_city = "";
+                                paidsettings.shipping_address = "";
+                                paidsettings.phone_number = "";
+                                paidsettings.personal_email = "";
+                                paiddb.updatesession(paidsettings);
 
                             }
                             // The cart is cleared even when no row exists, so a paid cart is never
@@ -202,19 +201,18 @@ namespace DrasaVel.ViewModel
                         // A cancelled cart gets the same reset as a paid one.
                         if (shoppingcartitems != null && shoppingcartitems.is_cancelled == 1)
                         {
-                            dbconnection dbconnection2 = new dbconnection();
-                            if (dbconnection2.GetCount() > 0)
+                            dbconnection cancelleddb = new dbconnection();
+                            if (cancelleddb.GetCount() > 0)
                             {
-                                settings settings2 = new settings();
-                                settings2 = dbconnection2.GetToken();
-                                settings2.session_sid = System.Guid.Empty;
-                                settings2.shipping_address = "";
-                                settings2.country_id = 0;
-                                settings2.shipping_city = "";
-                                settings2.shipping_address = "";
-                                settings2.phone_number = "";
-                                settings2.personal_email = "";
-                                dbconnection2.updatesession(settings2);
+                                settings cancelledsettings = cancelleddb.GetToken();
+                                cancelledsettings.session_sid = System.Guid.Empty;
+                                cancelledsettings.shipping_address = "";
+                                cancelledsettings.country_id = 0;
+                                cancelledsettings.shipping_city = "";
+                                cancelledsettings.shipping_address = "";
+                                cancelledsettings.phone_number = "";
+                                cancelledsettings.personal_email = "";
+                                cancelleddb.updatesession(cancelledsettings);
 
                             }
                             shoppingcartitems = null;
@@ -330,8 +328,7 @@ namespace DrasaVel.ViewModel
                     restservice restservice = new restservice();
 
                
-                 orders calcultionlist = restservice.GetShippingDetails(ordersid, userid);
-                calculationlistforloggeduser = calcultionlist;
+                calculationlistforloggeduser = restservice.GetShippingDetails(ordersid, userid);
 
                 
 

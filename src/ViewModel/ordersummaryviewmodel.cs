@@ -46,11 +46,11 @@ namespace DrasaVel.ViewModel
                                 user.Id = settings.googleuserid;
                                 if (user.Id != null && user.Id != "")
                                 {
-                                    dbconnection p = new dbconnection();
+                                    dbconnection dbgoogle = new dbconnection();
                                     user = restservice.GetGoogleToken(user);
-                                    if (p != null)
+                                    if (dbgoogle != null)
                                     {
-                                        p.UpdateGoogleAccessToken(user.access_token, user.userid);
+                                        dbgoogle.UpdateGoogleAccessToken(user.access_token, user.userid);
 
                                     }
                                     // The retry calls FillshoppingcartDetails again, which

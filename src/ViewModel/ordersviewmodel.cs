@@ -45,13 +45,13 @@ namespace DrasaVel.ViewModel
                                     // sent to login.
                                     if (user.Id != null && user.Id != "")
                                     {
-                                        dbconnection p = new dbconnection();
+                                        dbconnection dbgoogle = new dbconnection();
                                         user = restservice.GetGoogleToken(user);
-                                        if (p != null)
+                                        if (dbgoogle != null)
                                         {
                                             // The new token is saved before the list is fetched
                                             // again so the retry uses it.
-                                            p.UpdateGoogleAccessToken(user.access_token, user.userid);
+                                            dbgoogle.UpdateGoogleAccessToken(user.access_token, user.userid);
 
                                         }
                                         OrdersList = restservice.ListOrders();
@@ -117,17 +117,17 @@ namespace DrasaVel.ViewModel
                     // last.
                     if (OrdersList != null)
                     {
-                        foreach (var ser in OrdersList)
+                        foreach (var order in OrdersList)
                         {
                             // Only is_confirmed equal to 1 counts as confirmed; any other value
                             // reads as not confirmed.
-                            if (ser.is_confirmed == 1)
+                            if (order.is_confirmed == 1)
                             {
-                                ser.confirmed_status = "confirmed";
+                                order.confirmed_status = "confirmed";
                             }
                             else
                             {
-                                ser.confirmed_status = "not confirmed";
+                                order.confirmed_status = "not confirmed";
                             }
 
                         }

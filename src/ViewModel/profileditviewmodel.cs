@@ -28,7 +28,7 @@ namespace DrasaVel.ViewModel
 
                 // The country list is loaded first; the index lookup at the end iterates it.
                 CountryList = restservice.Listshippingcountries();
-                int temp;
+                int countryId;
                 DrasaVel.Data.dbconnection db = new DrasaVel.Data.dbconnection();
                 DrasaVel.Models.ecommerce.settings UserInfo = new DrasaVel.Models.ecommerce.settings();
                 {
@@ -109,10 +109,10 @@ namespace DrasaVel.ViewModel
                 // Skipped on the paths that pushed the login page and left profiledetails unset.
                 if (profiledetails != null)
                 {
-                    temp = profiledetails.country_id;
+                    countryId = profiledetails.country_id;
                     foreach (var country in CountryList)
                     {
-                        if (country.country_id == temp)
+                        if (country.country_id == countryId)
                         {
                             int result = CountryList.IndexOf(country);
                             // With duplicate country IDs, the last match wins.

@@ -19,7 +19,6 @@ namespace DrasaVel.ViewModel
         {
             try
             {
-                common c = new common();
                 CountryList = common.GetCountries();
              
             }

@@ -128,11 +128,11 @@ namespace DrasaVel.ViewModel
                 {
                     // The country ID is read only when a profile exists, so this guard avoids a
                     // null dereference.
-                    int temp = (int)profiledetails.country_id;
+                    int countryId = profiledetails.country_id;
 
                     foreach (var country in CountryList)
                     {
-                        if (country.country_id == temp)
+                        if (country.country_id == countryId)
                         {
                             int result = CountryList.IndexOf(country);
                             // Also copies both country names so the page can show either language
