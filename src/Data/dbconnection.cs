@@ -122,13 +122,13 @@ namespace DrasaVel.Data
             {
                 string userid = settings.userid;
                 string userName = settings.userName;
-                string tok = settings.access_token;
+                string token = settings.access_token;
                 Guid session_sid = settings.session_sid;
-                Boolean completed = settings.remember;
+                Boolean remember = settings.remember;
                 string pwd = settings.password;
                 if (GetCount() == 0)
                 {
-                    if (completed == true)
+                    if (remember == true)
                     {
                         settings.userName = userName;
                         settings.password = pwd;
@@ -139,7 +139,7 @@ namespace DrasaVel.Data
                         settings.password = "";
                     }
                     settings.userid = userid;
-                    settings.access_token = tok;
+                    settings.access_token = token;
                     lock (collisionLock)
                     {
                         sqlconnection.Insert(settings);
@@ -156,9 +156,9 @@ namespace DrasaVel.Data
                         }
                     }
                     settings.userid = userid;
-                    settings.access_token = tok;
-                    settings.remember = completed;
-                    if (completed == true)
+                    settings.access_token = token;
+                    settings.remember = remember;
+                    if (remember == true)
                     {
                         settings.userName = userName;
                         settings.password = pwd;
@@ -187,11 +187,11 @@ namespace DrasaVel.Data
                
                string userid = "";
                 string userName = "";
-                string tok = "";
+                string token = "";
                 string pwd = "";
                 settings settings = GetToken() ?? new settings();
                 settings.userid = userid;
-                settings.access_token = tok;
+                settings.access_token = token;
                 settings.userName = userName;
                 settings.password = pwd;
 
@@ -227,9 +227,9 @@ namespace DrasaVel.Data
             {
                 string name = settings.shipping_name;
                 string city = settings.shipping_city;
-                string address1 = settings.shipping_address;
+                string address = settings.shipping_address;
                 string email = settings.personal_email;
-                string phone1 = settings.phone_number;
+                string phone = settings.phone_number;
                 int country_id = settings.country_id;
 
                 Guid session_sid = settings.session_sid;
@@ -240,9 +240,9 @@ namespace DrasaVel.Data
                     settings.session_sid = session_sid;
                     settings.shipping_name = name;
                     settings.shipping_city = city;
-                    settings.shipping_address = address1;
+                    settings.shipping_address = address;
                     settings.personal_email = email;
-                    settings.phone_number = phone1;
+                    settings.phone_number = phone;
                     settings.country_id = country_id;
                     lock (collisionLock)
                     {
@@ -263,9 +263,9 @@ namespace DrasaVel.Data
             {
                 string name = settings.shipping_name;
                 string city = settings.shipping_city;
-                string address1 = settings.shipping_address;
+                string address = settings.shipping_address;
                 string email = settings.personal_email;
-                string phone1 = settings.phone_number;
+                string phone = settings.phone_number;
                 int country_id = settings.country_id;
 
 
@@ -274,9 +274,9 @@ namespace DrasaVel.Data
                     settings = GetToken();
                     settings.shipping_name = name;
                     settings.shipping_city = city;
-                    settings.shipping_address = address1;
+                    settings.shipping_address = address;
                     settings.personal_email = email;
-                    settings.phone_number = phone1;
+                    settings.phone_number = phone;
                     settings.country_id = country_id;
                     lock (collisionLock)
                     {
@@ -295,11 +295,11 @@ namespace DrasaVel.Data
         {
             try
             {
-                string token = settings.versioninapp;
+                string version = settings.versioninapp;
                 if (GetCount() > 0)
                 {
                     settings = GetToken();
-                    settings.versioninapp = token;
+                    settings.versioninapp = version;
                     lock (collisionLock)
                     {
                         sqlconnection.Update(settings);
@@ -432,9 +432,9 @@ namespace DrasaVel.Data
             {
                 string userid = settings.userid;
                 string userName = settings.userName;
-                string tok = settings.access_token;
+                string token = settings.access_token;
                 Guid session_sid = settings.session_sid;
-                Boolean completed = settings.remember;
+                Boolean remember = settings.remember;
                 string pwd = settings.password;
                 if (GetCount() == 0)
                 {
@@ -476,7 +476,7 @@ namespace DrasaVel.Data
                 string userName = settings.userName;
                 
                 Guid session_sid = settings.session_sid;
-                Boolean completed = settings.remember;
+                Boolean remember = settings.remember;
                 string pwd = settings.password;
                 if (GetCount() == 0)
                 {
@@ -568,33 +568,33 @@ namespace DrasaVel.Data
                 throw ex;
             }
         }
-        public void AddorupdateLanguage(DrasaVel.Models.ecommerce.Language lang1)
+        public void AddorupdateLanguage(DrasaVel.Models.ecommerce.Language language)
         {
             try
             {
-                string lang = lang1.lang;
+                string lang = language.lang;
 
                 if (GetlangCount() == 0)
                 {
-                    lang1.lang = lang;
+                    language.lang = lang;
 
 
                     lock (collisionLock)
                     {
-                        sqlconnection.Insert(lang1);
+                        sqlconnection.Insert(language);
                     }
                 }
                 else
                 {
-                    lang1 = GetData();
+                    language = GetData();
 
 
 
-                    lang1.lang = lang;
+                    language.lang = lang;
 
                     lock (collisionLock)
                     {
-                        sqlconnection.Update(lang1);
+                        sqlconnection.Update(language);
                     }
                 }
             }

@@ -58,7 +58,7 @@ namespace DrasaVel.Models
 
                 // The original exception type and stack trace are lost; only its message is kept,
                 // next to the method name.
-                throw new System.ArgumentException("Error Occured in Common. " + MethodBase.GetCurrentMethod().Name.ToString() + " Error Message: " + ex.Message);
+                throw new System.ArgumentException("Error Occured in Common. " + MethodBase.GetCurrentMethod().Name + " Error Message: " + ex.Message);
             }
 
         }
