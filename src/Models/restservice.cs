@@ -910,20 +910,13 @@ namespace DrasaVel.Models
                                     {
                                         var responseStr = response.Content.ReadAsStringAsync().Result;
                                         var orders = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
-                                        var total = orders.total_price;
-                                        var grandtotal = orders.grand_total;
-                                        var is_tax = orders.is_tax;
-                                        var tax_amount = orders.tax_amount;
-                                        var coupon_amount = orders.coupon_price;
-                                        var shipping = orders.shipping_charge;
-                                        var currency = orders.currency_name;
-                                        order.total_price = total;
-                                        order.grand_total = grandtotal;
-                                        order.is_tax = is_tax;
-                                        order.tax_amount = tax_amount;
-                                        order.coupon_price = coupon_amount;
-                                        order.shipping_charge = shipping;
-                                        order.currency_name = currency;
+                                        order.total_price = orders.total_price;
+                                        order.grand_total = orders.grand_total;
+                                        order.is_tax = orders.is_tax;
+                                        order.tax_amount = orders.tax_amount;
+                                        order.coupon_price = orders.coupon_price;
+                                        order.shipping_charge = orders.shipping_charge;
+                                        order.currency_name = orders.currency_name;
                                         return order;
                                     }
                                     else
@@ -974,21 +967,14 @@ namespace DrasaVel.Models
                             var responseStr = response.Content.ReadAsStringAsync().Result;
                             var orders = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
                             var userid = orders.guest_user_id;
-                            var total = orders.total_price;
-                            var grandtotal = orders.grand_total;
-                            var is_tax = orders.is_tax;
-                            var tax_amount = orders.tax_amount;
-                            var coupon_amount = orders.coupon_price;
-                            var shipping = orders.shipping_charge;
-                            var currency = orders.currency_name;
                             order.guest_user_id = userid;
-                            order.total_price = total;
-                            order.grand_total = grandtotal;
-                            order.is_tax = is_tax;
-                            order.tax_amount = tax_amount;
-                            order.coupon_price = coupon_amount;
-                            order.shipping_charge = shipping;
-                            order.currency_name = currency;
+                            order.total_price = orders.total_price;
+                            order.grand_total = orders.grand_total;
+                            order.is_tax = orders.is_tax;
+                            order.tax_amount = orders.tax_amount;
+                            order.coupon_price = orders.coupon_price;
+                            order.shipping_charge = orders.shipping_charge;
+                            order.currency_name = orders.currency_name;
                             order.shipping_name = orders.shipping_name;
                             order.country_id = orders.country_id;
                             order.shipping_city = orders.shipping_city;
@@ -1035,26 +1021,16 @@ namespace DrasaVel.Models
                         {
                             var responseStr = response.Content.ReadAsStringAsync().Result;
                             var orders = JsonConvert.DeserializeObject<ecommerce.orders>(response.Content.ReadAsStringAsync().Result);
-                            var userid = orders.guest_user_id;
-                            var total = orders.total_price;
-                            var grandtotal = orders.grand_total;
-                            var is_tax = orders.is_tax;
-                            var tax_amount = orders.tax_amount;
-                            var coupon_amount = orders.coupon_price;
-                            var shipping = orders.shipping_charge;
-                            var currency = orders.currency_name;
-                            var iscoupon = orders.is_coupon_used;
-                            var invalidcoupon = orders.invalid_coupon;
-                            order.guest_user_id = userid;
-                            order.total_price = total;
-                            order.grand_total = grandtotal;
-                            order.is_tax = is_tax;
-                            order.tax_amount = tax_amount;
-                            order.coupon_price = coupon_amount;
-                            order.shipping_charge = shipping;
-                            order.currency_name = currency;
-                            order.is_coupon_used = iscoupon;
-                            order.invalid_coupon = invalidcoupon;
+                            order.guest_user_id = orders.guest_user_id;
+                            order.total_price = orders.total_price;
+                            order.grand_total = orders.grand_total;
+                            order.is_tax = orders.is_tax;
+                            order.tax_amount = orders.tax_amount;
+                            order.coupon_price = orders.coupon_price;
+                            order.shipping_charge = orders.shipping_charge;
+                            order.currency_name = orders.currency_name;
+                            order.is_coupon_used = orders.is_coupon_used;
+                            order.invalid_coupon = orders.invalid_coupon;
                             return order;
                         }
                         else
