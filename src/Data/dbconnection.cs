@@ -47,7 +47,6 @@ namespace DrasaVel.Data
         {
             try
             {
-                settings setting = new settings();
                 lock (collisionLock)
                 {
                     if (GetCount() > 0)
@@ -70,7 +69,6 @@ namespace DrasaVel.Data
         {
             try
             {
-                settings objSettings = new settings();
                 lock (collisionLock)
                 {
                     return sqlconnection.Table<settings>().Count();
@@ -405,7 +403,6 @@ namespace DrasaVel.Data
         {
             try
             {
-                settings setting = new settings();
                 lock (collisionLock)
                 {
                 if (GetCount() > 0)
@@ -535,7 +532,6 @@ namespace DrasaVel.Data
         {
             try
             {
-                DrasaVel.Models.ecommerce.Language lang = new DrasaVel.Models.ecommerce.Language();
                 lock (collisionLock)
                 {
                     return sqlconnection.Table<DrasaVel.Models.ecommerce.Language>().Count();
@@ -550,7 +546,6 @@ namespace DrasaVel.Data
         {
             try
             {
-                DrasaVel.Models.ecommerce.Language lang = new DrasaVel.Models.ecommerce.Language();
                 lock (collisionLock)
                 {
                     if (GetlangCount() > 0)

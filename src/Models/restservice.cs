@@ -227,7 +227,6 @@ namespace DrasaVel.Models
             {
                 var applicationId = restservice.ApplicationId;
                 register.applicationid = applicationId;
-                var items = new ecommerce.register();
                 using (var client = new HttpClient())
                 {
                     client.BaseAddress = new Uri(URI);
@@ -256,7 +255,6 @@ namespace DrasaVel.Models
         public ecommerce.register Getprofiledetails()
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.register>();
             try
             {
                 var profile = new ecommerce.register();
@@ -312,7 +310,6 @@ namespace DrasaVel.Models
             {
                 var applicationId = restservice.ApplicationId;
                 register.applicationid = applicationId;
-                var items = new ecommerce.register();
                 using (var client = new HttpClient())
                 {
                     client.BaseAddress = new Uri(URI);
@@ -367,7 +364,6 @@ namespace DrasaVel.Models
             {
                 var applicationId = restservice.ApplicationId;
                 register.applicationid = applicationId;
-                var items = new ecommerce.register();
                 using (var client = new HttpClient())
                 {
                     client.BaseAddress = new Uri(URI);
@@ -528,7 +524,6 @@ namespace DrasaVel.Models
         public ecommerce.orders OrderDetails(string order_sid)
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.orders>();
             var order = new ecommerce.orders();
             try
             {
@@ -582,7 +577,6 @@ namespace DrasaVel.Models
         public ecommerce.invoice_details InvoiceDetails(string invoice_sid)
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.invoice_details>();
             var invoice = new ecommerce.invoice_details();
             try
             {
@@ -639,7 +633,6 @@ namespace DrasaVel.Models
         public ecommerce.orders Getshoppingcartdetails(ecommerce.items item)
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.items>();
             try
             {
                 {
@@ -683,7 +676,6 @@ namespace DrasaVel.Models
         public ecommerce.orders Getshoppingcartdetailsforloggeduser()
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.items>();
             try
             {
                 {
@@ -823,7 +815,6 @@ namespace DrasaVel.Models
         public ecommerce.orders GetShippingDetails(string order_sid, string user)
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.items>();
             var shippingDetails = new ecommerce.orders();
             try
             {
@@ -1270,7 +1261,6 @@ namespace DrasaVel.Models
         public ecommerce.CatalogueVM GetLatestFeauturedNews()
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.CatalogueVM>();
             var catal = new ecommerce.CatalogueVM();
             try
             {
@@ -1304,7 +1294,6 @@ namespace DrasaVel.Models
         public ecommerce.CatalogueVM GetAllNews()
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.CatalogueVM>();
             var catal = new ecommerce.CatalogueVM();
             try
             {
@@ -1337,7 +1326,6 @@ namespace DrasaVel.Models
         public ecommerce.CatalogueVM GetAllFeauturedNews()
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.CatalogueVM>();
            
             try
             {
@@ -1371,7 +1359,6 @@ namespace DrasaVel.Models
         public ecommerce.Catalogue_Items GetCatalogueNewDetails(int newsid)
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.Catalogue_Items>();
             try
             {
                 var applicationid = restservice.ApplicationId;
@@ -1403,7 +1390,6 @@ namespace DrasaVel.Models
         public ecommerce.Documents GetDocumentdetails(int id)
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.Documents>();
             try
             {
                 var applicationid = restservice.ApplicationId;
@@ -1556,8 +1542,7 @@ namespace DrasaVel.Models
 
                     if (response.IsSuccessStatusCode)
                     {
-                        user usermodel = new user();
-                        usermodel = JsonConvert.DeserializeObject<user>(response.Content.ReadAsStringAsync().Result);
+                        user usermodel = JsonConvert.DeserializeObject<user>(response.Content.ReadAsStringAsync().Result);
                         return usermodel;
                     }
                     else
@@ -1701,7 +1686,6 @@ namespace DrasaVel.Models
         public ecommerce.settingsdocumentapimodel GetDocumentIDs()
         {
             var db = new dbconnection();
-            var items = new ObservableCollection<ecommerce.settingsdocumentapimodel>();
             try
             {
                 var applicationid = restservice.ApplicationId;
