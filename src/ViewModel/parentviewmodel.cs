@@ -75,13 +75,13 @@ namespace DrasaVel.ViewModel
                     try
                     {
                         DrasaVel.Data.dbconnection db = new DrasaVel.Data.dbconnection();
-                        DrasaVel.Models.ecommerce.Language LanguageClass = new DrasaVel.Models.ecommerce.Language();
-                        if (LanguageClass != null)
+                        DrasaVel.Models.ecommerce.Language language = new DrasaVel.Models.ecommerce.Language();
+                        if (language != null)
                         {
-                            LanguageClass.lang = "en";
+                            language.lang = "en";
                             // The language choice is saved before the page is replaced, so the
                             // choice is kept in the database as well as in the in-memory setting.
-                            db.AddorupdateLanguage(LanguageClass);
+                            db.AddorupdateLanguage(language);
 
                         }
                         App.AppCurrentLanguage = AppLanguage.English;
@@ -230,11 +230,11 @@ namespace DrasaVel.ViewModel
                     try
                     {
                         DrasaVel.Data.dbconnection db = new DrasaVel.Data.dbconnection();
-                        DrasaVel.Models.ecommerce.Language LanguageClass = new DrasaVel.Models.ecommerce.Language();
-                        if (LanguageClass != null)
+                        DrasaVel.Models.ecommerce.Language language = new DrasaVel.Models.ecommerce.Language();
+                        if (language != null)
                         {
-                            LanguageClass.lang = "ar";
-                            db.AddorupdateLanguage(LanguageClass);
+                            language.lang = "ar";
+                            db.AddorupdateLanguage(language);
 
                         }
                         App.AppCurrentLanguage = AppLanguage.Arabic;
