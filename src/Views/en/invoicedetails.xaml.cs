@@ -269,7 +269,7 @@ namespace DrasaVel.Views.en
                 ItemSize = 90
             };
             orderList.SetBinding(SfListView.ItemsSourceProperty, "invoicedetails.Orderlist");
-            orderList.ItemTemplate = new DataTemplate(new az().LoadDataTemplate);
+            orderList.ItemTemplate = new DataTemplate(new InvoiceItemTemplate().LoadDataTemplate);
             AddToGrid(serviceGrid, orderList, 2, 0);
 
             AddToGrid(serviceGrid, CreateSeparator(LayoutOptions.FillAndExpand), 3, 0);
@@ -385,7 +385,7 @@ namespace DrasaVel.Views.en
                 FormattedText = CreateCaptionedText(caption, bindingPath)
             };
         }
-		private sealed partial class az
+		private sealed partial class InvoiceItemTemplate
 		{
 			/// <summary>
 			/// Builds one invoice line: a three-row grid whose labels bind against the line's
