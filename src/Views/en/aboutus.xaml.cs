@@ -14,9 +14,9 @@ namespace DrasaVel.Views.en
 			{
                 InitializeComponent();
 			}
-            catch (Exception arg)
+            catch (Exception ex)
             {
-                DisplayAlert("Error", arg.Message, "Ok");
+                DisplayAlert("Error", ex.Message, "Ok");
             }
 		}
 

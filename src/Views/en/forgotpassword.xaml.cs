@@ -25,9 +25,9 @@ namespace DrasaVel.Views.en
                 popup.IsVisible = false;
                 popupright.IsVisible = false;
             }
-            catch (Exception ee)
+            catch (Exception ex)
             {
-                DisplayAlert("Error", ee.Message, "Ok");
+                DisplayAlert("Error", ex.Message, "Ok");
             }
             
         }
@@ -58,9 +58,9 @@ namespace DrasaVel.Views.en
                 }));
                 BindingContext = model;
             }
-            catch(Exception ev)
+            catch(Exception ex)
             {
-                await DisplayAlert("Error", ev.Message, "Ok");
+                await DisplayAlert("Error", ex.Message, "Ok");
             }
             
         }
@@ -70,9 +70,9 @@ namespace DrasaVel.Views.en
             {
                 popup.IsVisible = false;
             }
-            catch (Exception ee)
+            catch (Exception ex)
             {
-                await DisplayAlert("Error", ee.Message, "Ok");
+                await DisplayAlert("Error", ex.Message, "Ok");
             }
            
         }
@@ -83,9 +83,9 @@ namespace DrasaVel.Views.en
                 popupright.IsVisible = false;
                
             }
-            catch (Exception ee)
+            catch (Exception ex)
             {
-                await DisplayAlert("Error", ee.Message, "Ok");
+                await DisplayAlert("Error", ex.Message, "Ok");
             }
 
         }
@@ -116,10 +116,10 @@ namespace DrasaVel.Views.en
                     }
                     else
                     {
-                        restservice rr = new restservice();
+                        restservice service = new restservice();
                         // Only a true result opens the success pop-up; a false result leaves both
                         // pop-ups hidden and shows nothing.
-                        if (rr.PasswordRecovery(newemail))
+                        if (service.PasswordRecovery(newemail))
                         {
                             poprighttext.Text = "Reset Password link has been successfully sent.Please check your given email";
                             popupright.IsVisible = true;
@@ -127,9 +127,9 @@ namespace DrasaVel.Views.en
                     }
                 }
             }
-            catch (Exception ll)
+            catch (Exception ex)
             {
-               DisplayAlert("Error",ll.Message,"Ok");
+               DisplayAlert("Error",ex.Message,"Ok");
             }
         }
        
@@ -140,9 +140,9 @@ namespace DrasaVel.Views.en
                 ShowLoader(); //show loader
                 await Task.Delay(1000);
             }
-            catch (Exception ev)
+            catch (Exception ex)
             {
-                throw ev;
+                throw ex;
             }
         }
         public void ShowLoader()
@@ -151,9 +151,9 @@ namespace DrasaVel.Views.en
             {
                 UserDialogs.Instance.ShowLoading("Loading..");
             }
-            catch (Exception ev)
+            catch (Exception ex)
             {
-                throw ev;
+                throw ex;
             }
         }
         public void HideLoader()
@@ -162,9 +162,9 @@ namespace DrasaVel.Views.en
             {
                 UserDialogs.Instance.HideLoading();
             }
-            catch (Exception ev)
+            catch (Exception ex)
             {
-                throw ev;
+                throw ex;
             }
         }
     }

@@ -205,9 +205,9 @@ namespace DrasaVel.Views.en
             {
                 popup.IsVisible = false;
             }
-            catch (Exception en)
+            catch (Exception ex)
             {
-                await DisplayAlert("Error", en.Message, "Ok");
+                await DisplayAlert("Error", ex.Message, "Ok");
             }
         }
 

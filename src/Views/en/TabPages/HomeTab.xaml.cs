@@ -59,9 +59,9 @@ namespace DrasaVel.Views.en.TabPages
                 // is cleared, and the handler does not navigate away afterwards.
                 _dbconnection.DeleteAllSettings();
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                throw e1;
+                throw ex;
             }
 
         }
