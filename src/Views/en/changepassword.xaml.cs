@@ -96,9 +96,9 @@ namespace DrasaVel.Views.en
                             // Remember flag and credentials are copied before sett is replaced,
                             // because the token call returns a new settings object that lacks the
                             // remember choice.
-                            bool temprem = sett?.remember ?? false;
-                            var tempusername = sett?.userName;
-                            var temppwd = sett?.password;
+                            bool remember = sett?.remember ?? false;
+                            var userName = sett?.userName;
+                            var password = sett?.password;
                             if (sett != null)
                             {
                                 // Google users refresh through their stored Google id; other users
@@ -110,11 +110,11 @@ namespace DrasaVel.Views.en
                                     us.Id = sett.googleuserid;
                                     if (!string.IsNullOrEmpty(us.Id))
                                     {
-                                        dbconnection db2 = new dbconnection();
+                                        dbconnection db = new dbconnection();
                                         us = restservice.GetGoogleToken(us);
-                                        if (db2 != null)
+                                        if (db != null)
                                         {
-                                            db2.UpdateGoogleAccessToken(us.access_token, us.userid);
+                                            db.UpdateGoogleAccessToken(us.access_token, us.userid);
                                             // The retry happens only once; if it fails again the
                                             // page stays as it is without a message.
                                             if (await rs.ChangePassword(obj))
@@ -140,12 +140,12 @@ namespace DrasaVel.Views.en
                                     }
                                     else
                                     {
-                                        sett = restservice.GetToken(tempusername, temppwd);
+                                        sett = restservice.GetToken(userName, password);
                                         if (sett != null)
                                         {
                                             // Restores the user's remember choice on the fresh
                                             // settings so saving the token does not reset it.
-                                            sett.remember = temprem;
+                                            sett.remember = remember;
                                             dbconn.AddorupdateToken(sett);
                                             if (await rs.ChangePassword(obj))
                                             {
