@@ -83,13 +83,13 @@ namespace DrasaVel.Views.en
                 {
                     int checkvalue = 0;
                     Regex reg = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,})+)$");
-                    string email1 = email.Text;
+                    string emailText = email.Text;
                     // A null email skips the regex and leaves checkvalue at 0; the null check
                     // below still rejects it, so a format error is only reported for non-empty
                     // text.
-                    if (email1 != null)
+                    if (emailText != null)
                     {
-                        if (reg.IsMatch(email1))
+                        if (reg.IsMatch(emailText))
                             checkvalue = 0;
                         else
                             checkvalue = 1;
@@ -138,19 +138,19 @@ namespace DrasaVel.Views.en
                     }
                     else
                     {
-                        restservice rastService = new restservice();
-                        DrasaVel.Models.ecommerce.Contact CN = new DrasaVel.Models.ecommerce.Contact();
-                        CN.name = name.Text;
-                        CN.phone = phone.Text;
+                        restservice restService = new restservice();
+                        DrasaVel.Models.ecommerce.Contact contact = new DrasaVel.Models.ecommerce.Contact();
+                        contact.name = name.Text;
+                        contact.phone = phone.Text;
                         // The email is lowercased only in the submitted copy; the field on screen
                         // keeps what the user typed.
-                        CN.email = email.Text.ToLower();
-                        CN.subject = subject.Text;
-                        CN.message = message.Text;
-                        CN.lang = "en";
+                        contact.email = email.Text.ToLower();
+                        contact.subject = subject.Text;
+                        contact.message = message.Text;
+                        contact.lang = "en";
                         // On a false result the page neither navigates nor shows a message, so the
                         // user stays on the form with their input intact.
-                        if (await rastService.SubmitContact(CN))
+                        if (await restService.SubmitContact(contact))
                         {
                             await Navigation.PushAsync(new contactussuccesspage());
                         }                   
