@@ -32,12 +32,11 @@ namespace DrasaVel.Views.en
                 // Finds the selected country's position in CountryList so the picker can open on
                 // it; if no country matches, index keeps its prior value.
                 int cid = vmmodel.registereddetails.country_id;
-                Countries c = new Countries();
-                foreach (Countries co in vmmodel.CountryList)
+                foreach (Countries country in vmmodel.CountryList)
                 {
-                    if (co.country_id == cid)
+                    if (country.country_id == cid)
                     {
-                        int index = vmmodel.CountryList.IndexOf(co);
+                        int index = vmmodel.CountryList.IndexOf(country);
                         vmmodel.registereddetails.index = index;
                     }
 
@@ -96,14 +95,12 @@ namespace DrasaVel.Views.en
             {
                 // A picked country overrides the order's country_id before the checks; with no
                 // pick, the old id stays.
-                Countries c = pickercountry.SelectedItem as Countries;
-                if (c != null)
+                Countries country = pickercountry.SelectedItem as Countries;
+                if (country != null)
                 {
-                    int cid = c.country_id;
-                    model.country_id = cid;
+                    model.country_id = country.country_id;
                 }
                
-                var v = model;
                 // Fields are checked in form order and only the first empty one is reported;
                 // whitespace-only text passes.
                 if (model.shipping_name == null || model.shipping_name == "")
@@ -142,7 +139,7 @@ namespace DrasaVel.Views.en
                     restservice service = new restservice();
                     // Payment opens only after this call completes; a thrown error goes to the
                     // alert and the user stays here.
-                    await service.UpdateShippingAddress(v);
+                    await service.UpdateShippingAddress(model);
 
                     await Navigation.PushAsync(new Views.en.paymentforregistereduser());
                 }
