@@ -79,8 +79,8 @@ namespace DrasaVel.Views.en
                     // The pager asks for one page at a time; with a StartIndex of 20 and a
                     // PageSize of 10, items 20 to 29 are shown. A short last page just yields
                     // fewer items.
-                    var limitedProducts = Enumerable.Take(Enumerable.Skip(model.newslist.CategoryModel.ItemList, e.StartIndex), e.PageSize);
-                    legalnewlist.ItemsSource = limitedProducts.AsEnumerable();
+                    var newsToDisplay = Enumerable.Take(Enumerable.Skip(model.newslist.CategoryModel.ItemList, e.StartIndex), e.PageSize);
+                    legalnewlist.ItemsSource = newsToDisplay.AsEnumerable();
                 }
             }
             catch (Exception ex)
