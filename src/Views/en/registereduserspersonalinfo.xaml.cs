@@ -162,32 +162,30 @@ namespace DrasaVel.Views.en
 
 
 						dbconnection db = new dbconnection();
-						settings set = new settings();
-						set = db.GetToken();
-						if (set != null)
+						settings token = db.GetToken();
+						if (token != null)
 						{
 							// With no stored token the user field keeps whatever the cart order
 							// already held.
-							orderrecord.user = set.userid;
+							orderrecord.user = token.userid;
 						}
 						orderrecord.shipping_name = name;
 						orderrecord.phone_number = phone;
 						orderrecord.email = email;
 						orderrecord.shipping_city = city;
 						orderrecord.shipping_address = address;
-						Countries Td = pickercountry.SelectedItem as Countries;
+						Countries selectedCountry = pickercountry.SelectedItem as Countries;
 
-						if (Td != null)
+						if (selectedCountry != null)
 						{
-							int id = Td.country_id;
-							orderrecord.shipping_country = Td.country_en;
-							orderrecord.country_id = id;
+							orderrecord.shipping_country = selectedCountry.country_en;
+							orderrecord.country_id = selectedCountry.country_id;
 						}
 						if (checkoutforregisteredusersList.calculationlistforloggeduser != null)
 						{
 							// The cached calculation only supplies the country when the picker has
 							// no selection; countrychanged sets it to null on every pick.
-							if (Td == null)
+							if (selectedCountry == null)
 							{
 								orderrecord.shipping_country = checkoutforregisteredusersList.calculationlistforloggeduser.shipping_country;
 								orderrecord.country_id = checkoutforregisteredusersList.calculationlistforloggeduser.country_id;
@@ -217,7 +215,7 @@ namespace DrasaVel.Views.en
 				}
 				else
 				{
-					Countries Te = pickercountry.SelectedItem as Countries;
+					Countries selectedCountry = pickercountry.SelectedItem as Countries;
 					checkoutforregisteredusersviewmodel checkoutforregisteredusersList = this.BindingContext as checkoutforregisteredusersviewmodel;
 					if (checkoutforregisteredusersList.calculationlistforloggeduser != null)
 					{
@@ -229,16 +227,16 @@ namespace DrasaVel.Views.en
 					{
 						checkoutforregisteredusersList.paymentmethodsList.Clear();
 					}
-					if (Te != null)
+					if (selectedCountry != null)
 					{
 						// Credit card is the only payment method offered for any chosen country.
 						string[] name = { "Credit card"};
 						var TextNames = new List<string>(name);
 						for (int i = 0; i < TextNames.Count(); i++)
 						{
-							orders test = new orders();
-							test.payment_method_text = name[i];
-							checkoutforregisteredusersList.paymentmethodsList.Add(test);
+							orders paymentMethod = new orders();
+							paymentMethod.payment_method_text = name[i];
+							checkoutforregisteredusersList.paymentmethodsList.Add(paymentMethod);
 						}
 
 					}
