@@ -58,13 +58,12 @@ namespace DrasaVel.Views.en
                 Data.dbconnection db = new Data.dbconnection();
                 if (db != null)
                 {
-                    DrasaVel.Models.ecommerce.settings se = new DrasaVel.Models.ecommerce.settings();
-                    se = db.GetToken();
-                    if (se != null)
+                    DrasaVel.Models.ecommerce.settings token = db.GetToken();
+                    if (token != null)
                     {
                         // Accounts signed in through an external provider keep their email locked.
                         // The value is still read from the model and submitted unchanged.
-                        if (se.is_google_user == true)
+                        if (token.is_google_user == true)
                         {
                             emailenable.IsEnabled = false;
                         }
@@ -111,19 +110,19 @@ namespace DrasaVel.Views.en
                 // This local shadows the field and reads from BindingContext, so it picks up
                 // whatever the bindings wrote into profiledetails.
                 profileditviewmodel model = BindingContext as profileditviewmodel;
-                DrasaVel.Models.ecommerce.register article = new DrasaVel.Models.ecommerce.register();
+                DrasaVel.Models.ecommerce.register profile = new DrasaVel.Models.ecommerce.register();
 
-                article.full_name_en = model.profiledetails.full_name_en;
-                article.phone = model.profiledetails.phone;
-                article.Email = model.profiledetails.Email;
-                article.city = model.profiledetails.city;
-                article.address_en = model.profiledetails.address_en;
-                article.country_id = countryid;
+                profile.full_name_en = model.profiledetails.full_name_en;
+                profile.phone = model.profiledetails.phone;
+                profile.Email = model.profiledetails.Email;
+                profile.city = model.profiledetails.city;
+                profile.address_en = model.profiledetails.address_en;
+                profile.country_id = countryid;
 
 
                 // The checks run in form order and stop at the first failure, so only one warning
                 // shows at a time. Only null or "" is rejected; whitespace-only values pass.
-                if (article.full_name_en == null || article.full_name_en == "")
+                if (profile.full_name_en == null || profile.full_name_en == "")
 
                 {
 
@@ -131,7 +130,7 @@ namespace DrasaVel.Views.en
                     popupwarn.IsVisible = true;
                     return;
                 }
-                if (article.phone == null || article.phone == "")
+                if (profile.phone == null || profile.phone == "")
 
                 {
 
@@ -139,7 +138,7 @@ namespace DrasaVel.Views.en
                     popupwarn.IsVisible = true;
                     return;
                 }
-                if (article.Email == null || article.Email == "")
+                if (profile.Email == null || profile.Email == "")
 
                 {
 
@@ -147,7 +146,7 @@ namespace DrasaVel.Views.en
                     popupwarn.IsVisible = true;
                     return;
                 }
-                if (article.city == null || article.city == "")
+                if (profile.city == null || profile.city == "")
 
                 {
 
@@ -155,7 +154,7 @@ namespace DrasaVel.Views.en
                     popupwarn.IsVisible = true;
                     return;
                 }
-                if (article.address_en == null || article.address_en == "")
+                if (profile.address_en == null || profile.address_en == "")
 
                 {
 
@@ -174,7 +173,7 @@ namespace DrasaVel.Views.en
 
                 restservice restservice = new restservice();
 
-                bool result = await restservice.UpdateProfile(article);
+                bool result = await restservice.UpdateProfile(profile);
                 // On success the confirmation popup is set before the page navigates to workspace.
                 // On a false result the page goes to loginpage instead.
                 if (result)
