@@ -77,22 +77,22 @@ namespace DrasaVel.Views.en
                 }
                 // This stays 0 when the email is null or valid, and becomes 1 only when there is
                 // text that fails the pattern. Empty email is reported by its own check below.
-                int i = 0;
+                int emailvalidation = 0;
                 System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
-                string a = txtEmail.Text;
-                if (a !=null) {
-                    if (regex.IsMatch(a))
+                string emailText = txtEmail.Text;
+                if (emailText !=null) {
+                    if (regex.IsMatch(emailText))
                     {
-                        i = 0;
+                        emailvalidation = 0;
                     }
                     else {
-                        i = 1;
+                        emailvalidation = 1;
                     }
                 }
                 // The combined test only decides whether to validate or submit. The checks inside
                 // run in screen order, and the first failing one sets the popup text and stops, so
                 // only one message shows at a time. Whitespace-only text counts as filled in.
-                if (txtEmail.Text == null || txtFullName.Text == null || txtPassword.Text == null || txtConfirmPassword.Text == null || txtPhone.Text == null || txtUserName.Text == null || txtCity.Text == null || txtAddress.Text == null || picker.SelectedIndex == -1 || i == 1 || txtEmail.Text == "" || txtFullName.Text == "" || txtPassword.Text == "" || txtConfirmPassword.Text == "" || txtPhone.Text == "" || txtUserName.Text == "" || txtCity.Text == "" || txtAddress.Text == "")
+                if (txtEmail.Text == null || txtFullName.Text == null || txtPassword.Text == null || txtConfirmPassword.Text == null || txtPhone.Text == null || txtUserName.Text == null || txtCity.Text == null || txtAddress.Text == null || picker.SelectedIndex == -1 || emailvalidation == 1 || txtEmail.Text == "" || txtFullName.Text == "" || txtPassword.Text == "" || txtConfirmPassword.Text == "" || txtPhone.Text == "" || txtUserName.Text == "" || txtCity.Text == "" || txtAddress.Text == "")
                 {
                     if (txtFullName.Text == null || txtFullName.Text == "")
                     {
@@ -131,7 +131,7 @@ namespace DrasaVel.Views.en
                         return;
                     }
                     // This is reached only with non-empty email text that failed the pattern.
-                    if (i == 1)
+                    if (emailvalidation == 1)
                     {
                         poptext.Text = "Please enter valid email";
                         popup.IsVisible = true;
@@ -170,10 +170,10 @@ namespace DrasaVel.Views.en
                        txtUserName.Text, txtPassword.Text, txtConfirmPassword.Text, txtFullName.Text,
                        txtPhone.Text, txtCity.Text, txtAddress.Text, country);
 
-                        restservice r = new restservice();
+                        restservice service = new restservice();
                         // Only a true result leads to account setup, which receives the username.
-                        bool check = await r.Registration(registerRecord);
-                        if (check)
+                        bool registered = await service.Registration(registerRecord);
+                        if (registered)
                         {
                             await Navigation.PushAsync(new accountsetup(txtUserName.Text));
                         }
