@@ -60,7 +60,7 @@ namespace DrasaVel.Views.en
                 paidImage.IsVisible = !string.IsNullOrEmpty(model.invoicedetails.payment_date);
                 // Each row is given 100 units of height, plus 1, so the list shows every row
                 // without scrolling; for example, 3 orders give a height of 301.
-                orderList.HeightRequest = (Convert.ToInt32(model.invoicedetails.Orderlist.Count) * 100) + 1;
+                orderList.HeightRequest = (model.invoicedetails.Orderlist.Count * 100) + 1;
             }
             catch (Exception err)
             {

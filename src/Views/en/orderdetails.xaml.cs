@@ -86,7 +86,7 @@ namespace DrasaVel.Views.en
                 }
                 BindingContext = model;
                 // Each item gets 100 units of height plus 1, so 3 items request 301.
-                orderList.HeightRequest = Convert.ToInt32((Convert.ToInt32(model.orderdetails.OrderDetailsList.Count) * 100) + 1);
+                orderList.HeightRequest = (model.orderdetails.OrderDetailsList.Count * 100) + 1;
             }
             catch (Exception e)
             {

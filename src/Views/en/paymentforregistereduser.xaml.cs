@@ -104,7 +104,7 @@ namespace DrasaVel.Views.en
                     this.BindingContext = vrmodel;
                     // Each order line gets 100 units of height plus 1. For example, 3 lines gives
                     // 301. This throws if the cart or its detail list is null.
-                    orderdetailList.HeightRequest = (Convert.ToInt32(vrmodel.shoppingcartitems.OrderDetailsList.Count) * 100) + 1;
+                    orderdetailList.HeightRequest = (vrmodel.shoppingcartitems.OrderDetailsList.Count * 100) + 1;
                 }
             }
             catch (Exception ex)

@@ -85,7 +85,7 @@ namespace DrasaVel.Views.en
 				// OnAppearing reads the shared view model, so OrderDetailsList must be non-null
 				// here. Each order row gets 100 units of height, plus 1, so three items give a
 				// height of 301 and an empty list gives 1.
-				orderdetailList.HeightRequest = Convert.ToInt32(vmguestmodel.shoppingcartitems.OrderDetailsList.Count) * 100 + 1;
+				orderdetailList.HeightRequest = vmguestmodel.shoppingcartitems.OrderDetailsList.Count * 100 + 1;
 				
 			}
 			catch (Exception ex)
