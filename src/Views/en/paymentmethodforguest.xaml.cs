@@ -58,8 +58,7 @@ namespace DrasaVel.Views.en
                 // The order passed to the constructor becomes the view model's calculation source,
                 // and the page binds to it below.
                 vmguestmodel.calculationlistforguest = model;
-				List<string> paymentartahmeth = new List<string>() { "Credit Card" };
-				paymentmethodsList = paymentartahmeth;
+				paymentmethodsList = new List<string>() { "Credit Card" };
                 checkBox.IsChecked = false;
 				// A confirmed order gets a warning and a red frame, because it can only go on to
 				// payment.
@@ -333,52 +332,52 @@ namespace DrasaVel.Views.en
             img_item.SetBinding (SvgCachedImage.SourceProperty, "itemmodel.img_file");
             grid.Children.Add (img_item);
 
-            var lblEduTitle = new Label {
+            var nameLabel = new Label {
                 FontSize = 15D,
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Center,
             };
-            Grid.SetRow (lblEduTitle, 0);
-            Grid.SetColumn (lblEduTitle, 2);
-            lblEduTitle.SetBinding (Label.TextProperty, new Binding ("itemmodel.product_name_en", stringFormat: "Service Name:  {0}"));
-            lblEduTitle.SetDynamicResource (VisualElement.StyleProperty, "RegularText");
-            lblEduTitle.SetDynamicResource (Label.TextColorProperty, "HeaderColor");
-            lblEduTitle.VerticalTextAlignment = TextAlignment.Center;
-            grid.Children.Add (lblEduTitle);
+            Grid.SetRow (nameLabel, 0);
+            Grid.SetColumn (nameLabel, 2);
+            nameLabel.SetBinding (Label.TextProperty, new Binding ("itemmodel.product_name_en", stringFormat: "Service Name:  {0}"));
+            nameLabel.SetDynamicResource (VisualElement.StyleProperty, "RegularText");
+            nameLabel.SetDynamicResource (Label.TextColorProperty, "HeaderColor");
+            nameLabel.VerticalTextAlignment = TextAlignment.Center;
+            grid.Children.Add (nameLabel);
 
-            var lblEduTitle1 = new Label {
+            var codeLabel = new Label {
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Center,
                 FontSize = 12D,
             };
-            Grid.SetRow (lblEduTitle1, 1);
-            Grid.SetColumn (lblEduTitle1, 2);
-            lblEduTitle1.SetDynamicResource (VisualElement.StyleProperty, "BoldText");
-            lblEduTitle1.SetDynamicResource (Label.TextColorProperty, "HeaderColor");
+            Grid.SetRow (codeLabel, 1);
+            Grid.SetColumn (codeLabel, 2);
+            codeLabel.SetDynamicResource (VisualElement.StyleProperty, "BoldText");
+            codeLabel.SetDynamicResource (Label.TextColorProperty, "HeaderColor");
             var formattedString = new FormattedString ();
             formattedString.Spans.Add (new Span { Text = "Service Code: " });
             var span2 = new Span ();
             span2.SetBinding (Span.TextProperty, "sku_code");
             formattedString.Spans.Add (span2);
-            lblEduTitle1.FormattedText = formattedString;
-            grid.Children.Add (lblEduTitle1);
+            codeLabel.FormattedText = formattedString;
+            grid.Children.Add (codeLabel);
 
-            var lblEduTitle3 = new Label {
+            var chargeLabel = new Label {
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Center,
                 FontSize = 13D,
             };
-            Grid.SetRow (lblEduTitle3, 2);
-            Grid.SetColumn (lblEduTitle3, 2);
-            lblEduTitle3.SetDynamicResource (VisualElement.StyleProperty, "BoldText");
-            lblEduTitle3.SetDynamicResource (Label.TextColorProperty, "HeaderColor");
+            Grid.SetRow (chargeLabel, 2);
+            Grid.SetColumn (chargeLabel, 2);
+            chargeLabel.SetDynamicResource (VisualElement.StyleProperty, "BoldText");
+            chargeLabel.SetDynamicResource (Label.TextColorProperty, "HeaderColor");
             var formattedString2 = new FormattedString ();
             formattedString2.Spans.Add (new Span { Text = "Service charge: AED " });
             var span4 = new Span ();
             span4.SetBinding (Span.TextProperty, "total_price");
             formattedString2.Spans.Add (span4);
-            lblEduTitle3.FormattedText = formattedString2;
-            grid.Children.Add (lblEduTitle3);
+            chargeLabel.FormattedText = formattedString2;
+            grid.Children.Add (chargeLabel);
 
             return new ViewCell { View = grid };
         }
