@@ -88,7 +88,6 @@ namespace DrasaVel.Views.en.TabPages
                 viewordertxtlbl.IsVisible = true;
                 if (model.shoppingcartitems != null)
                 {
-                    var OrderDetailsList = model.shoppingcartitems.OrderDetailsList;
                     // Only the value 1 counts as confirmed. Any other value hides the warning.
                     if (model.shoppingcartitems.is_confirmed == 1)
                     {
@@ -223,16 +222,15 @@ namespace DrasaVel.Views.en.TabPages
                            .CommandParameter as Models.ecommerce.order_details;
 
                 dbconnection db = new dbconnection();
-                settings cms = new settings();
-                cms = db.GetToken();
+                settings token = db.GetToken();
                 order_details model = new order_details();
                 model.id = cartitem.id;
                 // This replaces the new instance with the bound cart item itself. The user id set
                 // next is therefore written onto the item shown in the list, and the id assignment
                 // above has no lasting effect.
                 model = cartitem;
-                if (cms != null)
-                    model.user = cms.userid;
+                if (token != null)
+                    model.user = token.userid;
 
                 restservice rs = new restservice();
                 // A true result sends the user home. Any other result is treated as the order
@@ -265,23 +263,22 @@ namespace DrasaVel.Views.en.TabPages
                     return;
                 }
                 dbconnection db = new dbconnection();
-                Models.ecommerce.settings cms = new settings();
+                Models.ecommerce.settings token = new settings();
                 if (db != null)
                 {
-                    cms = db.GetToken();
+                    token = db.GetToken();
                     // With no stored settings row, checkout does nothing and the user stays on
                     // this page.
-                    if (cms != null)
+                    if (token != null)
                     { 
                         // A missing or empty access token means the user is not logged in, so they
                         // are sent to choose a login method first.
-                        if (cms.access_token == null || cms.access_token == "")
+                        if (token.access_token == null || token.access_token == "")
                         {
                             Navigation.PushAsync(new chooselogin());
                         }
-                        else if (cms.is_google_user == true)
+                        else if (token.is_google_user == true)
                         {
-                            var modelreg = new Models.ecommerce.register();
                             restservice rs = new restservice();
                             // This profile call is made synchronously on the tap handler.
                             if (rs.Getprofiledetails().is_data_completed == 1)
@@ -975,13 +972,13 @@ namespace DrasaVel.Views.en.TabPages
                     VerticalOptions = LayoutOptions.Fill
                 };
 
-                TapGestureRecognizer tapView = new TapGestureRecognizer();
-                tapView.Tapped += viewmore;
+                TapGestureRecognizer viewMoreTap = new TapGestureRecognizer();
+                viewMoreTap.Tapped += viewmore;
                 // Binding "." passes the card's whole cart entry as CommandParameter, so the
                 // handler can tell which entry was tapped without keeping its own index.
-                tapView.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+                viewMoreTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
 
-                Itemviewmore.GestureRecognizers.Add(tapView);
+                Itemviewmore.GestureRecognizers.Add(viewMoreTap);
 
                 Grid.SetRow(Itemviewmore, 4);
                 Grid.SetColumn(Itemviewmore, 1);
@@ -1010,13 +1007,13 @@ namespace DrasaVel.Views.en.TabPages
                     VerticalOptions = LayoutOptions.Center
                 };
 
-                TapGestureRecognizer tapView1 = new TapGestureRecognizer();
-                tapView1.Tapped += Deletefromcart;
+                TapGestureRecognizer removeTap = new TapGestureRecognizer();
+                removeTap.Tapped += Deletefromcart;
                 // Same whole-entry parameter as the view button; the remove handler relies on it
                 // to know which cart entry to delete.
-                tapView1.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+                removeTap.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
 
-                RemoveView.GestureRecognizers.Add(tapView1);
+                RemoveView.GestureRecognizers.Add(removeTap);
                 // Placement by SetValue on the attached properties is the same as Grid.SetColumn
                 // and Grid.SetRow used elsewhere.
                 RemoveView.SetValue(Grid.ColumnProperty, 1);
