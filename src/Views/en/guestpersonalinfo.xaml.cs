@@ -92,8 +92,6 @@ namespace DrasaVel.Views.en
                         // selection above stays.
                         if (tokendata.country_id != 0)
                         {
-                            Countries country = new Countries();
-
                             foreach (Countries item in model.CountryList)
                             {
                                 if (item.country_id == tokendata.country_id)
@@ -186,47 +184,46 @@ namespace DrasaVel.Views.en
                     }
                     else
                     {
-                        order_details order_details_list = new order_details();
-                        orders orderdlist = new orders();
+                        orders orderrecord = new orders();
 
-                        // orderdlist is the same object as viewmodel.shoppingcartitems, not a
+                        // orderrecord is the same object as viewmodel.shoppingcartitems, not a
                         // copy, so every assignment below also changes the cart held by the view
                         // model.
-                        orderdlist = viewmodel.shoppingcartitems;
-                        orderdlist.order_id = viewmodel.shoppingcartitems.order_id;
-                        orderdlist.order_sid = viewmodel.shoppingcartitems.order_sid;
+                        orderrecord = viewmodel.shoppingcartitems;
+                        orderrecord.order_id = viewmodel.shoppingcartitems.order_id;
+                        orderrecord.order_sid = viewmodel.shoppingcartitems.order_sid;
                         // order_sid ends up as the last detail's order_sid. If the list is empty,
                         // it keeps the cart's own value.
                         foreach (var item in viewmodel.shoppingcartitems.OrderDetailsList)
                         {
-                            orderdlist.order_sid = item.order_sid;
+                            orderrecord.order_sid = item.order_sid;
                         }
-                        orderdlist.shipping_name = this.txtFullName.Text;
+                        orderrecord.shipping_name = this.txtFullName.Text;
                         // calculationlistforguest is set to null by countrychanged, so changing
                         // the country drops guest_user_id here.
                         if (viewmodel.calculationlistforguest != null)
                         {
-                            orderdlist.guest_user_id = viewmodel.calculationlistforguest.guest_user_id;
+                            orderrecord.guest_user_id = viewmodel.calculationlistforguest.guest_user_id;
                         }
-                        orderdlist.phone_number = this.txtPhone.Text;
-                        orderdlist.email = this.txtEmail.Text;
-                        orderdlist.shipping_city = this.txtCity.Text;
-                        orderdlist.shipping_address = this.txtAddress.Text;
+                        orderrecord.phone_number = this.txtPhone.Text;
+                        orderrecord.email = this.txtEmail.Text;
+                        orderrecord.shipping_city = this.txtCity.Text;
+                        orderrecord.shipping_address = this.txtAddress.Text;
 
                         Countries country = picker.SelectedItem as Countries;
                         if (country != null)
                         {
                             int country_id = country.country_id;
-                            orderdlist.shipping_country = country.country_en;
-                            orderdlist.country_id = country_id;
+                            orderrecord.shipping_country = country.country_en;
+                            orderrecord.country_id = country_id;
                         }
 
                         // The country from calculationlistforguest is used only when the picker
                         // has no Countries selection.
                         if (viewmodel.calculationlistforguest != null && country == null)
                         {
-                            orderdlist.shipping_country = viewmodel.calculationlistforguest.shipping_country;
-                            orderdlist.country_id = viewmodel.calculationlistforguest.country_id;
+                            orderrecord.shipping_country = viewmodel.calculationlistforguest.shipping_country;
+                            orderrecord.country_id = viewmodel.calculationlistforguest.country_id;
                         }
 
                         //Save sql lite tokent
@@ -245,13 +242,13 @@ namespace DrasaVel.Views.en
                             tokendata.personal_email = this.txtEmail.Text;
                             // The id is taken from the order rather than the picker, so a fallback
                             // country from calculationlistforguest is saved too.
-                            tokendata.country_id = orderdlist.country_id;
+                            tokendata.country_id = orderrecord.country_id;
                             dbcon.updatepersonaldetails(tokendata);
                         }
 
                         // The push is not awaited, so save returns before the payment page is
                         // shown.
-                        Navigation.PushAsync(new paymentmethodforguest(orderdlist));
+                        Navigation.PushAsync(new paymentmethodforguest(orderrecord));
                     }
                 }
             }
