@@ -126,7 +126,6 @@ namespace DrasaVel.Views.en
                     // Only an item whose text is exactly "Credit Card" matches the check below.
                     // payment_method is set to 6 in either case.
                     string value = Convert.ToString(e.Item);
-                    DrasaVel.Models.ecommerce.order_details orderdetail = new DrasaVel.Models.ecommerce.order_details();
                     DrasaVel.Models.ecommerce.orders order = new DrasaVel.Models.ecommerce.orders();
                     order.order_id = model.order_id;
                     order.order_sid = model.order_sid;
@@ -307,7 +306,6 @@ namespace DrasaVel.Views.en
                     }
                     else
                     {
-                        DrasaVel.Models.ecommerce.order_details orderdetail = new DrasaVel.Models.ecommerce.order_details();
                         DrasaVel.Models.ecommerce.orders order = new DrasaVel.Models.ecommerce.orders();
                         order.order_id = model.order_id;
                         order.order_sid = model.order_sid;

@@ -145,7 +145,6 @@ namespace DrasaVel.Views.en
 					else
 					{
 
-						order_details orderitem = new order_details();
 						orders orderrecord = new orders();
 						// This aliases the cart's order object rather than copying it, so every
 						// field set below changes the view model's shoppingcartitems.
