@@ -101,14 +101,14 @@ namespace DrasaVel.Views.en
                     itemmodel.is_reg = 0;
 
                     dbconnection connection = new dbconnection();
-                    settings Token = new settings();
+                    settings token = new settings();
                     // Only when a stored token row exists is the item tied to the saved user, and
                     // marked registered if a user name or password is present.
-                    if (Token != null && connection.GetCount() > 0)
+                    if (token != null && connection.GetCount() > 0)
                     {
-                        Token = connection.GetToken();
-                        itemmodel.user = Token.userid;
-                        if (Token.userName != null || Token.password != null)
+                        token = connection.GetToken();
+                        itemmodel.user = token.userid;
+                        if (token.userName != null || token.password != null)
                         {
                             itemmodel.is_reg = 1;
                         }
@@ -120,10 +120,8 @@ namespace DrasaVel.Views.en
                             // session, so the stored session follows the user's latest one.
                             if (latestsessionid != "")
                             {
-                                Guid Sid = new Guid();
-                                Sid = new Guid(latestsessionid);
-                                Token.session_sid = Sid;
-                                connection.updatesession(Token);
+                                token.session_sid = new Guid(latestsessionid);
+                                connection.updatesession(token);
                             }
                         }
                     }
@@ -151,9 +149,7 @@ namespace DrasaVel.Views.en
                         orders orders = await rest.Addtocart(itemmodel);
                         itemmodel.session_id = orders.session_id;
                         itemmodel.user = orders.user;
-                        orders myorders = orders;
                         model.shoppingcartitems = orders;
-                        model.shoppingcartitems = myorders;
                         await Navigation.PushAsync(new TabPages.OrderSummaryPage());
                     }
                 }
