@@ -67,10 +67,10 @@ namespace DrasaVel.Views.en
                 }
                 this.vmodel = new paymentstatusviewmodel();
 
-                restservice r = new restservice();
+                restservice service = new restservice();
                 // The call is synchronous, so the UI thread waits for the gateway reply before any
                 // panel is shown.
-                status = r.GetPaymentStatus(model.order_sid);
+                status = service.GetPaymentStatus(model.order_sid);
                 model.paymentgateway_status = status;
 
                 // All five panels carry the order number, so whichever panel is shown displays it.

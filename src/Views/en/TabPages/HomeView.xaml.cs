@@ -41,20 +41,17 @@ namespace DrasaVel.Views.en.TabPages
                     BindingContext = new HomeTabViewModel();
                     
                 dbconnection db = new dbconnection();
-                    settings s = new settings();
+                    settings settings = new settings();
                     // db was just created with new, so this check always passes and the else
                     // branch that shows logout never runs.
                     if(db!=null)
                     {
-                        s = db.GetLatest();
-                        if (s != null)
+                        settings = db.GetLatest();
+                        if (settings != null)
                         {
-                            bool rem = s.remember;
-                            string name = s.userName;
-                            string pass = s.password;
                             // A stored token, not the remember flag, decides the state: null or
                             // empty shows login, anything else shows logout.
-                            if (s.access_token == null || s.access_token == "")
+                            if (settings.access_token == null || settings.access_token == "")
                             {
                                 logoutshow.IsVisible = false;
                                 loginshow.IsVisible = true;
