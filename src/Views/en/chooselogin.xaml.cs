@@ -532,7 +532,7 @@ namespace DrasaVel.Views.en
                     return;
                 }
                 DrasaVel.Models.restservice restservice = new DrasaVel.Models.restservice();
-                var retriveLogin = await Task.Run(() => restservice.Login(username, password, signin));
+                var loggedIn = await Task.Run(() => restservice.Login(username, password, signin));
                 // The continuation may run off the UI thread, so the loader and button are
                 // restored through BeginInvokeOnMainThread. The navigation or popup below can run
                 // before that happens.
@@ -545,7 +545,7 @@ namespace DrasaVel.Views.en
 
                 // Only a true result opens the registered user's page. Anything else shows the
                 // popup.
-                if (retriveLogin == true)
+                if (loggedIn == true)
                 {
                   await Navigation.PushAsync(new registereduserspersonalinfo());
                 }

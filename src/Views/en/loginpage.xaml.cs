@@ -99,15 +99,15 @@ namespace DrasaVel.Views.en
 
 
                     ShowLoader();
-                    string us = entry_username.Text;
-                    string ps = entry_password.Text;
+                    string username = entry_username.Text;
+                    string password = entry_password.Text;
                     bool status = true;
 
                     Btn_signin.IsEnabled = false;
 
                     // Null and empty values are rejected, while whitespace-only input passes on to
                     // the server.
-                    if (us == "" || us == null || ps == "" || ps == null)
+                    if (username == "" || username == null || password == "" || password == null)
                     {
 
                         // The loader stays up for 2 seconds before the message appears. The button
@@ -127,7 +127,7 @@ namespace DrasaVel.Views.en
                     var server = new restservice();
                     // Login is synchronous, so it runs on a worker thread and the UI thread stays
                     // free while the loader is shown.
-                    bool temp = await Task.Run(() => server.Login(us, ps, status));
+                    bool loggedIn = await Task.Run(() => server.Login(username, password, status));
                     // The continuation runs off the UI thread, so hiding the loader and enabling
                     // the button are marshalled back with BeginInvokeOnMainThread. The delay is
                     // awaited, so navigation or the error pop-up follows it.
@@ -141,7 +141,7 @@ namespace DrasaVel.Views.en
                         });
                     });
 
-                    if (temp == true)
+                    if (loggedIn == true)
                     {
                         await this.Navigation.PushAsync(new workspace());
                     }
