@@ -75,12 +75,9 @@ namespace DrasaVel.Views.en
                                     DateTime defaultdate = DateTime.Parse(model.newsdetails.FieldList[i].default_value, System.Globalization.CultureInfo.InvariantCulture);
                                         // Example: a value of 2021-03-05 gives "05/03/2021".
                                         model.newsdetails.defaultdatefullstring = defaultdate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
-                                        string date = Convert.ToString(defaultdate.Day);
-                                        model.newsdetails.defaultdate = date;
-                                        string month = Convert.ToString(defaultdate.Month);
-                                        model.newsdetails.defaultmonth = month;
-                                        string year = Convert.ToString(defaultdate.Year);
-                                        model.newsdetails.defaultyear = year;
+                                        model.newsdetails.defaultdate = Convert.ToString(defaultdate.Day);
+                                        model.newsdetails.defaultmonth = Convert.ToString(defaultdate.Month);
+                                        model.newsdetails.defaultyear = Convert.ToString(defaultdate.Year);
 
                                     
                                 }

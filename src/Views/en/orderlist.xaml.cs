@@ -105,10 +105,9 @@ namespace DrasaVel.Views.en
                 else
                 {
                     var tappedItemData = e.ItemData as orders;
-                    var i = tappedItemData.order_sid;
 
                     // Details are opened by order_sid, not by the order_id shown in the row.
-                    Navigation.PushAsync(new orderdetails(i));
+                    Navigation.PushAsync(new orderdetails(tappedItemData.order_sid));
 
                 }
             }
