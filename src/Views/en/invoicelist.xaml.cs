@@ -59,19 +59,19 @@ namespace DrasaVel.Views.en
                 // other than 1 counts as unpaid.
                 if (model.InvoiceList != null)
                 {
-                    foreach (invoices order in model.InvoiceList)
+                    foreach (invoices invoice in model.InvoiceList)
                     {
-                        if (order.is_paid == 1)
+                        if (invoice.is_paid == 1)
                         {
-                            order.paid_status_text = "Paid";
-                            order.paidflag = true;
-                            order.unpaidflag = false;
+                            invoice.paid_status_text = "Paid";
+                            invoice.paidflag = true;
+                            invoice.unpaidflag = false;
                         }
                         else
                         {
-                            order.paid_status_text = "Not Paid";
-                            order.paidflag = false;
-                            order.unpaidflag = true;
+                            invoice.paid_status_text = "Not Paid";
+                            invoice.paidflag = false;
+                            invoice.unpaidflag = true;
                         }
                     }
                 }

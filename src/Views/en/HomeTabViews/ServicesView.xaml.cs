@@ -29,18 +29,18 @@ namespace DrasaVel.Views.en.HomeTabViews
                 // count sent under this message name.
                 MessagingCenter.Subscribe<String>(this, "UpdateServicesListHeight", (sender) =>
                 {
-                    int height = Convert.ToInt32(sender);
-                    if (height % 2 == 0)
+                    int count = Convert.ToInt32(sender);
+                    if (count % 2 == 0)
                     {
                         // The message carries the item count; two items fit per row at 285 per row
                         // (the 280 ItemSize plus room), so 6 items gives 3 * 285 = 855.
-                        serviceList.HeightRequest = (height / 2) * 285;
+                        serviceList.HeightRequest = (count / 2) * 285;
                     }
                     else
                     {
                         // An odd count needs one extra row for its last item: 5 items gives (2 +
                         // 1) * 285 = 855.
-                        serviceList.HeightRequest = (height / 2 + 1) * 285;
+                        serviceList.HeightRequest = (count / 2 + 1) * 285;
                     }
                 });
 
