@@ -57,16 +57,15 @@ namespace DrasaVel.Views.en
                 // in the object that edit validates and sends.
                 vmmodel.guestdetails = model;
 
-                int index = vmmodel.guestdetails.country_id;
-                Countries countryid = new Countries();
+                int countryId = vmmodel.guestdetails.country_id;
                 // If several countries share the id, the last match wins; if none match, index
                 // keeps its previous value and nothing is preselected.
                 foreach (var item in vmmodel.CountryList)
                 {
-                    if (item.country_id == index)
+                    if (item.country_id == countryId)
                     {
-                        int stateid = vmmodel.CountryList.IndexOf(item);
-                        vmmodel.guestdetails.index = stateid;
+                        int index = vmmodel.CountryList.IndexOf(item);
+                        vmmodel.guestdetails.index = index;
                     }
                 }
 
@@ -100,11 +99,10 @@ namespace DrasaVel.Views.en
                 
                 // A picked country overwrites the order's country_id before validation; with no
                 // selection the saved id stays unchanged.
-                Countries item = picker.SelectedItem as Countries;
-                if (item != null)
+                Countries country = picker.SelectedItem as Countries;
+                if (country != null)
                 {
-                    int country=item.country_id;
-                    model.country_id = country;
+                    model.country_id = country.country_id;
                 }
 				
                 // Fields are checked in on-screen order and only the first empty one is reported;
