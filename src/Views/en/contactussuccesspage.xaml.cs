@@ -47,7 +47,7 @@ namespace DrasaVel.Views.en
         {
             try
             {
-                if((int)App.AppCurrentLanguage == 0)
+                if(App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                 {
                     Navigation.PushAsync(new HomeView());
                 }else

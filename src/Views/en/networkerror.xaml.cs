@@ -37,7 +37,7 @@ namespace DrasaVel.Views.en
                 {
                     // Only English gets its own page here; every other language code opens the
                     // Arabic home page.
-                    if ((int)App.AppCurrentLanguage == 0)
+                    if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                     {
                          // PushAsync needs a NavigationPage host and is not awaited, so errors
                          // after the first await never reach this catch.
