@@ -70,7 +70,7 @@ namespace DrasaVel.Views.en
 				{
 					int emailvalidation = 0;
 					string emailsearch = "";
-					checkoutforregisteredusersviewmodel checkoutforregisteredusersList = this.BindingContext as checkoutforregisteredusersviewmodel;
+					checkoutforregisteredusersviewmodel viewmodel = this.BindingContext as checkoutforregisteredusersviewmodel;
 					Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
 					emailsearch = txtEmail.Text;
 					// A null e-mail skips the regex, leaving emailvalidation at 0; the
@@ -148,13 +148,13 @@ namespace DrasaVel.Views.en
 						orders orderrecord = new orders();
 						// This aliases the cart's order object rather than copying it, so every
 						// field set below changes the view model's shoppingcartitems.
-						orderrecord = checkoutforregisteredusersList.shoppingcartitems;
+						orderrecord = viewmodel.shoppingcartitems;
 
-						orderrecord.order_id = checkoutforregisteredusersList.shoppingcartitems.order_id;
-						orderrecord.order_sid = checkoutforregisteredusersList.shoppingcartitems.order_sid;
+						orderrecord.order_id = viewmodel.shoppingcartitems.order_id;
+						orderrecord.order_sid = viewmodel.shoppingcartitems.order_sid;
 						// Each pass overwrites order_sid, so the last detail line's value wins;
 						// with an empty list the value from the cart is kept.
-						foreach (order_details o in  checkoutforregisteredusersList.shoppingcartitems.OrderDetailsList)
+						foreach (order_details o in  viewmodel.shoppingcartitems.OrderDetailsList)
 						{
 							orderrecord.order_sid = o.order_sid;
 						}
@@ -180,14 +180,14 @@ namespace DrasaVel.Views.en
 							orderrecord.shipping_country = selectedCountry.country_en;
 							orderrecord.country_id = selectedCountry.country_id;
 						}
-						if (checkoutforregisteredusersList.calculationlistforloggeduser != null)
+						if (viewmodel.calculationlistforloggeduser != null)
 						{
 							// The cached calculation only supplies the country when the picker has
 							// no selection; countrychanged sets it to null on every pick.
 							if (selectedCountry == null)
 							{
-								orderrecord.shipping_country = checkoutforregisteredusersList.calculationlistforloggeduser.shipping_country;
-								orderrecord.country_id = checkoutforregisteredusersList.calculationlistforloggeduser.country_id;
+								orderrecord.shipping_country = viewmodel.calculationlistforloggeduser.shipping_country;
+								orderrecord.country_id = viewmodel.calculationlistforloggeduser.country_id;
 							}
 						}
 						// The payment page gets no arguments and reads the shipping details back
@@ -215,16 +215,16 @@ namespace DrasaVel.Views.en
 				else
 				{
 					Countries selectedCountry = pickercountry.SelectedItem as Countries;
-					checkoutforregisteredusersviewmodel checkoutforregisteredusersList = this.BindingContext as checkoutforregisteredusersviewmodel;
-					if (checkoutforregisteredusersList.calculationlistforloggeduser != null)
+					checkoutforregisteredusersviewmodel viewmodel = this.BindingContext as checkoutforregisteredusersviewmodel;
+					if (viewmodel.calculationlistforloggeduser != null)
 					{
 						// A new country makes any earlier calculation stale, so it is dropped
 						// before the payment methods are rebuilt.
-						checkoutforregisteredusersList.calculationlistforloggeduser = null;
+						viewmodel.calculationlistforloggeduser = null;
 					}
-					if (checkoutforregisteredusersList.paymentmethodsList != null)
+					if (viewmodel.paymentmethodsList != null)
 					{
-						checkoutforregisteredusersList.paymentmethodsList.Clear();
+						viewmodel.paymentmethodsList.Clear();
 					}
 					if (selectedCountry != null)
 					{
@@ -235,7 +235,7 @@ namespace DrasaVel.Views.en
 						{
 							orders paymentMethod = new orders();
 							paymentMethod.payment_method_text = name[i];
-							checkoutforregisteredusersList.paymentmethodsList.Add(paymentMethod);
+							viewmodel.paymentmethodsList.Add(paymentMethod);
 						}
 
 					}
