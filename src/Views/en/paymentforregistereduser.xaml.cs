@@ -90,7 +90,7 @@ namespace DrasaVel.Views.en
                     if (vrmodel.shoppingcartitems != null && vrmodel.shoppingcartitems.is_confirmed == 1)
                     {
                         confirmtext.Text = "You cannot update or delete a confirmed order. Please complete the payment process as selected";
-                        frame1.BorderColor = Color.Red;
+                        shippingFrame.BorderColor = Color.Red;
                     }
                     // The continuation runs on a thread-pool thread, so hiding the loader has to
                     // be marshalled back to the UI thread.

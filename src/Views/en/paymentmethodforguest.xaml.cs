@@ -65,7 +65,7 @@ namespace DrasaVel.Views.en
 				if (vmguestmodel.shoppingcartitems != null && vmguestmodel.shoppingcartitems.is_confirmed == 1)
 				{
 					confirmtext.Text = "You cannot update or delete a confirmed order. Please complete the payment process as selected";
-					frame1.BorderColor = Color.Red;
+					shippingFrame.BorderColor = Color.Red;
 				}
 				// The loader is hidden on the main thread after a 250 ms pause. This runs before
 				// the binding context is set, so the spinner can close before the page is bound.
