@@ -31,8 +31,7 @@ namespace DrasaVel.Views.en
 
                 // VersionTracking reports the installed build's version string, so the label
                 // changes only when the app is updated.
-                string versionNumber = VersionTracking.CurrentVersion;
-                version.Text = versionNumber;
+                version.Text = VersionTracking.CurrentVersion;
 
                 DateTime time = DateTime.Now;
                 // Local device year, e.g. 2025 gives "All Rights Reserved @2025".
