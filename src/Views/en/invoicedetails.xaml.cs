@@ -60,7 +60,7 @@ namespace DrasaVel.Views.en
                 paidImage.IsVisible = !string.IsNullOrEmpty(model.invoicedetails.payment_date);
                 // Each row is given 100 units of height, plus 1, so the list shows every row
                 // without scrolling; for example, 3 orders give a height of 301.
-                orderList.HeightRequest = (Convert.ToInt32(model.invoicedetails.Orderlist.Count) * 100) + 1;
+                orderList.HeightRequest = (model.invoicedetails.Orderlist.Count * 100) + 1;
             }
             catch (Exception err)
             {
@@ -269,7 +269,7 @@ namespace DrasaVel.Views.en
                 ItemSize = 90
             };
             orderList.SetBinding(SfListView.ItemsSourceProperty, "invoicedetails.Orderlist");
-            orderList.ItemTemplate = new DataTemplate(new az().LoadDataTemplate);
+            orderList.ItemTemplate = new DataTemplate(new InvoiceItemTemplate().LoadDataTemplate);
             AddToGrid(serviceGrid, orderList, 2, 0);
 
             AddToGrid(serviceGrid, CreateSeparator(LayoutOptions.FillAndExpand), 3, 0);
@@ -385,7 +385,7 @@ namespace DrasaVel.Views.en
                 FormattedText = CreateCaptionedText(caption, bindingPath)
             };
         }
-		private sealed partial class az
+		private sealed partial class InvoiceItemTemplate
 		{
 			/// <summary>
 			/// Builds one invoice line: a three-row grid whose labels bind against the line's

@@ -90,7 +90,7 @@ namespace DrasaVel.Views.en
                     if (vrmodel.shoppingcartitems != null && vrmodel.shoppingcartitems.is_confirmed == 1)
                     {
                         confirmtext.Text = "You cannot update or delete a confirmed order. Please complete the payment process as selected";
-                        frame1.BorderColor = Color.Red;
+                        shippingFrame.BorderColor = Color.Red;
                     }
                     // The continuation runs on a thread-pool thread, so hiding the loader has to
                     // be marshalled back to the UI thread.
@@ -104,7 +104,7 @@ namespace DrasaVel.Views.en
                     this.BindingContext = vrmodel;
                     // Each order line gets 100 units of height plus 1. For example, 3 lines gives
                     // 301. This throws if the cart or its detail list is null.
-                    orderdetailList.HeightRequest = (Convert.ToInt32(vrmodel.shoppingcartitems.OrderDetailsList.Count) * 100) + 1;
+                    orderdetailList.HeightRequest = (vrmodel.shoppingcartitems.OrderDetailsList.Count * 100) + 1;
                 }
             }
             catch (Exception ex)
@@ -126,7 +126,6 @@ namespace DrasaVel.Views.en
                     // Only an item whose text is exactly "Credit Card" matches the check below.
                     // payment_method is set to 6 in either case.
                     string value = Convert.ToString(e.Item);
-                    DrasaVel.Models.ecommerce.order_details orderdetail = new DrasaVel.Models.ecommerce.order_details();
                     DrasaVel.Models.ecommerce.orders order = new DrasaVel.Models.ecommerce.orders();
                     order.order_id = model.order_id;
                     order.order_sid = model.order_sid;
@@ -307,7 +306,6 @@ namespace DrasaVel.Views.en
                     }
                     else
                     {
-                        DrasaVel.Models.ecommerce.order_details orderdetail = new DrasaVel.Models.ecommerce.order_details();
                         DrasaVel.Models.ecommerce.orders order = new DrasaVel.Models.ecommerce.orders();
                         order.order_id = model.order_id;
                         order.order_sid = model.order_sid;
