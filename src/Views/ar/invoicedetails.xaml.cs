@@ -25,7 +25,7 @@ namespace DrasaVel.Views.ar
             try
             {
                 this.InitializeComponent();
-                orderList.ItemTemplate = new DataTemplate(new fp().LoadDataTemplate);
+                orderList.ItemTemplate = new DataTemplate(new InvoiceItemTemplate().LoadDataTemplate);
                 this.invoiceid = id;
 
             }
@@ -123,7 +123,7 @@ namespace DrasaVel.Views.ar
                 DisplayAlert("Error", ex.Message, "Ok");
             }
         }
-        private sealed partial class fp {
+        private sealed partial class InvoiceItemTemplate {
             internal object[] parentValues = new object[0];
             /// <summary>
             /// Builds one invoice line as a three-row grid: service name, service code, then cost

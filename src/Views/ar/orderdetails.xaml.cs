@@ -31,7 +31,7 @@ namespace DrasaVel.Views.ar
             try
             {
                 InitializeComponent();
-                orderList.ItemTemplate = new DataTemplate(new gd().LoadDataTemplate);
+                orderList.ItemTemplate = new DataTemplate(new OrderItemTemplate().LoadDataTemplate);
                 ordersid = sid;
                 // All three status icons start hidden until OnAppearing sets them from the loaded
                 // order.
@@ -127,7 +127,7 @@ namespace DrasaVel.Views.ar
             InitializeComponent();
         }
 
-        private sealed partial class gd
+        private sealed partial class OrderItemTemplate
         {
             internal object[] parentValues;
             internal object LoadDataTemplate()

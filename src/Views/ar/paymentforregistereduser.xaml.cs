@@ -36,7 +36,7 @@ namespace DrasaVel.Views.ar
             try
             {
                 InitializeComponent();
-                orderdetailList.ItemTemplate = new DataTemplate(new gt().LoadDataTemplate);
+                orderdetailList.ItemTemplate = new DataTemplate(new PaymentItemTemplate().LoadDataTemplate);
                 // The popup and the inactive pay button begin hidden. The active pay button stays
                 // visible until an order is submitted.
                 popup.IsVisible = false;
@@ -504,7 +504,7 @@ namespace DrasaVel.Views.ar
                 throw ex;
             }
         }
-        private sealed partial class gt
+        private sealed partial class PaymentItemTemplate
         {
             internal object[] parentValues;
             /// <summary>
