@@ -32,24 +32,22 @@ namespace DrasaVel.Views.ar
             else
             {
                 model = new ViewModel.parentviewmodel();
-                string version = Xamarin.Essentials.VersionTracking.CurrentVersion;
-                this.version.Text = version;
-                DateTime dt = DateTime.Now;
-                date.Text = Convert.ToString(dt.Year);
+                version.Text = Xamarin.Essentials.VersionTracking.CurrentVersion;
+                date.Text = Convert.ToString(DateTime.Now.Year);
                 BindingContext = model;
             }
         }
         [Obsolete]
-        public void GoToWeb1(object sender, EventArgs e)
+        public void GoToWeb(object sender, EventArgs e)
         {
             try
             {
                 Device.OpenUri(new Uri("http://www.legaladvice.example/"));
             }
-            catch (Exception x)
+            catch (Exception ex)
             {
                 // Not awaited; the alert is shown without blocking the tap handler.
-                DisplayAlert("Error", x.Message, "Ok");
+                DisplayAlert("Error", ex.Message, "Ok");
             }
         }
         [Obsolete]
@@ -59,9 +57,9 @@ namespace DrasaVel.Views.ar
             {
                 Device.OpenUri(new Uri("http://www.examplestudio.example/"));
             }
-            catch (Exception x)
+            catch (Exception ex)
             {
-                DisplayAlert("Error", x.Message, "Ok");
+                DisplayAlert("Error", ex.Message, "Ok");
             }
         }
 
