@@ -108,9 +108,9 @@ namespace DrasaVel.Views.ar
             {
                 UserDialogs.Instance.HideLoading();
             }
-            catch (Exception ax)
+            catch (Exception ex)
             {
-                DisplayAlert("Error", ax.Message, "Ok");
+                DisplayAlert("Error", ex.Message, "Ok");
             }
         }
 

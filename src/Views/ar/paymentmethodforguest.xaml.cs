@@ -202,9 +202,9 @@ namespace DrasaVel.Views.ar
                 order.country_id = vmguestmodel.calculationlistforguest.country_id;
                 Navigation.PushAsync(new Views.ar.editguestuser(order));
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                DisplayAlert("Error", e1.Message, "Ok");
+                DisplayAlert("Error", ex.Message, "Ok");
             }
         }
 
