@@ -141,14 +141,14 @@ namespace DrasaVel.Views.ar
 
 
 
-                DrasaVel.Data.dbconnection d = new DrasaVel.Data.dbconnection();
-                DrasaVel.Models.ecommerce.settings st = new DrasaVel.Models.ecommerce.settings();
-                st = d.GetToken();
+                DrasaVel.Data.dbconnection db = new DrasaVel.Data.dbconnection();
+                DrasaVel.Models.ecommerce.settings token = new DrasaVel.Models.ecommerce.settings();
+                token = db.GetToken();
                 // When a stored token exists, its user id is attached to the order, and the guest
                 // details stay as they are.
-                if (st != null)
+                if (token != null)
                 {
-                    model.user = st.userid;
+                    model.user = token.userid;
                 }
                 orders orderresult = new orders();
                 orderresult = await vmguestmodel.placeyourorder(model);
@@ -230,30 +230,30 @@ namespace DrasaVel.Views.ar
 
                         // Only the identity, contact and shipping fields are copied into a fresh order
                         // for the calculation request.
-                        orders VariableName = new orders();
+                        orders order = new orders();
                     
-                        VariableName.order_id = vmguestmodel.calculationlistforguest.order_id;
-                        VariableName.order_sid = vmguestmodel.calculationlistforguest.order_sid;
-                        VariableName.shipping_name = vmguestmodel.calculationlistforguest.shipping_name;
+                        order.order_id = vmguestmodel.calculationlistforguest.order_id;
+                        order.order_sid = vmguestmodel.calculationlistforguest.order_sid;
+                        order.shipping_name = vmguestmodel.calculationlistforguest.shipping_name;
 
-                        VariableName.guest_user_id = vmguestmodel.calculationlistforguest.guest_user_id;
-                        VariableName.phone_number = vmguestmodel.calculationlistforguest.phone_number;
-                        VariableName.email = vmguestmodel.calculationlistforguest.email;
-                        VariableName.shipping_city = vmguestmodel.calculationlistforguest.shipping_city;
-                        VariableName.shipping_address = vmguestmodel.calculationlistforguest.shipping_address;
+                        order.guest_user_id = vmguestmodel.calculationlistforguest.guest_user_id;
+                        order.phone_number = vmguestmodel.calculationlistforguest.phone_number;
+                        order.email = vmguestmodel.calculationlistforguest.email;
+                        order.shipping_city = vmguestmodel.calculationlistforguest.shipping_city;
+                        order.shipping_address = vmguestmodel.calculationlistforguest.shipping_address;
                         // Card payment is the only option offered, and it is sent as method 6 so the
                         // totals are calculated for that method.
-                        VariableName.payment_method = 6;
+                        order.payment_method = 6;
                         paymentmethod = 6;
-                        VariableName.shipping_country = vmguestmodel.calculationlistforguest.shipping_country;
-                        VariableName.country_id = vmguestmodel.calculationlistforguest.country_id;
+                        order.shipping_country = vmguestmodel.calculationlistforguest.shipping_country;
+                        order.country_id = vmguestmodel.calculationlistforguest.country_id;
 
-                         VariableName = await vmguestmodel.createordercalculationforguest(VariableName);
+                         order = await vmguestmodel.createordercalculationforguest(order);
                         // The calculation call returns a new object, so the chosen method (6) is
                         // applied again to the result instead of relying on what the server sent back.
-                        VariableName.payment_method = paymentmethod;
+                        order.payment_method = paymentmethod;
                         // placeorder submits the recalculated order with its payment method.
-                        model = VariableName;
+                        model = order;
                         // The labels read from the view model's calculationlistforguest, not from the
                         // returned object, so they show whatever that call left in the view model.
                         this.txtgrandtotal.Text = vmguestmodel.calculationlistforguest.grand_total.ToString();
