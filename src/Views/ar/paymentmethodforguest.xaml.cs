@@ -382,7 +382,7 @@ namespace DrasaVel.Views.ar
                     // column 2 stack beside it. The 20-unit column 1 stays empty as a gap.
                     Grid.SetRowSpan(img, 3);
                     Grid.SetColumn(img, 0);
-                    var from = new Label
+                    var nameLabel = new Label
                     {
                         HorizontalOptions = LayoutOptions.Start,
                         VerticalOptions = LayoutOptions.Center,
@@ -395,10 +395,10 @@ namespace DrasaVel.Views.ar
                     };
                     // The name comes from the nested itemmodel, while the code and price below
                     // bind to fields on the item itself.
-                    from.SetBinding(Label.TextProperty, "itemmodel.product_name_ar");
-                    grid.Children.Add(from, 2, 0);
+                    nameLabel.SetBinding(Label.TextProperty, "itemmodel.product_name_ar");
+                    grid.Children.Add(nameLabel, 2, 0);
 
-                    var skucode = new Label
+                    var codeLabel = new Label
                     {
                         HorizontalOptions = LayoutOptions.Start,
                         VerticalOptions = LayoutOptions.Center,
@@ -417,10 +417,10 @@ namespace DrasaVel.Views.ar
                         }
                     };
 
-                    grid.Children.Add(skucode, 2, 1);
+                    grid.Children.Add(codeLabel, 2, 1);
 
 
-                    var model = new Label
+                    var priceLabel = new Label
                     {
                         HorizontalOptions = LayoutOptions.Start,
                         VerticalOptions = LayoutOptions.Center,
@@ -439,7 +439,7 @@ namespace DrasaVel.Views.ar
                             }
                         }
                     };
-                    grid.Children.Add(model, 2, 2);
+                    grid.Children.Add(priceLabel, 2, 2);
                     return new ViewCell { View = grid };
                 });
             }
