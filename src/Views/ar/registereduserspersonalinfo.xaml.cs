@@ -269,14 +269,14 @@ namespace DrasaVel.Views.ar
                     if (selecteditem != null)
                     {
                          
-                            var arrayoflanguage1array = new[] { "Credit card" };
-                            List<string> methods = arrayoflanguage1array.ToList();
-                            var resultsingle = methods.Count();
-                            for (var i = 0; i < resultsingle; i++)
+                            var paymentmethodsarray = new[] { "Credit card" };
+                            List<string> methods = paymentmethodsarray.ToList();
+                            var methodcount = methods.Count();
+                            for (var i = 0; i < methodcount; i++)
                             {
-                                var model = new orders();
-                                model.payment_method_text = arrayoflanguage1array[i];
-                                viewmodel.paymentmethodsList.Add(model);
+                                var method = new orders();
+                                method.payment_method_text = paymentmethodsarray[i];
+                                viewmodel.paymentmethodsList.Add(method);
                             }
                       
                     }
