@@ -89,8 +89,7 @@ namespace DrasaVel.Views.ar
                 var item = picker.SelectedItem as Countries;
                 if (item != null)
                 {
-                    var id = item.country_id;
-                    model.country_id = id;
+                    model.country_id = item.country_id;
                 }
                 // Checks run in this order and the first failure shows its message and stops. Only
                 // null or empty fails, so whitespace passes.

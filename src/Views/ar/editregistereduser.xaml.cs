@@ -26,8 +26,7 @@ namespace DrasaVel.Views.ar
 			{
 					if (Country.country_id == countryid)
 					{
-						var ind = vmmodel.CountryList.IndexOf(Country);
-						vmmodel.registereddetails.index = ind;
+						vmmodel.registereddetails.index = vmmodel.CountryList.IndexOf(Country);
 						
 					}
 				}
@@ -77,8 +76,7 @@ namespace DrasaVel.Views.ar
 				var vm = pickercountry.SelectedItem as Models.ecommerce.Countries;
 				if (vm != null)
 				{
-					var ctyid = vm.country_id;
-					model.country_id = ctyid;
+					model.country_id = vm.country_id;
 					
 				}
 				// Checks run in form order, and the first empty field shows its warning and stops

@@ -226,9 +226,8 @@ namespace DrasaVel.Views.ar
                         Countries _country = picker.SelectedItem as Countries;
                         if (_country != null)
                         {
-                            var countryid = _country.country_id;
                             orderslist.shipping_country = _country.country_en;
-                            orderslist.country_id = countryid;
+                            orderslist.country_id = _country.country_id;
                         }
                         // This fallback applies only when no country item is selected. It then
                         // reuses the country from the earlier guest calculation.
@@ -288,8 +287,7 @@ namespace DrasaVel.Views.ar
                     Countries _country = picker.SelectedItem as Countries;
                     if (_country != null)
                     {
-                        var countryid = _country.country_id;
-                        settings.country_id = countryid;
+                        settings.country_id = _country.country_id;
                     }
                     db.updatepersonaldetails(settings);
                 }

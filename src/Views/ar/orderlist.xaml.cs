@@ -128,9 +128,7 @@ namespace DrasaVel.Views.ar
                 var item = e.ItemData as DrasaVel.Models.ecommerce.orders;
 
                 // The details page is opened with order_sid, not the order_id shown in the row.
-                var orderid = item.order_sid;
-
-                Navigation.PushAsync(new orderdetails(orderid));
+                Navigation.PushAsync(new orderdetails(item.order_sid));
             }
             catch (Exception ex)
             {

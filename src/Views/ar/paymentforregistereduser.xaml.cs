@@ -97,8 +97,7 @@ namespace DrasaVel.Views.ar
                 // Every appearance starts with the checkbox cleared, so totals are recalculated
                 // and the box is ticked again before an order can be placed.
                 checkBox.IsChecked = false;
-                List<string> s = new List<string>(payments);
-                paymentmethodsList = s;
+                paymentmethodsList = new List<string>(payments);
 
                 // A confirmed order (is_confirmed == 1) only gets a notice and a red frame. The
                 // page still lets payment proceed.

@@ -68,8 +68,7 @@ namespace DrasaVel.Views.ar
                 // The box is cleared every time the page appears, so the guest must tick it again.
                 // That runs the recalculation before an order can be placed.
                 this.checkBox.IsChecked = false;
-                List<string> items = new List<string>(paymentmethodsarray);
-                paymentmethodsList = items;
+                paymentmethodsList = new List<string>(paymentmethodsarray);
                 if (vmguestmodel.shoppingcartitems!=null)
                 {
                     if (vmguestmodel.shoppingcartitems.is_confirmed==1)

@@ -213,9 +213,8 @@ namespace DrasaVel.Views.ar
                         Countries selecteditem = pickercountry.SelectedItem as Countries;
                         if (selecteditem != null)
                         {
-                            var countrieitems = selecteditem.country_id;
                             ModelToSave.shipping_country = selecteditem.country_en;
-                            ModelToSave.country_id = countrieitems;
+                            ModelToSave.country_id = selecteditem.country_id;
                         }
                         // The stored calculation is used only when no country is picked; after
                         // countrychanged runs it is set to null, so this branch then never fires.
@@ -326,7 +325,7 @@ namespace DrasaVel.Views.ar
             {
                 // The returned dialog is not kept; HideLoader closes it through the shared
                 // UserDialogs instance.
-                var resultdialog = Acr.UserDialogs.UserDialogs.Instance.ShowLoading("تحميل البيانات", null);
+                Acr.UserDialogs.UserDialogs.Instance.ShowLoading("تحميل البيانات", null);
             }
             catch(Exception ex)
             {

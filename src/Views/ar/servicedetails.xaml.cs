@@ -130,9 +130,7 @@ namespace DrasaVel.Views.ar
                             String sid = rt.GetLatestSessionbyUserid(itemmodel.user);
                             if (sid != "")
                             {
-                                Guid gid = new Guid();
-                                gid = new Guid(sid);
-                                tk.session_sid = gid;
+                                tk.session_sid = new Guid(sid);
                                 dbcon.updatesession(tk);
                             }
                         }
