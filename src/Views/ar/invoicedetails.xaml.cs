@@ -69,7 +69,7 @@ namespace DrasaVel.Views.ar
                 paidImage.IsVisible = !string.IsNullOrEmpty(model.invoicedetails.payment_date);
                 // Each order gets 100 units of height plus 1; three orders give 301. This assumes
                 // a fixed 100-unit row, so the list itself does not scroll.
-                orderList.HeightRequest = Convert.ToInt32(model.invoicedetails.Orderlist.Count) * 100 + 1;
+                orderList.HeightRequest = model.invoicedetails.Orderlist.Count * 100 + 1;
             }
             catch (Exception ex)
             {

@@ -99,7 +99,7 @@ namespace DrasaVel.Views.ar
                     // The list gets a fixed height of 100 per item plus 1, so three items give
                     // 301. The page then lays out the whole list instead of letting it scroll on
                     // its own.
-                    orderList.HeightRequest = Convert.ToInt32(model.orderdetails.OrderDetailsList.Count) * 100 + 1;
+                    orderList.HeightRequest = model.orderdetails.OrderDetailsList.Count * 100 + 1;
                 }
             }
             catch (Exception ex)

@@ -119,7 +119,7 @@ namespace DrasaVel.Views.ar
                 // Each order line is given 100 units of height plus 1, so three lines request 301.
                 // This fixes the list's height from the item count rather than its content, so
                 // taller row templates need this factor changed too.
-                orderdetailList.HeightRequest = (Convert.ToInt32(vrmodel.shoppingcartitems.OrderDetailsList.Count) * 100) + 1;
+                orderdetailList.HeightRequest = (vrmodel.shoppingcartitems.OrderDetailsList.Count * 100) + 1;
             }
             catch (Exception ex)
             {

@@ -87,7 +87,7 @@ namespace DrasaVel.Views.ar
                 BindingContext = (vmguestmodel);
               // One row per order line at 100 units each, plus 1. For example, 3 items gives 3 *
               // 100 + 1 = 301.
-              orderdetailList.HeightRequest = ((Convert.ToInt32(vmguestmodel.shoppingcartitems.OrderDetailsList.Count)) * 100)+1;
+              orderdetailList.HeightRequest = (vmguestmodel.shoppingcartitems.OrderDetailsList.Count * 100)+1;
             }
             catch (Exception e)
             {
