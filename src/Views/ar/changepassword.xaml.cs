@@ -73,10 +73,10 @@ namespace DrasaVel.Views.ar
                 // as they are.
                 if (model.NewPassword == model.ConfirmNewPassword)
                 {
-                    restservice rs = new restservice();
+                    restservice service = new restservice();
                     // The first failure is treated as a possibly stale sign-in: the stored session
                     // is refreshed, then the same request is sent once more.
-                    if (await rs.ChangePassword(model))
+                    if (await service.ChangePassword(model))
                     {
                         await Navigation.PushAsync(new en.passwordchangemessage());
                     }
@@ -86,31 +86,31 @@ namespace DrasaVel.Views.ar
                         // message; only the refresh paths that cannot proceed go to the login
                         // page.
                         dbconnection db_connection = new dbconnection();
-                        settings s = new settings();
+                        settings stored = new settings();
                         if (db_connection != null)
                         {
-                            s = db_connection.GetLatest();
-                            bool remember = s != null && s.remember;
-                            string UserName = s?.userName;
-                            string Password = s?.password;
+                            stored = db_connection.GetLatest();
+                            bool remember = stored != null && stored.remember;
+                            string UserName = stored?.userName;
+                            string Password = stored?.password;
 
-                            if (s != null)
+                            if (stored != null)
                             {
-                                bool isgoogle = s.is_google_user;
+                                bool isgoogle = stored.is_google_user;
                                 if (isgoogle)
                                 {
-                                    user u = new user();
-                                    u.Id = s.googleuserid;
-                                    if (u.Id != null && u.Id != "")
+                                    user googleuser = new user();
+                                    googleuser.Id = stored.googleuserid;
+                                    if (googleuser.Id != null && googleuser.Id != "")
                                     {
                                         dbconnection db = new dbconnection();
                                         // A Google user has no saved password, so the access token
                                         // is renewed from the stored Google user id instead.
-                                        u = restservice.GetGoogleToken(u);
+                                        googleuser = restservice.GetGoogleToken(googleuser);
                                         if (db != null)
                                         {
-                                            db.UpdateGoogleAccessToken(u.access_token, u.userid);
-                                            if (await rs.ChangePassword(model))
+                                            db.UpdateGoogleAccessToken(googleuser.access_token, googleuser.userid);
+                                            if (await service.ChangePassword(model))
                                             {
                                                 await Navigation.PushAsync(new en.passwordchangemessage());
                                             }
@@ -126,20 +126,20 @@ namespace DrasaVel.Views.ar
                                 {
                                     // Without both a saved user name and password there is nothing
                                     // to refresh the token with, so the user has to sign in again.
-                                    if(s.userName==null || s.userName == "" || s.password == null || s.password == "")
+                                    if(stored.userName==null || stored.userName == "" || stored.password == null || stored.password == "")
                                     {
                                         await Navigation.PushAsync(new loginpage());
                                         return;
                                     }
-                                    settings t = new settings();
-                                    t = restservice.GetToken(UserName, Password);
-                                    if (t != null)
+                                    settings token = new settings();
+                                    token = restservice.GetToken(UserName, Password);
+                                    if (token != null)
                                     {
                                         // The new token keeps the saved "remember" choice so
                                         // refreshing does not change whether the sign-in persists.
-                                        t.remember = remember;
-                                        db_connection.AddorupdateToken(t);
-                                        if (await rs.ChangePassword(model))
+                                        token.remember = remember;
+                                        db_connection.AddorupdateToken(token);
+                                        if (await service.ChangePassword(model))
                                         {
                                             await Navigation.PushAsync(new en.passwordchangemessage());
                                         }

@@ -57,7 +57,7 @@ namespace DrasaVel.Views.ar
                 // The loader is hidden after a fixed 250 ms, whether or not the view model has
                 // finished loading. The continuation runs off the UI thread, so the hide is
                 // marshalled back to the main thread.
-                await Task.Delay(250).ContinueWith(t1 =>
+                await Task.Delay(250).ContinueWith(t =>
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {

@@ -107,31 +107,31 @@ namespace DrasaVel.Views.ar
                 itemmodel.session_id = Guid.NewGuid();
                 itemmodel.is_reg = 0;
                 dbconnection dbcon = new dbconnection();
-                settings tk = new settings();
-                if (tk != null)
+                settings token = new settings();
+                if (token != null)
                 {
                     if (dbcon.GetCount() > 0)
                     {
-                        tk = dbcon.GetToken();
-                        itemmodel.user = tk.userid;
+                        token = dbcon.GetToken();
+                        itemmodel.user = token.userid;
                         // The user counts as registered when either a stored username or a stored
                         // password exists.
-                        if (tk.userName != null || tk.password != null)
+                        if (token.userName != null || token.password != null)
                         {
                             itemmodel.is_reg = 1;
                         }
                         if (itemmodel.user != "")
                         {
-                            restservice rt = new restservice();
+                            restservice rest = new restservice();
                             // Replace the stored session with the server's latest one for this
                             // user. An empty result leaves the stored session alone, and text that
                             // is not in GUID format makes the Guid constructor throw, which the
                             // catch below shows as an alert.
-                            String sid = rt.GetLatestSessionbyUserid(itemmodel.user);
+                            String sid = rest.GetLatestSessionbyUserid(itemmodel.user);
                             if (sid != "")
                             {
-                                tk.session_sid = new Guid(sid);
-                                dbcon.updatesession(tk);
+                                token.session_sid = new Guid(sid);
+                                dbcon.updatesession(token);
                             }
                         }
                     }
