@@ -155,8 +155,8 @@ namespace DrasaVel.Views.ar
                     // Only the current page is bound: with e.StartIndex 20 and e.PageSize 10 this
                     // shows items 20 to 29, and a short last page yields fewer items instead of
                     // failing.
-                    var model1 = model.newslist.CategoryModel.ItemList.Skip(e.StartIndex).Take(e.PageSize);
-                    legalnewsList.ItemsSource = model1.AsEnumerable();
+                    var newsToDisplay = model.newslist.CategoryModel.ItemList.Skip(e.StartIndex).Take(e.PageSize);
+                    legalnewsList.ItemsSource = newsToDisplay.AsEnumerable();
                 }
                 
                 

@@ -74,9 +74,9 @@ namespace DrasaVel.Views.ar
                 else
                 {
                     // ItemData is the tapped card's bound item, whose id selects the details page.
-                    var temp = e.ItemData as items;
+                    var selectedItem = e.ItemData as items;
 
-                    Navigation.PushAsync(new DrasaVel.Views.ar.servicedetails(temp.id));
+                    Navigation.PushAsync(new DrasaVel.Views.ar.servicedetails(selectedItem.id));
                 }
             }
             catch (Exception ex)
