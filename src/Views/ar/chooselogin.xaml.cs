@@ -244,19 +244,19 @@ namespace DrasaVel.Views.ar
         {
             try
             {
-                string clientID1 = null;
-                string redirectUri1 = null;
+                string clientID = null;
+                string redirectUri = null;
 
                 switch (Device.RuntimePlatform)
                 {
                     case Device.iOS:
-                        clientID1 = socialmedialogin.FacebookiOSClientId;
-                        redirectUri1 = socialmedialogin.FacebookiOSRedirectUrl;
+                        clientID = socialmedialogin.FacebookiOSClientId;
+                        redirectUri = socialmedialogin.FacebookiOSRedirectUrl;
                         break;
 
                     case Device.Android:
-                        clientID1 = socialmedialogin.FacebookAndroidClientId;
-                        redirectUri1 = socialmedialogin.FacebookAndroidRedirectUrl;
+                        clientID = socialmedialogin.FacebookAndroidClientId;
+                        redirectUri = socialmedialogin.FacebookAndroidRedirectUrl;
                         break;
                 }
 
@@ -264,10 +264,10 @@ namespace DrasaVel.Views.ar
                 // The Facebook authenticator uses the implicit-flow overload with the platform
                 // redirect URI chosen above, and false keeps the embedded browser UI.
                 var authenticator = new OAuth2Authenticator(
-                    clientID1,
+                    clientID,
                     socialmedialogin.FacebookScope,
                     new Uri(socialmedialogin.FacebookAuthorizeUrl),
-                    new Uri(redirectUri1),
+                    new Uri(redirectUri),
                     null,
                     false);
 
