@@ -73,10 +73,10 @@ namespace DrasaVel.Views.ar
 			{
 				// The picker's choice is copied into the order before any check runs, so
 				// country_id is updated even when a later check stops the save.
-				var vm = pickercountry.SelectedItem as Models.ecommerce.Countries;
-				if (vm != null)
+				var country = pickercountry.SelectedItem as Models.ecommerce.Countries;
+				if (country != null)
 				{
-					model.country_id = vm.country_id;
+					model.country_id = country.country_id;
 					
 				}
 				// Checks run in form order, and the first empty field shows its warning and stops
@@ -119,10 +119,10 @@ namespace DrasaVel.Views.ar
 					popupwarn.IsVisible = true;
 					return; 
 				}
-				Models.restservice ser = new Models.restservice();
+				Models.restservice service = new Models.restservice();
 					// Payment opens only after the update finishes; if it throws, the alert shows
 					// and the page stays.
-					await ser.UpdateShippingAddress(model);
+					await service.UpdateShippingAddress(model);
 					await Navigation.PushAsync(new paymentforregistereduser());
 				
 			}

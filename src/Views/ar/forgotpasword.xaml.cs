@@ -107,10 +107,10 @@ namespace DrasaVel.Views.ar
                     popup.IsVisible = true;
                     return;
                 }
-                restservice Rservice = new restservice();
+                restservice service = new restservice();
                 // When PasswordRecovery returns false, no popup is shown and the user gets no
                 // feedback.
-                if(Rservice.PasswordRecovery(email))
+                if(service.PasswordRecovery(email))
                 {
                     poprighttext.Text= "تم ارسال بريد الكتروني يحتوي على رابط لتغيير كلمة المرور";
                     popupright.IsVisible = true;

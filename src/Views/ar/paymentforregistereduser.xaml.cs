@@ -324,22 +324,22 @@ namespace DrasaVel.Views.ar
         }
         public void editdetails(object sender, EventArgs e)
         {
-            orders order1 = new orders();
+            orders order = new orders();
             try
             {
-                order1.order_id = model.order_id;
-                order1.order_sid = model.order_sid;
+                order.order_id = model.order_id;
+                order.order_sid = model.order_sid;
                 // Contact fields are taken from the latest calculation, so edits made since the
                 // last recalculation by the server are what the edit page receives.
-                order1.shipping_name = vrmodel.calculationlistforloggeduser.shipping_name;
-                order1.phone_number = vrmodel.calculationlistforloggeduser.phone_number;
-                order1.email = vrmodel.calculationlistforloggeduser.email;
-                order1.shipping_city = vrmodel.calculationlistforloggeduser.shipping_city;
-                order1.shipping_address = vrmodel.calculationlistforloggeduser.shipping_address;
-                order1.shipping_country = vrmodel.calculationlistforloggeduser.shipping_country;
-                order1.country_id = vrmodel.calculationlistforloggeduser.country_id;
+                order.shipping_name = vrmodel.calculationlistforloggeduser.shipping_name;
+                order.phone_number = vrmodel.calculationlistforloggeduser.phone_number;
+                order.email = vrmodel.calculationlistforloggeduser.email;
+                order.shipping_city = vrmodel.calculationlistforloggeduser.shipping_city;
+                order.shipping_address = vrmodel.calculationlistforloggeduser.shipping_address;
+                order.shipping_country = vrmodel.calculationlistforloggeduser.shipping_country;
+                order.country_id = vrmodel.calculationlistforloggeduser.country_id;
 
-                Navigation.PushAsync(new editregistereduser(order1));
+                Navigation.PushAsync(new editregistereduser(order));
             }
             catch (Exception ex)
             {

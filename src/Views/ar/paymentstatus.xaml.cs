@@ -50,9 +50,9 @@ namespace DrasaVel.Views.ar
                 if (Connectivity.NetworkAccess == NetworkAccess.Internet)
                 {
                     vmodel = new paymentstatusviewmodel();
-                    var opmodel = new restservice();
+                    var service = new restservice();
                     // The order_sid is sent to the gateway, while order_id is what the user sees.
-                    status = opmodel.GetPaymentStatus(model.order_sid);
+                    status = service.GetPaymentStatus(model.order_sid);
                     // The gateway result is written back into the order object held by this page.
                     model.paymentgateway_status = status;
                     // Every result panel has its own order-number label, so all five are filled,

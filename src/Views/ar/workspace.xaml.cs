@@ -62,13 +62,13 @@ namespace DrasaVel.Views.ar
                 dbconnection db = new dbconnection();
                 if (db != null)
                 {
-                    settings dt = new settings();
-                    dt = db.GetToken();
-                    if (dt != null)
+                    settings token = new settings();
+                    token = db.GetToken();
+                    if (token != null)
                     {
                         // Non-Google users, or no stored token, keep the password-change row
                         // visible.
-                        if (dt.is_google_user)
+                        if (token.is_google_user)
                         {
                             googleuser.IsVisible = true;
                             pwdarrow.IsVisible = false;
