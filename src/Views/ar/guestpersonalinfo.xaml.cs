@@ -128,7 +128,7 @@ namespace DrasaVel.Views.ar
                     int IsValid = 0;
                     checkoutforguestviewmodel model = BindingContext as checkoutforguestviewmodel;
                     order_details order_details = new order_details();
-                    orders orderslist = new orders();
+                    orders orderrecord = new orders();
 
 
                     Regex EmailRegex = new Regex("^([\\w\\.\\-]+)@([\\w\\-]+)((\\.(\\w){2,})+)$");
@@ -198,43 +198,43 @@ namespace DrasaVel.Views.ar
                     }
                     else
                     {
-                        orderslist = model.shoppingcartitems;
-                        orderslist.order_id = model.shoppingcartitems.order_id;
-                        orderslist.order_sid = model.shoppingcartitems.order_sid;
+                        orderrecord = model.shoppingcartitems;
+                        orderrecord.order_id = model.shoppingcartitems.order_id;
+                        orderrecord.order_sid = model.shoppingcartitems.order_sid;
                         // After this loop order_sid holds the value from the last detail line.
                         // With no detail lines it keeps the cart's own order_sid.
                         foreach (var item in model.shoppingcartitems.OrderDetailsList)
                         {
-                            orderslist.order_sid = item.order_sid;
+                            orderrecord.order_sid = item.order_sid;
                         }
 
-                        orderslist.shipping_name = txtFullName.Text;
+                        orderrecord.shipping_name = txtFullName.Text;
                         // guest_user_id is copied only when a guest calculation exists. Otherwise
                         // the order keeps whatever the cart already carried.
                         if (model.calculationlistforguest != null)
                         {
-                            orderslist.guest_user_id = model.calculationlistforguest.guest_user_id;
+                            orderrecord.guest_user_id = model.calculationlistforguest.guest_user_id;
                         }
 
-                        orderslist.phone_number = txtPhone.Text;
-                        orderslist.email = txtEmail.Text;
-                        orderslist.shipping_city = txtCity.Text;
-                        orderslist.shipping_address = txtAddress.Text;
+                        orderrecord.phone_number = txtPhone.Text;
+                        orderrecord.email = txtEmail.Text;
+                        orderrecord.shipping_city = txtCity.Text;
+                        orderrecord.shipping_address = txtAddress.Text;
 
                         // The country's English name is what travels with the order as
                         // shipping_country, alongside its id.
                         Countries _country = picker.SelectedItem as Countries;
                         if (_country != null)
                         {
-                            orderslist.shipping_country = _country.country_en;
-                            orderslist.country_id = _country.country_id;
+                            orderrecord.shipping_country = _country.country_en;
+                            orderrecord.country_id = _country.country_id;
                         }
                         // This fallback applies only when no country item is selected. It then
                         // reuses the country from the earlier guest calculation.
                         if (model.calculationlistforguest != null && _country == null)
                         {
-                            orderslist.shipping_country = model.calculationlistforguest.shipping_country;
-                            orderslist.country_id = model.calculationlistforguest.country_id;
+                            orderrecord.shipping_country = model.calculationlistforguest.shipping_country;
+                            orderrecord.country_id = model.calculationlistforguest.country_id;
                         }
                         dbconnection db = new dbconnection();
                         settings settings = new settings();
@@ -251,12 +251,12 @@ namespace DrasaVel.Views.ar
                             settings.personal_email = txtEmail.Text;
                             // This stores the country id that ended up on the order, whether it
                             // came from the picker or from the fallback.
-                            settings.country_id = orderslist.country_id;
+                            settings.country_id = orderrecord.country_id;
                             db.updatepersonaldetails(settings);
                         }
                         // Payment selection receives the filled-in order. This page stays on the
                         // navigation stack underneath it.
-                        Navigation.PushAsync(new paymentmethodforguest(orderslist));
+                        Navigation.PushAsync(new paymentmethodforguest(orderrecord));
 
                     }
                 }

@@ -244,21 +244,21 @@ namespace DrasaVel.Views.ar
 
                     dbconnection conn = new dbconnection();
 
-                    settings iteminfo = new settings();
-                    iteminfo = conn.GetToken();
+                    settings token = new settings();
+                    token = conn.GetToken();
 
                     order_details detailsitem = new order_details();
                     detailsitem.id = orderdetails.id;
                     // This replaces the new instance with the tapped item itself, so the user id
                     // set below is written onto the bound order_details object.
                     detailsitem = orderdetails;
-                    if (iteminfo != null)
+                    if (token != null)
                     {
-                        detailsitem.user = iteminfo.userid;
+                        detailsitem.user = token.userid;
                     }
 
-                    restservice model = new restservice();
-                    bool res = await model.deletefromcart(detailsitem);
+                    restservice service = new restservice();
+                    bool res = await service.deletefromcart(detailsitem);
 
                     // A successful delete leaves this page for the home page. A failed delete is
                     // reported as a confirmed order on a fresh summary page that is pushed.
@@ -321,8 +321,8 @@ namespace DrasaVel.Views.ar
                                 {
                                     register profileinfo = new register();
 
-                                    restservice model = new restservice();
-                                    var res = model.Getprofiledetails();
+                                    restservice service = new restservice();
+                                    var res = service.Getprofiledetails();
 
                                     if (res.is_data_completed == 1)
                                     {
@@ -374,10 +374,10 @@ namespace DrasaVel.Views.ar
 
                 var tapgesture = (TapGestureRecognizer)frame.GestureRecognizers[0];
 
-                order_details model = (order_details)tapgesture.CommandParameter;
+                order_details orderdetails = (order_details)tapgesture.CommandParameter;
 
                 // This shows the request text kept on itemmodel in the request popup.
-                poptextresquest.Text = model.itemmodel.request_description;
+                poptextresquest.Text = orderdetails.itemmodel.request_description;
                 popuprequest.IsVisible = true;
 
             }
