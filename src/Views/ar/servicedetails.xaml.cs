@@ -22,8 +22,8 @@ namespace DrasaVel.Views.ar
         /// </summary>
         public servicedetailsviewmodel model;
         public int id;
-        private Label aed1;
-        private Label aed2;
+        private Label oldPriceLabel;
+        private Label priceLabel;
         private CustomEditor request_description;
         private Grid popup;
         public servicedetails(int serviceid)
@@ -34,8 +34,8 @@ namespace DrasaVel.Views.ar
                 id = serviceid;
                 // Hidden until OnAppearing sets the binding context, so unbound values are not
                 // shown.
-                aed1.IsVisible = false;
-                aed2.IsVisible = false;
+                oldPriceLabel.IsVisible = false;
+                priceLabel.IsVisible = false;
             }
             catch (Exception ex)
             {
@@ -76,8 +76,8 @@ namespace DrasaVel.Views.ar
 
                 // The price labels are shown only after loading starts, and stay hidden when
                 // offline.
-                aed1.IsVisible = true;
-                aed2.IsVisible = true;
+                oldPriceLabel.IsVisible = true;
+                priceLabel.IsVisible = true;
                 this.BindingContext = model;
             }
             catch (Exception ex)
@@ -319,7 +319,7 @@ namespace DrasaVel.Views.ar
             oldPriceText.Spans.Add(oldPriceSpan);
             oldPriceText.Spans.Add(new Span { Text = " درهم إماراتي", FontSize = 10 });
 
-            aed1 = new Label
+            oldPriceLabel = new Label
             {
                 IsVisible = false,
                 HorizontalOptions = LayoutOptions.Start,
@@ -329,7 +329,7 @@ namespace DrasaVel.Views.ar
                 TextColor = greyColor,
                 FormattedText = oldPriceText
             };
-            priceStack.Children.Add(aed1);
+            priceStack.Children.Add(oldPriceLabel);
 
             var priceSpan = new Span { FontAttributes = FontAttributes.Bold };
             priceSpan.SetBinding(Span.TextProperty, "itemdetails.price");
@@ -337,7 +337,7 @@ namespace DrasaVel.Views.ar
             priceText.Spans.Add(priceSpan);
             priceText.Spans.Add(new Span { Text = " درهم إماراتي", FontSize = 15 });
 
-            aed2 = new Label
+            priceLabel = new Label
             {
                 IsVisible = false,
                 HorizontalOptions = LayoutOptions.Center,
@@ -347,7 +347,7 @@ namespace DrasaVel.Views.ar
                 TextColor = themeColor,
                 FormattedText = priceText
             };
-            priceStack.Children.Add(aed2);
+            priceStack.Children.Add(priceLabel);
             details.Children.Add(priceStack);
 
             details.Children.Add(CreateOrderButton(3, themeColor, regularArabicText));
