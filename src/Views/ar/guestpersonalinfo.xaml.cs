@@ -125,7 +125,7 @@ namespace DrasaVel.Views.ar
                 }
                 else
                 {
-                    int IsValid = 0;
+                    int emailvalidation = 0;
                     checkoutforguestviewmodel model = BindingContext as checkoutforguestviewmodel;
                     order_details order_details = new order_details();
                     orders orderrecord = new orders();
@@ -139,11 +139,11 @@ namespace DrasaVel.Views.ar
                     {
                         if (EmailRegex.IsMatch(email))
                         {
-                            IsValid = 0;
+                            emailvalidation = 0;
                         }
                         else
                         {
-                            IsValid = 1;
+                            emailvalidation = 1;
                         }
                     }
 
@@ -154,7 +154,7 @@ namespace DrasaVel.Views.ar
                         txtEmail.Text == null ||
 
                         picker.SelectedIndex == -1
-                        || IsValid == 1 ||
+                        || emailvalidation == 1 ||
                         txtFullName.Text == "" || txtPhone.Text == "" || txtCity.Text == ""
                        || txtAddress.Text == "" || txtEmail.Text == "")
                     {
@@ -174,7 +174,7 @@ namespace DrasaVel.Views.ar
                             poptext.Text = "يرجى ادخال بريد الكتروني صحيح";
                             popup.IsVisible = true;
                         }
-                        else if (IsValid == 1)
+                        else if (emailvalidation == 1)
                         {
                             poptext.Text = "يرجى ادخال بريد الكتروني صحيح";
                             popup.IsVisible = true;

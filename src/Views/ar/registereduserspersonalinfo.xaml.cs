@@ -90,7 +90,7 @@ namespace DrasaVel.Views.ar
                 }
                 else
                 {
-                    int setvalue = 0;
+                    int emailvalidation = 0;
                     string emailtext = "";
                     //---------------------------------------Model----------//
                     checkoutforregisteredusersviewmodel modelview = this.BindingContext as checkoutforregisteredusersviewmodel;
@@ -99,17 +99,17 @@ namespace DrasaVel.Views.ar
                     Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                     //---------------------------------------------------------email-----------//
                     emailtext = txtEmail.Text;
-                    // A null e-mail skips the format check and leaves setvalue at 0; the
+                    // A null e-mail skips the format check and leaves emailvalidation at 0; the
                     // IsNullOrEmpty test below still rejects it.
                     if (emailtext != null)
                     {
                         if (regex.IsMatch(emailtext))
                         {
-                            setvalue = 0;
+                            emailvalidation = 0;
                         }
                         else
                         {
-                            setvalue = 1;
+                            emailvalidation = 1;
                         }
                     }
                     //-------------------Regular expression for Validating for email----------------------//
@@ -127,7 +127,7 @@ namespace DrasaVel.Views.ar
                     email = txtEmail.Text;
                     country = pickercountry.SelectedIndex;
                     //---------------------------------Get address string----------------------------//
-                    if (string.IsNullOrEmpty(Name) || string.IsNullOrEmpty(PhoneNumber) || string.IsNullOrEmpty(city) || string.IsNullOrEmpty(Address) || string.IsNullOrEmpty(email) || country == -1 || setvalue == 1)
+                    if (string.IsNullOrEmpty(Name) || string.IsNullOrEmpty(PhoneNumber) || string.IsNullOrEmpty(city) || string.IsNullOrEmpty(Address) || string.IsNullOrEmpty(email) || country == -1 || emailvalidation == 1)
                     {
                         if (txtFullName.Text == null || txtFullName.Text == "")
                         {
@@ -150,7 +150,7 @@ namespace DrasaVel.Views.ar
                             return;
                         }
 
-                        if(setvalue == 1)
+                        if(emailvalidation == 1)
                         {
                             poptext.Text = "يرجى ادخال بريد الكتروني صحيح";
                             popup.IsVisible = true;

@@ -84,12 +84,12 @@ namespace DrasaVel.Views.ar
                     int matchemail = 0;
                     string pattern = @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$";
 
-                    var isMatch = new Regex(pattern);
+                    var regex = new Regex(pattern);
 
                     string email = txtEmail.Text;
                     if (email != null)
                     {
-                        if (isMatch.IsMatch(email))
+                        if (regex.IsMatch(email))
                         {
                             matchemail = 0;
                         }
