@@ -37,10 +37,9 @@ namespace DrasaVel.Views.ar
             try
             {
                 base.OnAppearing();
-                var connectionstatus = Connectivity.NetworkAccess;
                 // Any access level other than full internet, including constrained or local only,
                 // sends the user to the offline page.
-                if (connectionstatus != NetworkAccess.Internet)
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
 
                     await Navigation.PushAsync(new networkerror());
@@ -79,8 +78,7 @@ namespace DrasaVel.Views.ar
         {
             try
             {
-                var connectionstatus = Connectivity.NetworkAccess;
-                if (connectionstatus != NetworkAccess.Internet)
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
 
                     Navigation.PushAsync(new networkerror());

@@ -46,8 +46,7 @@ namespace DrasaVel.Views.ar
                 base.OnAppearing();
 
                 //Interner Check Function
-                var current = Connectivity.NetworkAccess;
-                if (current != NetworkAccess.Internet)
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
                     await Navigation.PushAsync(new networkerror());
 
@@ -73,10 +72,9 @@ namespace DrasaVel.Views.ar
             try
             {
                 //Interner Check Function
-                var current = Connectivity.NetworkAccess;
                 // Connectivity is checked again at send time because the connection may have
                 // dropped after the page appeared.
-                if (current != NetworkAccess.Internet)
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
                     await Navigation.PushAsync(new networkerror());
                     return;

@@ -43,8 +43,7 @@ namespace DrasaVel.Views.ar
             {
                 // Chooses the home page by the app language: English opens the English tab home,
                 // and any other value opens the Arabic home page.
-                var currentLanguage = App.AppCurrentLanguage;
-                if (currentLanguage == DrasaVel.Helpers.AppLanguage.English)
+                if (App.AppCurrentLanguage == DrasaVel.Helpers.AppLanguage.English)
                     Navigation.PushAsync(new Views.en.TabPages.HomeView());
                 else
                 Navigation.PushAsync(new homepage());

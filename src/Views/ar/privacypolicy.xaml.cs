@@ -31,9 +31,8 @@ namespace DrasaVel.Views.ar
             {
                 base.OnAppearing();
 
-                var current = Connectivity.NetworkAccess;
 
-                if (current != NetworkAccess.Internet)
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
                     // Runs on every appearance, so returning to this page while still offline
                     // pushes another error page.
