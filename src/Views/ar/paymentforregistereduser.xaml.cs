@@ -269,7 +269,7 @@ namespace DrasaVel.Views.ar
                         return;
                     }
 
-                    if (vrmodel.calculationlistforloggeduser.grand_total == Convert.ToDecimal(0.00) || vrmodel.calculationlistforloggeduser.total_price == Convert.ToDecimal(0.00))
+                    if (vrmodel.calculationlistforloggeduser.grand_total == 0.00M || vrmodel.calculationlistforloggeduser.total_price == 0.00M)
                     {
                         poptext.Text = "اختيار طريقة الدفع";
                         popup.IsVisible = true;
