@@ -37,10 +37,9 @@ namespace DrasaVel.Views.ar
             try
             {
                 base.OnAppearing();
-                var connectionstatus = Connectivity.NetworkAccess;
                 // Any access level other than full internet, including constrained or local only,
                 // sends the user to the offline page.
-                if (connectionstatus != NetworkAccess.Internet)
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
 
                     await Navigation.PushAsync(new networkerror());
@@ -79,8 +78,7 @@ namespace DrasaVel.Views.ar
         {
             try
             {
-                var connectionstatus = Connectivity.NetworkAccess;
-                if (connectionstatus != NetworkAccess.Internet)
+                if (Connectivity.NetworkAccess != NetworkAccess.Internet)
                 {
 
                     Navigation.PushAsync(new networkerror());
@@ -155,8 +153,8 @@ namespace DrasaVel.Views.ar
                     // Only the current page is bound: with e.StartIndex 20 and e.PageSize 10 this
                     // shows items 20 to 29, and a short last page yields fewer items instead of
                     // failing.
-                    var model1 = model.newslist.CategoryModel.ItemList.Skip(e.StartIndex).Take(e.PageSize);
-                    legalnewsList.ItemsSource = model1.AsEnumerable();
+                    var newsToDisplay = model.newslist.CategoryModel.ItemList.Skip(e.StartIndex).Take(e.PageSize);
+                    legalnewsList.ItemsSource = newsToDisplay.AsEnumerable();
                 }
                 
                 

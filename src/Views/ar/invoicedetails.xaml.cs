@@ -25,7 +25,7 @@ namespace DrasaVel.Views.ar
             try
             {
                 this.InitializeComponent();
-                orderList.ItemTemplate = new DataTemplate(new fp().LoadDataTemplate);
+                orderList.ItemTemplate = new DataTemplate(new InvoiceItemTemplate().LoadDataTemplate);
                 this.invoiceid = id;
 
             }
@@ -57,7 +57,7 @@ namespace DrasaVel.Views.ar
                 // The loader is hidden after a fixed 250 ms, whether or not the view model has
                 // finished loading. The continuation runs off the UI thread, so the hide is
                 // marshalled back to the main thread.
-                await Task.Delay(250).ContinueWith(t1 =>
+                await Task.Delay(250).ContinueWith(t =>
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
@@ -69,7 +69,7 @@ namespace DrasaVel.Views.ar
                 paidImage.IsVisible = !string.IsNullOrEmpty(model.invoicedetails.payment_date);
                 // Each order gets 100 units of height plus 1; three orders give 301. This assumes
                 // a fixed 100-unit row, so the list itself does not scroll.
-                orderList.HeightRequest = Convert.ToInt32(model.invoicedetails.Orderlist.Count) * 100 + 1;
+                orderList.HeightRequest = model.invoicedetails.Orderlist.Count * 100 + 1;
             }
             catch (Exception ex)
             {
@@ -123,7 +123,7 @@ namespace DrasaVel.Views.ar
                 DisplayAlert("Error", ex.Message, "Ok");
             }
         }
-        private sealed partial class fp {
+        private sealed partial class InvoiceItemTemplate {
             internal object[] parentValues = new object[0];
             /// <summary>
             /// Builds one invoice line as a three-row grid: service name, service code, then cost

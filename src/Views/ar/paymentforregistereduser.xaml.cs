@@ -36,7 +36,7 @@ namespace DrasaVel.Views.ar
             try
             {
                 InitializeComponent();
-                orderdetailList.ItemTemplate = new DataTemplate(new gt().LoadDataTemplate);
+                orderdetailList.ItemTemplate = new DataTemplate(new PaymentItemTemplate().LoadDataTemplate);
                 // The popup and the inactive pay button begin hidden. The active pay button stays
                 // visible until an order is submitted.
                 popup.IsVisible = false;
@@ -97,15 +97,14 @@ namespace DrasaVel.Views.ar
                 // Every appearance starts with the checkbox cleared, so totals are recalculated
                 // and the box is ticked again before an order can be placed.
                 checkBox.IsChecked = false;
-                List<string> s = new List<string>(payments);
-                paymentmethodsList = s;
+                paymentmethodsList = new List<string>(payments);
 
                 // A confirmed order (is_confirmed == 1) only gets a notice and a red frame. The
                 // page still lets payment proceed.
                 if ((vrmodel.shoppingcartitems != null) && (vrmodel.shoppingcartitems.is_confirmed == 1))
                 {
                     confirmtext.Text = "لايمكنكم تعديل او حذف طلب مؤكد. يرجى إكمال عملية الدفع حسب الطريقة التي تم اختيارها مع الطلب";
-                    frame1.BorderColor = Color.Red;
+                    shippingframe.BorderColor = Color.Red;
                 }
 
 
@@ -120,7 +119,7 @@ namespace DrasaVel.Views.ar
                 // Each order line is given 100 units of height plus 1, so three lines request 301.
                 // This fixes the list's height from the item count rather than its content, so
                 // taller row templates need this factor changed too.
-                orderdetailList.HeightRequest = (Convert.ToInt32(vrmodel.shoppingcartitems.OrderDetailsList.Count) * 100) + 1;
+                orderdetailList.HeightRequest = (vrmodel.shoppingcartitems.OrderDetailsList.Count * 100) + 1;
             }
             catch (Exception ex)
             {
@@ -270,7 +269,7 @@ namespace DrasaVel.Views.ar
                         return;
                     }
 
-                    if (vrmodel.calculationlistforloggeduser.grand_total == Convert.ToDecimal(0.00) || vrmodel.calculationlistforloggeduser.total_price == Convert.ToDecimal(0.00))
+                    if (vrmodel.calculationlistforloggeduser.grand_total == 0.00M || vrmodel.calculationlistforloggeduser.total_price == 0.00M)
                     {
                         poptext.Text = "اختيار طريقة الدفع";
                         popup.IsVisible = true;
@@ -325,22 +324,22 @@ namespace DrasaVel.Views.ar
         }
         public void editdetails(object sender, EventArgs e)
         {
-            orders order1 = new orders();
+            orders order = new orders();
             try
             {
-                order1.order_id = model.order_id;
-                order1.order_sid = model.order_sid;
+                order.order_id = model.order_id;
+                order.order_sid = model.order_sid;
                 // Contact fields are taken from the latest calculation, so edits made since the
                 // last recalculation by the server are what the edit page receives.
-                order1.shipping_name = vrmodel.calculationlistforloggeduser.shipping_name;
-                order1.phone_number = vrmodel.calculationlistforloggeduser.phone_number;
-                order1.email = vrmodel.calculationlistforloggeduser.email;
-                order1.shipping_city = vrmodel.calculationlistforloggeduser.shipping_city;
-                order1.shipping_address = vrmodel.calculationlistforloggeduser.shipping_address;
-                order1.shipping_country = vrmodel.calculationlistforloggeduser.shipping_country;
-                order1.country_id = vrmodel.calculationlistforloggeduser.country_id;
+                order.shipping_name = vrmodel.calculationlistforloggeduser.shipping_name;
+                order.phone_number = vrmodel.calculationlistforloggeduser.phone_number;
+                order.email = vrmodel.calculationlistforloggeduser.email;
+                order.shipping_city = vrmodel.calculationlistforloggeduser.shipping_city;
+                order.shipping_address = vrmodel.calculationlistforloggeduser.shipping_address;
+                order.shipping_country = vrmodel.calculationlistforloggeduser.shipping_country;
+                order.country_id = vrmodel.calculationlistforloggeduser.country_id;
 
-                Navigation.PushAsync(new editregistereduser(order1));
+                Navigation.PushAsync(new editregistereduser(order));
             }
             catch (Exception ex)
             {
@@ -504,7 +503,7 @@ namespace DrasaVel.Views.ar
                 throw ex;
             }
         }
-        private sealed partial class gt
+        private sealed partial class PaymentItemTemplate
         {
             internal object[] parentValues;
             /// <summary>

@@ -68,14 +68,13 @@ namespace DrasaVel.Views.ar
                 // The box is cleared every time the page appears, so the guest must tick it again.
                 // That runs the recalculation before an order can be placed.
                 this.checkBox.IsChecked = false;
-                List<string> items = new List<string>(paymentmethodsarray);
-                paymentmethodsList = items;
+                paymentmethodsList = new List<string>(paymentmethodsarray);
                 if (vmguestmodel.shoppingcartitems!=null)
                 {
                     if (vmguestmodel.shoppingcartitems.is_confirmed==1)
                     {
                         this.confirmtext.Text = "لايمكنكم تعديل او حذف طلب مؤكد. يرجى إكمال عملية الدفع حسب الطريقة التي تم اختيارها مع الطلب";
-                        this.frame1.BorderColor = Color.Red;
+                        this.shippingframe.BorderColor = Color.Red;
                     }
                 }
                 // The continuation runs off the UI thread, so hiding the loader is marshalled back
@@ -88,7 +87,7 @@ namespace DrasaVel.Views.ar
                 BindingContext = (vmguestmodel);
               // One row per order line at 100 units each, plus 1. For example, 3 items gives 3 *
               // 100 + 1 = 301.
-              orderdetailList.HeightRequest = ((Convert.ToInt32(vmguestmodel.shoppingcartitems.OrderDetailsList.Count)) * 100)+1;
+              orderdetailList.HeightRequest = (vmguestmodel.shoppingcartitems.OrderDetailsList.Count * 100)+1;
             }
             catch (Exception e)
             {
@@ -141,14 +140,14 @@ namespace DrasaVel.Views.ar
 
 
 
-                DrasaVel.Data.dbconnection d = new DrasaVel.Data.dbconnection();
-                DrasaVel.Models.ecommerce.settings st = new DrasaVel.Models.ecommerce.settings();
-                st = d.GetToken();
+                DrasaVel.Data.dbconnection db = new DrasaVel.Data.dbconnection();
+                DrasaVel.Models.ecommerce.settings token = new DrasaVel.Models.ecommerce.settings();
+                token = db.GetToken();
                 // When a stored token exists, its user id is attached to the order, and the guest
                 // details stay as they are.
-                if (st != null)
+                if (token != null)
                 {
-                    model.user = st.userid;
+                    model.user = token.userid;
                 }
                 orders orderresult = new orders();
                 orderresult = await vmguestmodel.placeyourorder(model);
@@ -202,9 +201,9 @@ namespace DrasaVel.Views.ar
                 order.country_id = vmguestmodel.calculationlistforguest.country_id;
                 Navigation.PushAsync(new Views.ar.editguestuser(order));
             }
-            catch (Exception e1)
+            catch (Exception ex)
             {
-                DisplayAlert("Error", e1.Message, "Ok");
+                DisplayAlert("Error", ex.Message, "Ok");
             }
         }
 
@@ -230,30 +229,30 @@ namespace DrasaVel.Views.ar
 
                         // Only the identity, contact and shipping fields are copied into a fresh order
                         // for the calculation request.
-                        orders VariableName = new orders();
+                        orders order = new orders();
                     
-                        VariableName.order_id = vmguestmodel.calculationlistforguest.order_id;
-                        VariableName.order_sid = vmguestmodel.calculationlistforguest.order_sid;
-                        VariableName.shipping_name = vmguestmodel.calculationlistforguest.shipping_name;
+                        order.order_id = vmguestmodel.calculationlistforguest.order_id;
+                        order.order_sid = vmguestmodel.calculationlistforguest.order_sid;
+                        order.shipping_name = vmguestmodel.calculationlistforguest.shipping_name;
 
-                        VariableName.guest_user_id = vmguestmodel.calculationlistforguest.guest_user_id;
-                        VariableName.phone_number = vmguestmodel.calculationlistforguest.phone_number;
-                        VariableName.email = vmguestmodel.calculationlistforguest.email;
-                        VariableName.shipping_city = vmguestmodel.calculationlistforguest.shipping_city;
-                        VariableName.shipping_address = vmguestmodel.calculationlistforguest.shipping_address;
+                        order.guest_user_id = vmguestmodel.calculationlistforguest.guest_user_id;
+                        order.phone_number = vmguestmodel.calculationlistforguest.phone_number;
+                        order.email = vmguestmodel.calculationlistforguest.email;
+                        order.shipping_city = vmguestmodel.calculationlistforguest.shipping_city;
+                        order.shipping_address = vmguestmodel.calculationlistforguest.shipping_address;
                         // Card payment is the only option offered, and it is sent as method 6 so the
                         // totals are calculated for that method.
-                        VariableName.payment_method = 6;
+                        order.payment_method = 6;
                         paymentmethod = 6;
-                        VariableName.shipping_country = vmguestmodel.calculationlistforguest.shipping_country;
-                        VariableName.country_id = vmguestmodel.calculationlistforguest.country_id;
+                        order.shipping_country = vmguestmodel.calculationlistforguest.shipping_country;
+                        order.country_id = vmguestmodel.calculationlistforguest.country_id;
 
-                         VariableName = await vmguestmodel.createordercalculationforguest(VariableName);
+                         order = await vmguestmodel.createordercalculationforguest(order);
                         // The calculation call returns a new object, so the chosen method (6) is
                         // applied again to the result instead of relying on what the server sent back.
-                        VariableName.payment_method = paymentmethod;
+                        order.payment_method = paymentmethod;
                         // placeorder submits the recalculated order with its payment method.
-                        model = VariableName;
+                        model = order;
                         // The labels read from the view model's calculationlistforguest, not from the
                         // returned object, so they show whatever that call left in the view model.
                         this.txtgrandtotal.Text = vmguestmodel.calculationlistforguest.grand_total.ToString();
@@ -382,7 +381,7 @@ namespace DrasaVel.Views.ar
                     // column 2 stack beside it. The 20-unit column 1 stays empty as a gap.
                     Grid.SetRowSpan(img, 3);
                     Grid.SetColumn(img, 0);
-                    var from = new Label
+                    var nameLabel = new Label
                     {
                         HorizontalOptions = LayoutOptions.Start,
                         VerticalOptions = LayoutOptions.Center,
@@ -395,10 +394,10 @@ namespace DrasaVel.Views.ar
                     };
                     // The name comes from the nested itemmodel, while the code and price below
                     // bind to fields on the item itself.
-                    from.SetBinding(Label.TextProperty, "itemmodel.product_name_ar");
-                    grid.Children.Add(from, 2, 0);
+                    nameLabel.SetBinding(Label.TextProperty, "itemmodel.product_name_ar");
+                    grid.Children.Add(nameLabel, 2, 0);
 
-                    var skucode = new Label
+                    var codeLabel = new Label
                     {
                         HorizontalOptions = LayoutOptions.Start,
                         VerticalOptions = LayoutOptions.Center,
@@ -417,10 +416,10 @@ namespace DrasaVel.Views.ar
                         }
                     };
 
-                    grid.Children.Add(skucode, 2, 1);
+                    grid.Children.Add(codeLabel, 2, 1);
 
 
-                    var model = new Label
+                    var priceLabel = new Label
                     {
                         HorizontalOptions = LayoutOptions.Start,
                         VerticalOptions = LayoutOptions.Center,
@@ -439,7 +438,7 @@ namespace DrasaVel.Views.ar
                             }
                         }
                     };
-                    grid.Children.Add(model, 2, 2);
+                    grid.Children.Add(priceLabel, 2, 2);
                     return new ViewCell { View = grid };
                 });
             }

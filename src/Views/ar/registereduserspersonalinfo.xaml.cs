@@ -90,7 +90,7 @@ namespace DrasaVel.Views.ar
                 }
                 else
                 {
-                    int setvalue = 0;
+                    int emailvalidation = 0;
                     string emailtext = "";
                     //---------------------------------------Model----------//
                     checkoutforregisteredusersviewmodel modelview = this.BindingContext as checkoutforregisteredusersviewmodel;
@@ -99,17 +99,17 @@ namespace DrasaVel.Views.ar
                     Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                     //---------------------------------------------------------email-----------//
                     emailtext = txtEmail.Text;
-                    // A null e-mail skips the format check and leaves setvalue at 0; the
+                    // A null e-mail skips the format check and leaves emailvalidation at 0; the
                     // IsNullOrEmpty test below still rejects it.
                     if (emailtext != null)
                     {
                         if (regex.IsMatch(emailtext))
                         {
-                            setvalue = 0;
+                            emailvalidation = 0;
                         }
                         else
                         {
-                            setvalue = 1;
+                            emailvalidation = 1;
                         }
                     }
                     //-------------------Regular expression for Validating for email----------------------//
@@ -127,7 +127,7 @@ namespace DrasaVel.Views.ar
                     email = txtEmail.Text;
                     country = pickercountry.SelectedIndex;
                     //---------------------------------Get address string----------------------------//
-                    if (string.IsNullOrEmpty(Name) || string.IsNullOrEmpty(PhoneNumber) || string.IsNullOrEmpty(city) || string.IsNullOrEmpty(Address) || string.IsNullOrEmpty(email) || country == -1 || setvalue == 1)
+                    if (string.IsNullOrEmpty(Name) || string.IsNullOrEmpty(PhoneNumber) || string.IsNullOrEmpty(city) || string.IsNullOrEmpty(Address) || string.IsNullOrEmpty(email) || country == -1 || emailvalidation == 1)
                     {
                         if (txtFullName.Text == null || txtFullName.Text == "")
                         {
@@ -150,7 +150,7 @@ namespace DrasaVel.Views.ar
                             return;
                         }
 
-                        if(setvalue == 1)
+                        if(emailvalidation == 1)
                         {
                             poptext.Text = "يرجى ادخال بريد الكتروني صحيح";
                             popup.IsVisible = true;
@@ -213,9 +213,8 @@ namespace DrasaVel.Views.ar
                         Countries selecteditem = pickercountry.SelectedItem as Countries;
                         if (selecteditem != null)
                         {
-                            var countrieitems = selecteditem.country_id;
                             ModelToSave.shipping_country = selecteditem.country_en;
-                            ModelToSave.country_id = countrieitems;
+                            ModelToSave.country_id = selecteditem.country_id;
                         }
                         // The stored calculation is used only when no country is picked; after
                         // countrychanged runs it is set to null, so this branch then never fires.
@@ -269,14 +268,14 @@ namespace DrasaVel.Views.ar
                     if (selecteditem != null)
                     {
                          
-                            var arrayoflanguage1array = new[] { "Credit card" };
-                            List<string> methods = arrayoflanguage1array.ToList();
-                            var resultsingle = methods.Count();
-                            for (var i = 0; i < resultsingle; i++)
+                            var paymentmethodsarray = new[] { "Credit card" };
+                            List<string> methods = paymentmethodsarray.ToList();
+                            var methodcount = methods.Count();
+                            for (var i = 0; i < methodcount; i++)
                             {
-                                var model = new orders();
-                                model.payment_method_text = arrayoflanguage1array[i];
-                                viewmodel.paymentmethodsList.Add(model);
+                                var method = new orders();
+                                method.payment_method_text = paymentmethodsarray[i];
+                                viewmodel.paymentmethodsList.Add(method);
                             }
                       
                     }
@@ -326,7 +325,7 @@ namespace DrasaVel.Views.ar
             {
                 // The returned dialog is not kept; HideLoader closes it through the shared
                 // UserDialogs instance.
-                var resultdialog = Acr.UserDialogs.UserDialogs.Instance.ShowLoading("تحميل البيانات", null);
+                Acr.UserDialogs.UserDialogs.Instance.ShowLoading("تحميل البيانات", null);
             }
             catch(Exception ex)
             {

@@ -22,8 +22,8 @@ namespace DrasaVel.Views.ar
         /// </summary>
         public servicedetailsviewmodel model;
         public int id;
-        private Label aed1;
-        private Label aed2;
+        private Label oldPriceLabel;
+        private Label priceLabel;
         private CustomEditor request_description;
         private Grid popup;
         public servicedetails(int serviceid)
@@ -34,8 +34,8 @@ namespace DrasaVel.Views.ar
                 id = serviceid;
                 // Hidden until OnAppearing sets the binding context, so unbound values are not
                 // shown.
-                aed1.IsVisible = false;
-                aed2.IsVisible = false;
+                oldPriceLabel.IsVisible = false;
+                priceLabel.IsVisible = false;
             }
             catch (Exception ex)
             {
@@ -76,8 +76,8 @@ namespace DrasaVel.Views.ar
 
                 // The price labels are shown only after loading starts, and stay hidden when
                 // offline.
-                aed1.IsVisible = true;
-                aed2.IsVisible = true;
+                oldPriceLabel.IsVisible = true;
+                priceLabel.IsVisible = true;
                 this.BindingContext = model;
             }
             catch (Exception ex)
@@ -107,33 +107,31 @@ namespace DrasaVel.Views.ar
                 itemmodel.session_id = Guid.NewGuid();
                 itemmodel.is_reg = 0;
                 dbconnection dbcon = new dbconnection();
-                settings tk = new settings();
-                if (tk != null)
+                settings token = new settings();
+                if (token != null)
                 {
                     if (dbcon.GetCount() > 0)
                     {
-                        tk = dbcon.GetToken();
-                        itemmodel.user = tk.userid;
+                        token = dbcon.GetToken();
+                        itemmodel.user = token.userid;
                         // The user counts as registered when either a stored username or a stored
                         // password exists.
-                        if (tk.userName != null || tk.password != null)
+                        if (token.userName != null || token.password != null)
                         {
                             itemmodel.is_reg = 1;
                         }
                         if (itemmodel.user != "")
                         {
-                            restservice rt = new restservice();
+                            restservice rest = new restservice();
                             // Replace the stored session with the server's latest one for this
                             // user. An empty result leaves the stored session alone, and text that
                             // is not in GUID format makes the Guid constructor throw, which the
                             // catch below shows as an alert.
-                            String sid = rt.GetLatestSessionbyUserid(itemmodel.user);
+                            String sid = rest.GetLatestSessionbyUserid(itemmodel.user);
                             if (sid != "")
                             {
-                                Guid gid = new Guid();
-                                gid = new Guid(sid);
-                                tk.session_sid = gid;
-                                dbcon.updatesession(tk);
+                                token.session_sid = new Guid(sid);
+                                dbcon.updatesession(token);
                             }
                         }
                     }
@@ -321,7 +319,7 @@ namespace DrasaVel.Views.ar
             oldPriceText.Spans.Add(oldPriceSpan);
             oldPriceText.Spans.Add(new Span { Text = " درهم إماراتي", FontSize = 10 });
 
-            aed1 = new Label
+            oldPriceLabel = new Label
             {
                 IsVisible = false,
                 HorizontalOptions = LayoutOptions.Start,
@@ -331,7 +329,7 @@ namespace DrasaVel.Views.ar
                 TextColor = greyColor,
                 FormattedText = oldPriceText
             };
-            priceStack.Children.Add(aed1);
+            priceStack.Children.Add(oldPriceLabel);
 
             var priceSpan = new Span { FontAttributes = FontAttributes.Bold };
             priceSpan.SetBinding(Span.TextProperty, "itemdetails.price");
@@ -339,7 +337,7 @@ namespace DrasaVel.Views.ar
             priceText.Spans.Add(priceSpan);
             priceText.Spans.Add(new Span { Text = " درهم إماراتي", FontSize = 15 });
 
-            aed2 = new Label
+            priceLabel = new Label
             {
                 IsVisible = false,
                 HorizontalOptions = LayoutOptions.Center,
@@ -349,7 +347,7 @@ namespace DrasaVel.Views.ar
                 TextColor = themeColor,
                 FormattedText = priceText
             };
-            priceStack.Children.Add(aed2);
+            priceStack.Children.Add(priceLabel);
             details.Children.Add(priceStack);
 
             details.Children.Add(CreateOrderButton(3, themeColor, regularArabicText));
