@@ -104,7 +104,7 @@ namespace DrasaVel.Views.ar
                 if ((vrmodel.shoppingcartitems != null) && (vrmodel.shoppingcartitems.is_confirmed == 1))
                 {
                     confirmtext.Text = "لايمكنكم تعديل او حذف طلب مؤكد. يرجى إكمال عملية الدفع حسب الطريقة التي تم اختيارها مع الطلب";
-                    shippingframe.BorderColor = Color.Red;
+                    shippingFrame.BorderColor = Color.Red;
                 }
 
 

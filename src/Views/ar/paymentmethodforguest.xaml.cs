@@ -74,7 +74,7 @@ namespace DrasaVel.Views.ar
                     if (vmguestmodel.shoppingcartitems.is_confirmed==1)
                     {
                         this.confirmtext.Text = "لايمكنكم تعديل او حذف طلب مؤكد. يرجى إكمال عملية الدفع حسب الطريقة التي تم اختيارها مع الطلب";
-                        this.shippingframe.BorderColor = Color.Red;
+                        this.shippingFrame.BorderColor = Color.Red;
                     }
                 }
                 // The continuation runs off the UI thread, so hiding the loader is marshalled back

@@ -32,8 +32,8 @@ namespace DrasaVel.Views.en
             {
                 InitializeComponent();
                 id = serviceid;
-                aed1.IsVisible = false;
-                aed2.IsVisible = false;
+                oldPriceLabel.IsVisible = false;
+                priceLabel.IsVisible = false;
 
                 popup.IsVisible = false;
             }
@@ -68,8 +68,8 @@ namespace DrasaVel.Views.en
                     }));
                     // The price labels are shown only once a model is about to be bound, so the
                     // "AED" prefix never appears beside an empty price.
-                    aed1.IsVisible = true;
-                    aed2.IsVisible = true;
+                    oldPriceLabel.IsVisible = true;
+                    priceLabel.IsVisible = true;
                     BindingContext = model;
                 }
             }
